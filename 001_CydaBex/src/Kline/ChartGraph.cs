@@ -1,0 +1,875 @@
+using log4net;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+using System.Linq;
+namespace CydaBex.Kline
+{
+	public partial class ChartGraph : ContainerControl
+	{
+		private void setVisibleExtremeValue()
+		{
+			if (this.GetWorkSpaceX() <= 0)
+			{
+				return;
+			}
+			int num = this.firstVisibleRecord - 1;
+			int num2 = this.LastVisibleRecord;
+			foreach (ChartPanel current in this.dicChartPanel.Values)
+			{
+				Dictionary<CandleSeries, List<object[]>> dictionary = new Dictionary<CandleSeries, List<object[]>>();
+				List<double> list = new List<double>();
+				if (this.dtAllMsg.Rows.Count > 0)
+				{
+					for (int i = num; i < num2; i++)
+					{
+						string text = this.dtAllMsg.Rows[i][this.timekeyField].ToString();
+						DataRow dataRow = this.dtAllMsg.Rows[i];
+						foreach (string current2 in current.YScaleField)
+						{
+							double num3 = 0.0;
+							double.TryParse(dataRow[current2].ToString(), out num3);
+							list.Add(num3);
+						}
+						foreach (CandleSeries current3 in current.CandleSeriesList)
+						{
+							if (!dictionary.ContainsKey(current3))
+							{
+								dictionary.Add(current3, new List<object[]>());
+							}
+							double num3 = 0.0;
+							double.TryParse(dataRow[current3.OpenField].ToString(), out num3);
+							double num4 = 0.0;
+							double.TryParse(dataRow[current3.HighField].ToString(), out num4);
+							double num5 = 0.0;
+							double.TryParse(dataRow[current3.LowField].ToString(), out num5);
+							double num6 = 0.0;
+							double.TryParse(dataRow[current3.CloseField].ToString(), out num6);
+							dictionary[current3].Add(new object[]
+							{
+								i,
+								num3
+							});
+							dictionary[current3].Add(new object[]
+							{
+								i,
+								num4
+							});
+							dictionary[current3].Add(new object[]
+							{
+								i,
+								num5
+							});
+							dictionary[current3].Add(new object[]
+							{
+								i,
+								num6
+							});
+							if (current.YScaleField.Count == 0)
+							{
+								list.Add(num3);
+								list.Add(num4);
+								list.Add(num5);
+								list.Add(num6);
+							}
+							else
+							{
+								if (current.YScaleField.Contains(current3.OpenField))
+								{
+									list.Add(num3);
+								}
+								if (current.YScaleField.Contains(current3.HighField))
+								{
+									list.Add(num4);
+								}
+								if (current.YScaleField.Contains(current3.LowField))
+								{
+									list.Add(num5);
+								}
+								if (current.YScaleField.Contains(current3.CloseField))
+								{
+									list.Add(num6);
+								}
+							}
+						}
+						foreach (HistogramSeries current4 in current.HistoramSeriesList)
+						{
+							double num7 = 0.0;
+							double.TryParse(dataRow[current4.Field].ToString(), out num7);
+							if (current.YScaleField.Count == 0)
+							{
+								list.Add(0.0);
+								list.Add(num7);
+							}
+							else
+							{
+								if (current.YScaleField.Contains(current4.Field))
+								{
+									list.Add(0.0);
+									list.Add(num7);
+								}
+							}
+						}
+						foreach (TrendLineSeries current5 in current.TrendLineSeriesList)
+						{
+							double num8 = 0.0;
+							double.TryParse(dataRow[current5.Field].ToString(), out num8);
+							if (current.YScaleField.Count == 0)
+							{
+								list.Add(num8);
+							}
+							else
+							{
+								if (current.YScaleField.Contains(current5.Field))
+								{
+									list.Add(num8);
+								}
+							}
+						}
+					}
+				}
+				if (this.IsKlineOrDepth == "depth")
+				{
+					list.Clear();
+					foreach (AskBidEntity current6 in this.Asksum)
+					{
+						list.Add(current6.vol);
+					}
+					foreach (AskBidEntity current7 in this.Bidsum)
+					{
+						list.Add(current7.vol);
+					}
+				}
+				current.MaxValue = CommonClass.GetHighValue(list);
+				current.MinValue = CommonClass.GetLowValue(list);
+				if (current.MaxValue == 0.0 && current.MinValue == 0.0)
+				{
+					current.MaxValue = 100.0;
+					current.MinValue = 0.0;
+				}
+				foreach (CandleSeries current8 in dictionary.Keys)
+				{
+					current8.MaxRecord = CommonClass.GetHighRecord(dictionary[current8]);
+					current8.MinRecord = CommonClass.GetLoweRecord(dictionary[current8]);
+				}
+				if (this.chartType == "line" && current.PanelID == this.LinePanelID)
+				{
+					double num9 = current.MaxValue - this.preClose;
+					double num10 = this.preClose - current.MinValue;
+					double num11 = this.preClose * 0.004;
+					if (Math.Max(num9, num10) < num11 || Math.Max(num9, num10) < 0.07)
+					{
+						current.MaxValue = Math.Max(num11, 0.07) + this.preClose;
+						current.MinValue = this.preClose - Math.Max(num11, 0.07);
+					}
+					else
+					{
+						current.MaxValue = Math.Max(num9, num10) + this.preClose;
+						current.MinValue = this.preClose - Math.Max(num9, num10);
+					}
+				}
+				else
+				{
+					current.MaxValue *= 1.02;
+					current.MinValue /= 1.02;
+				}
+			}
+		}
+		public void SetInfoBombStyle(int panelID, Color bgColor, Color selectedColor, Color tipBgColor, Color tipTextColor)
+		{
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				ChartPanel chartPanel = this.dicChartPanel[panelID];
+				chartPanel.InfoBombColor = bgColor;
+				chartPanel.InfoBombSelectedColor = selectedColor;
+				chartPanel.InfoBombTipColor = tipBgColor;
+				chartPanel.InfoBombTipTextColor = tipTextColor;
+			}
+		}
+		public void SetCrossHairStyle(int panelID, Color crossHairColor, int weight)
+		{
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				ChartPanel chartPanel = this.dicChartPanel[panelID];
+				chartPanel.CrossHair_Pen.Dispose();
+				chartPanel.CrossHair_Pen = new Pen(crossHairColor, (float)weight);
+			}
+		}
+		public void SetXTipStyle(int panelID, Color backColor, Color fontColor, Font xTipFont)
+		{
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				this.dicChartPanel[panelID].Xtip_Brush.Dispose();
+				this.dicChartPanel[panelID].Xtip_Brush = new SolidBrush(backColor);
+				this.dicChartPanel[panelID].XTipFont_Brush.Dispose();
+				this.dicChartPanel[panelID].XTipFont_Brush = new SolidBrush(fontColor);
+				this.dicChartPanel[panelID].XTipFont = xTipFont;
+				this.dicChartPanel[panelID].XTipFont_Pen.Color = fontColor;
+			}
+		}
+		public void SetLeftYTipStyle(int panelID, Color backColor, Color fontColor, Font xTipFont)
+		{
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				this.dicChartPanel[panelID].LeftyTip_Brush.Dispose();
+				this.dicChartPanel[panelID].LeftyTip_Brush = new SolidBrush(backColor);
+				this.dicChartPanel[panelID].LeftyTipFont_Brush.Dispose();
+				this.dicChartPanel[panelID].LeftyTipFont_Brush = new SolidBrush(fontColor);
+				this.dicChartPanel[panelID].LeftyTipFont = xTipFont;
+				this.dicChartPanel[panelID].LeftTipFont_Pen.Color = fontColor;
+			}
+		}
+		public void SetRightYTipStyle(int panelID, Color backColor, Color fontColor, Font xTipFont)
+		{
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				this.dicChartPanel[panelID].RightyTip_Brush.Dispose();
+				this.dicChartPanel[panelID].RightyTip_Brush = new SolidBrush(backColor);
+				this.dicChartPanel[panelID].RightyTipFont_Brush.Dispose();
+				this.dicChartPanel[panelID].RightyTipFont_Brush = new SolidBrush(fontColor);
+				this.dicChartPanel[panelID].RightyTipFont = xTipFont;
+				this.dicChartPanel[panelID].RightyTipFont_Pen.Color = fontColor;
+			}
+		}
+		public void SetBackColor(int panelID, Color bgColor)
+		{
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				this.dicChartPanel[panelID].BgBrush.Dispose();
+				this.dicChartPanel[panelID].BgBrush = new SolidBrush(bgColor);
+			}
+		}
+		public void SetBorderStyle(int panelID, Color borderColor, DashStyle dashStyle, int width)
+		{
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				this.dicChartPanel[panelID].PanelBorder_Pen.Dispose();
+				this.dicChartPanel[panelID].PanelBorder_Pen = new Pen(borderColor, (float)width);
+				if (dashStyle != DashStyle.Custom)
+				{
+					this.dicChartPanel[panelID].PanelBorder_Pen.DashStyle = dashStyle;
+				}
+			}
+		}
+		public void SetTitleStyle(int panelID, Color titleColor, Font titleFont)
+		{
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				this.dicChartPanel[panelID].TitleFont_Brush.Dispose();
+				this.dicChartPanel[panelID].TitleFont_Brush = new SolidBrush(titleColor);
+				this.dicChartPanel[panelID].TitleFont = titleFont;
+				this.dicChartPanel[panelID].TitleHeight = this.CreateGraphics().MeasureString(" ", titleFont).Height + 5f;
+			}
+		}
+		public void SetGridStyle(int panelID, Color gridColor, DashStyle dashStyle, bool showGrid, int width)
+		{
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				this.dicChartPanel[panelID].Grid_Pen.Color = gridColor;
+				this.dicChartPanel[panelID].Grid_Pen.DashStyle = dashStyle;
+				this.dicChartPanel[panelID].ShowGrid = showGrid;
+			}
+		}
+		public void SetXScaleStyle(int panelID, Color scaleColor, Color fontColor, Font scaleFont)
+		{
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				this.dicChartPanel[panelID].XScalePen.Dispose();
+				this.dicChartPanel[panelID].XScalePen = new Pen(scaleColor);
+				this.dicChartPanel[panelID].CoordinateXFont_Brush.Dispose();
+				this.dicChartPanel[panelID].CoordinateXFont_Brush = new SolidBrush(fontColor);
+				this.dicChartPanel[panelID].CoordinateXFont = scaleFont;
+				this.dicChartPanel[panelID].ScaleX_Height = (int)(this.CreateGraphics().MeasureString(" ", scaleFont).Height * 1.2) + 2;
+			}
+		}
+		public void SetLeftYScaleStyle(int panelID, Color scaleColor, Color fontColor, Font scaleFont)
+		{
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				this.dicChartPanel[panelID].LeftScalePen.Dispose();
+				this.dicChartPanel[panelID].LeftScalePen = new Pen(scaleColor);
+				this.dicChartPanel[panelID].LeftYFont_Brush.Dispose();
+				this.dicChartPanel[panelID].LeftYFont_Brush = new SolidBrush(fontColor);
+				this.dicChartPanel[panelID].LeftYFont = scaleFont;
+			}
+		}
+		public void SetRightYScaleStyle(int panelID, Color scaleColor, Color fontColor, Font scaleFont)
+		{
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				this.dicChartPanel[panelID].RightScalePen.Dispose();
+				this.dicChartPanel[panelID].RightScalePen = new Pen(scaleColor);
+				this.dicChartPanel[panelID].RightYFont_Brush.Dispose();
+				this.dicChartPanel[panelID].RightYFont_Brush = new SolidBrush(fontColor);
+				this.dicChartPanel[panelID].RightYFont = scaleFont;
+			}
+		}
+		public void SetCandleStyle(string candleName, Color upColor, Color downColor, Color middleColor)
+		{
+			foreach (ChartPanel current in this.dicChartPanel.Values)
+			{
+				foreach (CandleSeries current2 in current.CandleSeriesList)
+				{
+					if (current2.CandleName == candleName)
+					{
+						current2.Up_Color = upColor;
+						current2.Down_Color = downColor;
+						current2.Middle_Color = middleColor;
+					}
+				}
+			}
+		}
+		public void SetHistogramStyle(string field, Color upColor, Color downColor, int width, bool lineStyle)
+		{
+			foreach (ChartPanel current in this.dicChartPanel.Values)
+			{
+				foreach (HistogramSeries current2 in current.HistoramSeriesList)
+				{
+					if (current2.Field == field)
+					{
+						current2.LineStyle = lineStyle;
+						current2.LineWidth = width;
+						current2.Up_LineColor = upColor;
+						current2.Down_lineColor = downColor;
+						current2.LineStyle = lineStyle;
+						return;
+					}
+				}
+			}
+		}
+		public void SetTrendLineStyle(string field, Color upLineColor, Color downLineColor, int width, DashStyle dashStyle, int panelID)
+		{
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				ChartPanel chartPanel = this.dicChartPanel[panelID];
+				foreach (TrendLineSeries current in chartPanel.TrendLineSeriesList)
+				{
+					if (current.Field == field)
+					{
+						current.Up_LineColor = upLineColor;
+						current.Up_LinePen.Width = (float)width;
+						current.Down_LineColor = downLineColor;
+						current.Down_linePen.Width = (float)width;
+						if (dashStyle != DashStyle.Custom)
+						{
+							current.Up_LinePen.DashStyle = dashStyle;
+							current.Down_linePen.DashStyle = dashStyle;
+						}
+						return;
+					}
+				}
+			}
+		}
+		public int AddChartPanel(int verticalPercent)
+		{
+			int num = 0;
+			foreach (ChartPanel current in this.dicChartPanel.Values)
+			{
+				num += Convert.ToInt32((double)current.VerticalPercent / 100.0 * (double)base.Height);
+			}
+			int num2 = Convert.ToInt32((double)verticalPercent / 100.0 * (double)base.Height);
+			ChartPanel chartPanel = new ChartPanel();
+			chartPanel.VerticalPercent = verticalPercent;
+			chartPanel.PanelID = CommonClass.GetPanelID();
+			chartPanel.RectPanel = new Rectangle(0, num, Width, num2);
+			this.dicChartPanel[chartPanel.PanelID] = chartPanel;
+			return chartPanel.PanelID;
+		}
+		public void RemoveChartPanel(int panelID)
+		{
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				ChartPanel chartPanel = this.dicChartPanel[panelID];
+				if (chartPanel.PanelType == ChartPanelType.Indicator)
+				{
+					switch (chartPanel.Indictor)
+					{
+					case IndicatorType.BOLL:
+						this.indBollList.Clear();
+						break;
+					case IndicatorType.MACD:
+						this.indMacdList.Clear();
+						break;
+					case IndicatorType.KDJ:
+						this.indStochasticOscillatorList.Clear();
+						break;
+					case IndicatorType.EMA:
+						this.indExponentialMovingAverageList.Clear();
+						break;
+					}
+				}
+				this.dicChartPanel.Remove(panelID);
+			}
+		}
+		public CandleSeries AddCandle(string candleName, string openfield, string highfield, string lowfield, string closefield, int panelID, bool displayTitleField)
+		{
+			CandleSeries result;
+			if (openfield == null || highfield == null || lowfield == null || closefield == null)
+			{
+				result = null;
+			}
+			else
+			{
+				if (this.dtAllMsg.Columns.Contains(openfield) || this.dtAllMsg.Columns.Contains(highfield) || this.dtAllMsg.Columns.Contains(lowfield) || this.dtAllMsg.Columns.Contains(closefield))
+				{
+					result = null;
+				}
+				else
+				{
+					if (!this.dicChartPanel.ContainsKey(panelID))
+					{
+						result = null;
+					}
+					else
+					{
+						ChartPanel chartPanel = this.dicChartPanel[panelID];
+						CandleSeries candleSeries = new CandleSeries();
+						candleSeries.CandleName = candleName;
+						candleSeries.OpenField = openfield;
+						candleSeries.HighField = highfield;
+						candleSeries.LowField = lowfield;
+						candleSeries.CloseField = closefield;
+						chartPanel.YScaleField.Add(openfield);
+						chartPanel.YScaleField.Add(highfield);
+						chartPanel.YScaleField.Add(lowfield);
+						chartPanel.YScaleField.Add(closefield);
+						candleSeries.Down_Color = Color.Green;
+						candleSeries.Up_Color = Color.Red;
+						candleSeries.DisplayTitleField = displayTitleField;
+						DataColumn column = new DataColumn(openfield);
+						DataColumn column2 = new DataColumn(highfield);
+						DataColumn column3 = new DataColumn(lowfield);
+						DataColumn column4 = new DataColumn(closefield);
+						this.dtAllMsg.Columns.Add(column);
+						this.dtAllMsg.Columns.Add(column2);
+						this.dtAllMsg.Columns.Add(column3);
+						this.dtAllMsg.Columns.Add(column4);
+						chartPanel.CandleSeriesList.Add(candleSeries);
+						result = candleSeries;
+					}
+				}
+			}
+			return result;
+		}
+		public CandleSeries AddVolCandle(string candleName, string openfield, string highfield, string lowfield, string closefield, int panelID, bool displayTitleField)
+		{
+			ChartPanel chartPanel = this.dicChartPanel[panelID];
+			CandleSeries candleSeries = new CandleSeries();
+			candleSeries = new CandleSeries();
+			candleSeries.CandleName = candleName;
+			candleSeries.OpenField = openfield;
+			candleSeries.HighField = highfield;
+			candleSeries.LowField = lowfield;
+			candleSeries.CloseField = closefield;
+			chartPanel.YScaleField.Add(openfield);
+			chartPanel.YScaleField.Add(highfield);
+			chartPanel.YScaleField.Add(lowfield);
+			chartPanel.YScaleField.Add(closefield);
+			candleSeries.Down_Color = Color.Green;
+			candleSeries.Up_Color = Color.Red;
+			candleSeries.DisplayTitleField = displayTitleField;
+			chartPanel.CandleSeriesList.Add(candleSeries);
+			return null;
+		}
+		public HistogramSeries AddHistogram(string field, string displayName, string relateCandleName, int panelID)
+		{
+			HistogramSeries result;
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				ChartPanel chartPanel = this.dicChartPanel[panelID];
+				HistogramSeries histogramSeries = new HistogramSeries();
+				histogramSeries.Up_LineColor = ColorTranslator.FromHtml("#d90019");
+				histogramSeries.RelateCandleName = relateCandleName;
+				histogramSeries.Down_lineColor = ColorTranslator.FromHtml("#49c043");
+				chartPanel.YScaleField.Add(field);
+				histogramSeries.Field = field;
+				histogramSeries.DisplayName = displayName;
+				chartPanel.HistoramSeriesList.Add(histogramSeries);
+				if (!this.dtAllMsg.Columns.Contains(field))
+				{
+					DataColumn column = new DataColumn(field);
+					this.dtAllMsg.Columns.Add(column);
+				}
+				result = histogramSeries;
+			}
+			else
+			{
+				result = null;
+			}
+			return result;
+		}
+		public TrendLineSeries AddTrendLine(string field, string displayName, int panelID)
+		{
+			TrendLineSeries result;
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				ChartPanel chartPanel = this.dicChartPanel[panelID];
+				TrendLineSeries trendLineSeries = new TrendLineSeries();
+				trendLineSeries.Up_LineColor = Color.Yellow;
+				trendLineSeries.Down_LineColor = Color.Yellow;
+				trendLineSeries.Field = field;
+				chartPanel.YScaleField.Add(field);
+				if (displayName != null && displayName.Length > 0)
+				{
+					trendLineSeries.DisplayName = displayName;
+				}
+				chartPanel.TrendLineSeriesList.Add(trendLineSeries);
+				if (!this.dtAllMsg.Columns.Contains(field))
+				{
+					DataColumn column = new DataColumn(field);
+					this.dtAllMsg.Columns.Add(column);
+				}
+				result = trendLineSeries;
+			}
+			else
+			{
+				result = null;
+			}
+			return result;
+		}
+		public IndicatorSimpleMovingAverage AddSimpleMovingAverage(string field, string displayName, string target, int cycle, int panelID)
+		{
+			IndicatorSimpleMovingAverage result;
+			if (field == null || this.dtAllMsg.Columns.Contains(field))
+			{
+				result = null;
+			}
+			else
+			{
+				if (!this.dicChartPanel.ContainsKey(panelID))
+				{
+					result = null;
+				}
+				else
+				{
+					ChartPanel chartPanel = this.dicChartPanel[panelID];
+					IndicatorSimpleMovingAverage indicatorSimpleMovingAverage = new IndicatorSimpleMovingAverage();
+					indicatorSimpleMovingAverage.Target = target;
+					indicatorSimpleMovingAverage.Cycle = cycle;
+					indicatorSimpleMovingAverage.DataSource = this.dtAllMsg;
+					indicatorSimpleMovingAverage.TrendLineSeries = this.AddTrendLine(field, displayName, panelID);
+					indicatorSimpleMovingAverage.PanelID = panelID;
+					this.indSimpleMovingAverageList.Add(indicatorSimpleMovingAverage);
+					result = indicatorSimpleMovingAverage;
+				}
+			}
+			return result;
+		}
+		public IndicatorExponentialMovingAverage AddExponentialMovingAverage(string field, string displayName, int cycle, string target, int panelID)
+		{
+			IndicatorExponentialMovingAverage result;
+			if (field == null || this.dtAllMsg.Columns.Contains(field))
+			{
+				result = null;
+			}
+			else
+			{
+				if (!this.dicChartPanel.ContainsKey(panelID))
+				{
+					result = null;
+				}
+				else
+				{
+					ChartPanel chartPanel = this.dicChartPanel[panelID];
+					IndicatorExponentialMovingAverage indicatorExponentialMovingAverage = new IndicatorExponentialMovingAverage();
+					indicatorExponentialMovingAverage.Cycle = cycle;
+					indicatorExponentialMovingAverage.Target = target;
+					indicatorExponentialMovingAverage.DataSource = this.dtAllMsg;
+					indicatorExponentialMovingAverage.TrendLineSeries = this.AddTrendLine(field, displayName, panelID);
+					indicatorExponentialMovingAverage.PanelID = panelID;
+					this.indExponentialMovingAverageList.Add(indicatorExponentialMovingAverage);
+					result = indicatorExponentialMovingAverage;
+				}
+			}
+			return result;
+		}
+		public IndicatorStochasticOscillator AddStochasticOscillator(string k, string d, string j, int kPeriod, string close, string high, string low, int panelID)
+		{
+			IndicatorStochasticOscillator result;
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				ChartPanel chartPanel = this.dicChartPanel[panelID];
+				IndicatorStochasticOscillator indicatorStochasticOscillator = new IndicatorStochasticOscillator();
+				this.indStochasticOscillatorList.Add(indicatorStochasticOscillator);
+				indicatorStochasticOscillator.DataSource = this.dtAllMsg;
+				indicatorStochasticOscillator.Close = close;
+				indicatorStochasticOscillator.High = high;
+				indicatorStochasticOscillator.Low = low;
+				indicatorStochasticOscillator.KPeriods = kPeriod;
+				indicatorStochasticOscillator.PanelID = panelID;
+				indicatorStochasticOscillator.TlsK = this.AddTrendLine(k, k, panelID);
+				this.SetTrendLineStyle(k, Color.White, Color.White, 1, DashStyle.Solid, panelID);
+				indicatorStochasticOscillator.TlsD = this.AddTrendLine(d, d, panelID);
+				this.SetTrendLineStyle(d, Color.Yellow, Color.Yellow, 1, DashStyle.Solid, panelID);
+				indicatorStochasticOscillator.TlsJ = this.AddTrendLine(j, j, panelID);
+				this.SetTrendLineStyle(j, Color.FromArgb(255, 0, 255), Color.FromArgb(255, 0, 255), 1, DashStyle.Solid, panelID);
+				result = indicatorStochasticOscillator;
+			}
+			else
+			{
+				result = null;
+			}
+			return result;
+		}
+		public IndicatorMACD AddMacd(string macd, string diff, string dea, string close, int longCycle, int shortCycle, int signalPeriods, int panelID)
+		{
+			IndicatorMACD result;
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				IndicatorMACD indicatorMACD = new IndicatorMACD();
+				indicatorMACD.LongCycle = longCycle;
+				indicatorMACD.ShortCycle = shortCycle;
+				indicatorMACD.SignalPeriods = signalPeriods;
+				CommonClass.GetGuid();
+				indicatorMACD.HsMACD = this.AddHistogram(macd, macd, null, panelID);
+				this.SetHistogramStyle(macd, Color.Red, Color.SkyBlue, 1, true);
+				indicatorMACD.TlsDiff = this.AddTrendLine(diff, diff, panelID);
+				this.SetTrendLineStyle(diff, Color.White, Color.White, 1, DashStyle.Solid, panelID);
+				indicatorMACD.TlsDea = this.AddTrendLine(dea, dea, panelID);
+				this.SetTrendLineStyle(dea, Color.Yellow, Color.Yellow, 1, DashStyle.Solid, panelID);
+				indicatorMACD.Close = close;
+				this.dtAllMsg.Columns.Add(indicatorMACD.LongCycleEMA);
+				this.dtAllMsg.Columns.Add(indicatorMACD.ShortCycleEMA);
+				indicatorMACD.DataSource = this.dtAllMsg;
+				indicatorMACD.PanelID = panelID;
+				this.indMacdList.Add(indicatorMACD);
+				result = indicatorMACD;
+			}
+			else
+			{
+				result = null;
+			}
+			return result;
+		}
+		public void AddIndicator(IndicatorType indicatorType, int panelID)
+		{
+			if (Array.IndexOf<int>(this.overlays, (int)indicatorType) >= 0)
+			{
+				this.isOverlay = true;
+			}
+			else
+			{
+				this.isOverlay = false;
+			}
+			this.indicatorOnPanelID = panelID;
+			switch (indicatorType)
+			{
+			case IndicatorType.MACD:
+				this.indicators.Add(new IndEntity
+				{
+					panelID = panelID,
+					ind = new MacdInd(),
+					type = indicatorType
+				});
+				return;
+			case IndicatorType.KDJ:
+				this.indicators.Add(new IndEntity
+				{
+					panelID = panelID,
+					ind = new KdjInd(),
+					type = indicatorType
+				});
+				return;
+			case IndicatorType.BOLL:
+				this.indicators.Add(new IndEntity
+				{
+					panelID = panelID,
+					ind = new BollInd(),
+					type = indicatorType
+				});
+				return;
+			case IndicatorType.AVL:
+				this.indicators.Add(new IndEntity
+				{
+					panelID = panelID,
+					ind = new AvlInd(),
+					type = indicatorType
+				});
+				return;
+			case IndicatorType.TRIX:
+				this.indicators.Add(new IndEntity
+				{
+					panelID = panelID,
+					ind = new TrixInd(),
+					type = indicatorType
+				});
+				return;
+			case IndicatorType.EMA:
+				this.indicators.Add(new IndEntity
+				{
+					panelID = panelID,
+					ind = new EmaInd(),
+					type = indicatorType
+				});
+				return;
+			case IndicatorType.VWAP:
+				this.indicators.Add(new IndEntity
+				{
+					panelID = panelID,
+					ind = new VwapInd(),
+					type = indicatorType
+				});
+				return;
+			case IndicatorType.StochRSI:
+				this.indicators.Add(new IndEntity
+				{
+					panelID = panelID,
+					ind = new StochRsiInd(),
+					type = indicatorType
+				});
+				return;
+			case IndicatorType.WR:
+				this.indicators.Add(new IndEntity
+				{
+					panelID = panelID,
+					ind = new WrInd(),
+					type = indicatorType
+				});
+				return;
+			case IndicatorType.EMV:
+				this.indicators.Add(new IndEntity
+				{
+					panelID = panelID,
+					ind = new EmvInd(),
+					type = indicatorType
+				});
+				return;
+			case IndicatorType.RSI:
+				this.indicators.Add(new IndEntity
+				{
+					panelID = panelID,
+					ind = new RsiInd(),
+					type = indicatorType
+				});
+				return;
+			case IndicatorType.OBV:
+				this.indicators.Add(new IndEntity
+				{
+					panelID = panelID,
+					ind = new ObvInd(),
+					type = indicatorType
+				});
+				return;
+			case IndicatorType.MTM:
+				this.indicators.Add(new IndEntity
+				{
+					panelID = panelID,
+					ind = new MtmInd(),
+					type = indicatorType
+				});
+				return;
+			case IndicatorType.DMI:
+				this.indicators.Add(new IndEntity
+				{
+					panelID = panelID,
+					ind = new DmiInd(),
+					type = indicatorType
+				});
+				return;
+			case IndicatorType.CCI:
+				this.indicators.Add(new IndEntity
+				{
+					panelID = panelID,
+					ind = new CciInd(),
+					type = indicatorType
+				});
+				return;
+			default:
+				return;
+			}
+		}
+		public void RemoveIndicator(IndicatorType type)
+		{
+			this.indicators = (from a in this.indicators
+			where a.type != type
+			select a).ToList<IndEntity>();
+			foreach (ChartPanel current in this.dicChartPanel.Values)
+			{
+				current.TitleFieldList = (from x in current.TitleFieldList
+				where x.Field != type.ToString()
+				select x).ToList<TitleField>();
+			}
+			this.RefreshGraph();
+		}
+		public IndicatorBollingerBands AddBollingerBands(string mid, string up, string down, string close, int periods, int standardDeviations, int panelID)
+		{
+			IndicatorBollingerBands result;
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				IndicatorBollingerBands indicatorBollingerBands = new IndicatorBollingerBands();
+				indicatorBollingerBands.TlsM = this.AddTrendLine(mid, mid, panelID);
+				this.SetTrendLineStyle(mid, Color.White, Color.White, 1, DashStyle.Solid, panelID);
+				indicatorBollingerBands.TlsU = this.AddTrendLine(up, up, panelID);
+				this.SetTrendLineStyle(up, Color.Yellow, Color.Yellow, 1, DashStyle.Solid, panelID);
+				indicatorBollingerBands.TlsD = this.AddTrendLine(down, down, panelID);
+				this.SetTrendLineStyle(down, Color.FromArgb(255, 0, 255), Color.FromArgb(255, 0, 255), 1, DashStyle.Solid, panelID);
+				indicatorBollingerBands.Close = close;
+				indicatorBollingerBands.DataSource = this.dtAllMsg;
+				indicatorBollingerBands.Periods = periods;
+				indicatorBollingerBands.StandardDeviations = standardDeviations;
+				indicatorBollingerBands.PanelID = panelID;
+				this.indBollList.Add(indicatorBollingerBands);
+				result = indicatorBollingerBands;
+			}
+			else
+			{
+				result = null;
+			}
+			return result;
+		}
+		public void ClearSelectObj()
+		{
+			foreach (ChartPanel current in this.dicChartPanel.Values)
+			{
+				foreach (CandleSeries current2 in current.CandleSeriesList)
+				{
+					current2.HasSelect = false;
+				}
+				foreach (HistogramSeries current3 in current.HistoramSeriesList)
+				{
+					current3.HasSelect = false;
+				}
+				foreach (TrendLineSeries current4 in current.TrendLineSeriesList)
+				{
+					current4.HasSelect = false;
+				}
+			}
+			this.selectedObject = null;
+		}
+		public SignalSeries AddSignal(int panelID, string timeKey, SignalType st, Color stColor, double value, bool canDrag)
+		{
+			SignalSeries result;
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				ChartPanel chartPanel = this.dicChartPanel[panelID];
+				SignalSeries signalSeries = new SignalSeries(value, st, stColor, canDrag);
+				if (!chartPanel.SignalSeriesDic.ContainsKey(timeKey))
+				{
+					chartPanel.SignalSeriesDic[timeKey] = new List<SignalSeries>();
+				}
+				chartPanel.SignalSeriesDic[timeKey].Add(signalSeries);
+				result = signalSeries;
+			}
+			else
+			{
+				result = null;
+			}
+			return result;
+		}
+		public void RemoveSignal(int panelID, string timeKey)
+		{
+			if (this.dicChartPanel.ContainsKey(panelID))
+			{
+				ChartPanel chartPanel = this.dicChartPanel[panelID];
+				if (chartPanel.SignalSeriesDic.ContainsKey(timeKey))
+				{
+					chartPanel.SignalSeriesDic.Remove(timeKey);
+				}
+			}
+		}
+	}
+}
