@@ -25,7 +25,7 @@ namespace Client_UI
 
         public Client()
         {
-			IPAddress ip = IPAddress.Parse("192.168.1.1");
+			IPAddress ip = IPAddress.Parse(System.Configuration.ConfigurationManager.AppSettings["DeviceIP"]);
 
             client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             data = new Byte[MaxMsgSize];
@@ -59,7 +59,7 @@ namespace Client_UI
         {
             try
             {
-                IPAddress ip = IPAddress.Parse("192.168.1.1");
+                IPAddress ip = IPAddress.Parse(System.Configuration.ConfigurationManager.AppSettings["DeviceIP"]);
                 client.Connect(new IPEndPoint(ip, nPort));
             }
             catch
