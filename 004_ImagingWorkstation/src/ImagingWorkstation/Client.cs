@@ -355,9 +355,11 @@ namespace ImagingWorkstation
             try
             {
                 client.Send(bufSend);
+                apc = (APConfig)Bytes2Struct(ReceiveACK(), apc.GetType());
             }
             catch (Exception ex)
             { 
+                apc.descriptor = 0;
                 client.Close();
             }
             int ackVal = 0;
@@ -402,9 +404,11 @@ namespace ImagingWorkstation
             try
             {
                 client.Send(bufSend);
+                rtc = (RTCTime)Bytes2Struct(ReceiveACK(), rtc.GetType());
             }
             catch (Exception ex)
             { 
+                rtc.descriptor = 0;
                 client.Close();
             }
             int ackVal = 0;
