@@ -13,7 +13,7 @@ namespace CydaBex.Entity
         private static bool _isNetClosed = false;
         private static bool _isLockedDeal = false;
         private static bool _isList = true;
-        public static string URIBLL = "https://www.trading-portal.example";
+        public static string URIBLL = System.Configuration.ConfigurationManager.AppSettings["URIBLL"] ?? "https://www.trading-portal.example";
         public static EnumSystem SysName = EnumSystem.LorroLio;
         public static int DealOrderCount = 0;
         public static int HisDealOrderCount = 0;
