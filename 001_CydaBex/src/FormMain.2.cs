@@ -3,7 +3,6 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
-using CydaBex.DotnetBar;
 using CydaBex.baseForm;
 using System.Media;
 using DevExpress.XtraEditors;

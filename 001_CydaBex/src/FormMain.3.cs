@@ -1,11 +1,8 @@
 using CydaBex.baseForm;
-using CydaBex.BLL;
 using CydaBex.Entity;
-using CydaBex.XCHPool;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraTab;
 using log4net;
 using System;
 using System.Collections.Generic;
@@ -109,9 +106,9 @@ namespace CydaBex
                             {
                                 frmkline.RefreshDepth();
                             }
-                            if (ConstUser.Success && CydaBex.baseForm.frmDM.frmDealBuy != null)
+                            if (ConstUser.Success && frmDM != null && frmDM.frmDealBuy != null)
                             {
-                                CydaBex.baseForm.frmDM.RefreshDepth();
+                                frmDM.RefreshDepth();
                             }
 
                         }

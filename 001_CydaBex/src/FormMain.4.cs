@@ -11,7 +11,6 @@ using System.Diagnostics;
 using CydaBex.DealForm;
 using log4net;
 using CydaBex.KForm;
-using CydaBex.DepthForm;
 
 namespace CydaBex
 {
@@ -198,7 +197,7 @@ namespace CydaBex
         {
             if (this.statusStrip1.InvokeRequired)
             {
-                this.Invoke(new Action(this.BindUsers));
+                this.Invoke(new Action(this.SetUserDisplay));
                 return;
             }
             if (!string.IsNullOrEmpty(ConstUser.RealName))

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using CydaBex.Entity;
 using DevExpress.XtraEditors;
 using log4net;
-using unLibClass;
 using CydaBex.baseForm;
 using WebSocketSharp;
 

@@ -38,8 +38,8 @@ namespace DevExpress.XtraGrid
             Controls.Add(grid);
         }
 
-        public Collection<RepositoryItem> RepositoryItems { get; } = new RepositoryItemList();
-        public Collection<BaseView> ViewCollection { get; } = new ViewList();
+        public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
+        public ViewRepositoryCollection ViewCollection { get; } = new ViewRepositoryCollection();
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
 
         /// <summary>The DataGridView that draws the rows.</summary>
@@ -116,16 +116,16 @@ namespace DevExpress.XtraGrid
                 default: return DataGridViewContentAlignment.MiddleLeft;
             }
         }
+    }
 
-        private class RepositoryItemList : Collection<RepositoryItem>
-        {
-            public void AddRange(RepositoryItem[] items) { foreach (RepositoryItem item in items) Add(item); }
-        }
+    public partial class RepositoryItemCollection : Collection<RepositoryItem>
+    {
+        public void AddRange(RepositoryItem[] items) { foreach (RepositoryItem item in items) Add(item); }
+    }
 
-        private class ViewList : Collection<BaseView>
-        {
-            public void AddRange(BaseView[] views) { foreach (BaseView view in views) Add(view); }
-        }
+    public partial class ViewRepositoryCollection : Collection<BaseView>
+    {
+        public void AddRange(BaseView[] views) { foreach (BaseView view in views) Add(view); }
     }
 }
 

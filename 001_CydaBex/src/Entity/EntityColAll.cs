@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CydaBex.baseForm;
-using CydaBex.Classes;
 using DevComponents.DotNetBar;
 
 namespace CydaBex.Entity
@@ -14,7 +13,6 @@ namespace CydaBex.Entity
         private static bool _isLockedDeal = false;
         private static bool _isList = true;
         public static string URIBLL = System.Configuration.ConfigurationManager.AppSettings["URIBLL"] ?? "https://www.trading-portal.example";
-        public static EnumSystem SysName = EnumSystem.LorroLio;
         public static int DealOrderCount = 0;
         public static int HisDealOrderCount = 0;
         public static int LotteryCount = 0;
@@ -63,9 +61,10 @@ namespace CydaBex.Entity
             get { return _isNetClosed; }
             set
             {
-                if (_isNetClosed != value)
+                // Before the main window exists (a failed call during login) there is no icon to set.
+                if (_isNetClosed != value && FormMain.Instance != null)
                 {
-                    FormMain.Instance.ChangeNetStatusLabel(value);
+                    FormMain.Instance.ChangeNetStatusLabel(!value);
                 }
                 _isNetClosed = value;
             }

@@ -6,8 +6,6 @@ using System.Text;
 using CydaBex.Entity;
 using System.Web;
 using System.Web.UI;
-using GlassButton;
-using CydaBex.ControlLib;
 using System.Timers;
 namespace CydaBex.baseForm
 {

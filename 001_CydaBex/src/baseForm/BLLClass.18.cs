@@ -7,17 +7,12 @@ using System.Windows.Forms;
 using CydaBex.Entity;
 using WebSocketSharp;
 using DevExpress.XtraEditors;
-using LayeredSkin.Forms;
 #region [信息权限]
 using System.Data;
 using log4net;
 using CydaBex.baseForm;
 using System.Management;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevComponents.DotNetBar;
-using LayeredSkin;
-using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList;
 #endregion
 
 namespace CydaBex.baseForm

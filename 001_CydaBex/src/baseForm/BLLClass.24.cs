@@ -7,7 +7,6 @@ using log4net;
 using System.Management;
 using System.Threading;
 using System.Timers;
-using Utils.Json;
 using System.Net.WebSockets;
 
 namespace CydaBex.baseForm

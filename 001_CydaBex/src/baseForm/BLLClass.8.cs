@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Web.Script.Serialization;
 using CydaBex.Entity;
-using CE;
 
 namespace CydaBex.baseForm
 {

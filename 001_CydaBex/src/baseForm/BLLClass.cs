@@ -7,7 +7,6 @@ using System.Net;
 using System.IO;
 using System.Web;
 using System.Web.Script.Serialization;
-using CydaBex.Util;
 using log4net;
 
 namespace CydaBex.baseForm
