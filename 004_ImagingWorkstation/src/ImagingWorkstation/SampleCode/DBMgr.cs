@@ -192,7 +192,7 @@ namespace ImagingWorkstation.SampleCode
                 object[] paraValues = new object[1];
                 paraValues[0] = strPatientID;
 
-                DataTable dt = dataAccess.ExeSqlForDataTable(@"Select patient.pt_Name, patient.pt_PatientID, patient.pt_Gender, patient.pt_BirthDate, patient.pt_Phone, patient.pt_Address, patient.pt_Notes, patient.pt_ArchiveDate from patient where (patient.pt_PatientID = @pt_PatientID)", paraColName, paraValues);
+                DataTable dt = dataAccess.ExeSqlForDataTable(@"Select patient.pt_Name, patient.pt_PatientID, patient.pt_Gender, patient.pt_BirthDate, patient.pt_Phone, patient.pt_Address, patient.pt_Notes, patient.pt_ArchiveDate, patient.pk_pt from patient where (patient.pt_PatientID = @pt_PatientID)", paraColName, paraValues);
                 for(int i = 0; i < dt.Rows.Count; i++)
                 {
                     PATIENT pt = new PATIENT();
@@ -204,6 +204,7 @@ namespace ImagingWorkstation.SampleCode
                     pt.pt_Address = (string)dt.Rows[i][5];
                     pt.pt_Note = (string)dt.Rows[i][6];
                     pt.pt_ArchiveDate = DateTime.Parse(dt.Rows[i][7].ToString());
+                    pt.pk_pt = Convert.ToInt32(dt.Rows[i][8].ToString());
                     ptList.Add(pt);
                 }
             }
@@ -329,7 +330,7 @@ namespace ImagingWorkstation.SampleCode
                 objValues[4] =pt.pt_BirthDate.ToString();
                 objValues[5] = pt.pt_Phone;
                 objValues[6] = pt.pt_Address;
-                objValues[7] = pt.pt_Note;
+                objValues[7] = pt.pt_Diagnosis;
                 objValues[8] = pt.pt_ArchiveDate.ToString();
                 int nNumOfRows = dataAccess.ExeSql(strSQL, strPara, objValues);
             }
