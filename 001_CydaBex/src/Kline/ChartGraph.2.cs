@@ -97,7 +97,7 @@ namespace CydaBex.Kline
 
                         //绘制画板中面板包含字段的序列
                         //绘制K线面板
-                        if (panel.PanelType == ChartPanelType.Candle)
+                        if (panel.PanelType == ChartPanelType.Candle || panel.PanelType == ChartPanelType.K)
                         {
                             foreach (CandleSeries cs in panel.CandleSeriesList)
                             {

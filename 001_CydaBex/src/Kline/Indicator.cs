@@ -705,7 +705,7 @@ namespace CydaBex.Kline
             min = lineOBV[0];
             max = min;
 
-            for (int i = Math.Max(1, i0 + 1); i <= Math.Min(data.Rows.Count - 2, i1 - 1); ++i)
+            for (int i = Math.Max(1, i0 + 1); i <= Math.Min(data.Rows.Count - 1, i1 - 1); ++i)
             {
                 bool up = Convert.ToDouble(data.Rows[i]["CLOSE"]) > Convert.ToDouble(data.Rows[i - 1]["CLOSE"]);
                 if (up)
