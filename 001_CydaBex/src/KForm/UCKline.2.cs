@@ -1,8 +1,3 @@
-using CydaBex.Method;
-using CydaBex.Properties;
-using CydaBex.Singleton;
-using CydaBex.Utility;
-using DataBridge.Method;
 using System.Windows.Forms;
 using WebSocketSharp;
 namespace CydaBex.KForm

@@ -1,6 +1,5 @@
 using CydaBex.baseForm;
 using CydaBex.Kline;
-using CydaBex.model;
 using DevExpress.XtraEditors;
 using log4net;
 using System;

@@ -1,4 +1,3 @@
-using CydaBex.Data;
 using CydaBex.Entity;
 using System;
 using System.Collections.Generic;

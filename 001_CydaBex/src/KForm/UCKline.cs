@@ -7,7 +7,6 @@ using CydaBex.baseForm;
 using System.Web.Script.Serialization;
 using CydaBex.Kline;
 using CydaBex.Entity;
-using CydaBex.BLL;
 using log4net;
 
 namespace CydaBex.KForm
