@@ -9,23 +9,13 @@ namespace ImagingWorkstation
     using System.ComponentModel;
     using System.Windows.Forms;
     using System.Threading;
-    using Leadtools.WinForms;
 
     using DevExpress.XtraBars;
     using DevExpress.XtraEditors;
-    using DevExpress.XtraPrinting;
 
-    using Leadtools;
-    using Leadtools.Codecs;
-    using Leadtools.ImageProcessing.Color;
-    using Leadtools.ImageProcessing.Effects;
 
 
     using ImagingWorkstation.SampleCode;
-    using ImagingWorkstation.Name_list;
-    using ImagingWorkstation.Views_Forms;
-    using ImagingWorkstation.Views_Forms.Name_list;
-    using DevExpress.XtraEditors.Filtering;
 
     public partial class ImageListView : Form
     {
@@ -260,7 +250,7 @@ namespace ImagingWorkstation
             ipArray = null;
             nameArray = null;
             pingIpArray = null;
-            useIp = "192.168.1.1";
+            useIp = DefaultDeviceIp;
             pingTimer.Enabled = false;
             Owner.Dispose();
             
@@ -579,7 +569,7 @@ namespace ImagingWorkstation
                         year = DateTime.Now.Year;
                         month = DateTime.Now.Month;
                     }
-                    path = tempImg.ig_RelativePath.Split('\\'); 
+                    path = tempImg.ig_RelativePath.Split('\\', '/'); 
                     //get new relative path
                     destPath = destDir + year + "_" + month + "\\" + p.pt_PatientID + p.pt_Name;
                     fileName = path[path.Length - 1].ToString();

@@ -217,7 +217,7 @@ namespace ImagingWorkstation
                         }
                         return;
                     }
-                    string[] files = fileName.Split('\\');
+                    string[] files = fileName.Split('\\', '/');
                     image = new IMAGE();
                     addedPb = CreateMyPictureBox();
                     if ((fileName.ToLower().Contains(".jpg") || fileName.ToLower().Contains(".bmp")))
@@ -226,8 +226,8 @@ namespace ImagingWorkstation
                         {
 
                             LoadPictureBoxImage(addedPb, fileName);
-                            if (addedPb.Image.Width != nImageWidth_OV4689 &&
-                                addedPb.Image.Width != nImageWidth_OV10823)
+                            if (addedPb.Image.Width != nImageWidth_OV4689 / 2 &&
+                                addedPb.Image.Width != nImageWidth_OV10823 / 2)
                             {
                                 if (Language.getInstance().getLanguageState() == true)
                                 {
@@ -331,8 +331,8 @@ namespace ImagingWorkstation
                     {
 
                         LoadPictureBoxImage(addedPb, fileName);
-                        if (addedPb.Image.Width != nImageWidth_OV4689 &&
-                                    addedPb.Image.Width != nImageWidth_OV10823)
+                        if (addedPb.Image.Width != nImageWidth_OV4689 / 2 &&
+                                    addedPb.Image.Width != nImageWidth_OV10823 / 2)
                         {
                             if (Language.getInstance().getLanguageState() == true)
                             {

@@ -7,29 +7,15 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
-using Leadtools;
-using Leadtools.WinForms;
-using Leadtools.ImageProcessing;
-using Leadtools.ImageProcessing.Core;
 
 using System.IO;
 using System.Runtime.InteropServices;
-using Microsoft.Reporting.WinForms;
-using Leadtools.Drawing;
-using Leadtools.Barcode;
 using System.Drawing.Printing;
 using System.Xml;
 
-using DevExpress.XtraReports.UI;
 using ImagingWorkstation.SampleCode;
 using ImagingWorkstation.Wifi;
-using ImagingWorkstation.CRPT;
 
-using TransferComponent;
-using Leadtools.ImageProcessing.Color;
-using Leadtools.ImageProcessing.AutoTrace;
-using Leadtools.ImageProcessing.Effects;
-using Leadtools.ImageProcessing.Effects.Combine;
 using System.Threading;
 using DevExpress.XtraBars;
 using Scanner_SDK_Sample_Application;
@@ -105,7 +91,7 @@ namespace ImagingWorkstation
                     }
                     else
                     {
-                        useIp = "192.168.1.1";
+                        useIp = DefaultDeviceIp;
                         if (ipArray.Count == 1)
                         {
                             useIp = ipArray[0];
@@ -394,7 +380,6 @@ namespace ImagingWorkstation
 
             lastTextId = strChanged.Trim();
         }
-        Scanner_SDK_Sample_Application.frmScannerApp scanner;
 
         private void barButtonEnableScanner_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {

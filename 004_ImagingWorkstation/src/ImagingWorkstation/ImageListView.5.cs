@@ -7,13 +7,10 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
-using Telerik.WinControls.UI;
 using DevExpress.XtraBars;
 using ImagingWorkstation.SampleCode;
 using System.Text.RegularExpressions;
 using System.Diagnostics;
-using Leadtools.WinForms;
-using Leadtools;
 using CommonLibrary;
 using AForge.Imaging.Filters;
 

@@ -9,12 +9,10 @@ using System.Text;
 using System.Windows.Forms;
 using System.Drawing.Printing;
 using System.Runtime.InteropServices;
-using DevExpress.XtraPrinting.Preview;
 using System.Net;
 using ImagingWorkstation.SampleCode;
 using System.Threading;
 using System.Net.NetworkInformation;
-using DevExpress.XtraReports.UI;
 using DevExpress.XtraBars;
 using System.Net.Sockets;
 using Scanner_SDK_Sample_Application;
@@ -293,7 +291,7 @@ namespace ImagingWorkstation
             Bitmap bitmap = null;
             try
             {
-                image = Image.FromFile(filePath);
+                image = Image.FromFile(filePath.Replace('\\', Path.DirectorySeparatorChar));
                 bitmap = Printing.resizeBitmap(image,0.5f);
             }
             catch (Exception)
@@ -489,6 +487,7 @@ namespace ImagingWorkstation
 
 
             // 从配置文件中获得诊断标签
+            LoadSettings();
             if (Language.getInstance().getLanguageState())
             {
                 diagnoseList.DataSource = diagList_ENG;

@@ -1,11 +1,9 @@
 using System;
 using System.Windows.Forms;
-using ImagingWorkstation.GeneralForms;
-using Leadtools;
 
 namespace ImagingWorkstation
 {
-    public class MyPictureBox : PictureBox
+    public partial class MyPictureBox : PictureBox
     {
         private bool mIsSelected;
         private bool mContentChangedState;

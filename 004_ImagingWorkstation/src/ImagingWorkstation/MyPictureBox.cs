@@ -5,25 +5,9 @@ using System.Drawing.Drawing2D;
 
 namespace ImagingWorkstation
 {
-	public class MyPictureBox : PictureBox
+	/// <summary>Draws the selection border; the members are in MyPictureBox.2.cs.</summary>
+	public partial class MyPictureBox : PictureBox
 	{
-		public int mImageId { set; get; }
-		public int imageIndex { set; get; }
-		public bool IsSelected { set; get; }
-		public string fileRealPath { set; get; }
-		public DateTime MArchiveDate { set; get; }
-		public int mEyeType { set; get; }
-		public bool ContentChangedState { set; get; }
-		public string mImageNote { set; get; }
-		public bool mHeighQualityImg { set; get; }
-		public bool mIsImported { set; get; }
-
-		public MyPictureBox()
-			:base()
-		{
-			IsSelected = false;
-		}
-
 		protected override void OnPaint(PaintEventArgs pe)
 		{
 			base.OnPaint(pe);

@@ -122,6 +122,9 @@ namespace ImagingWorkstation
             FileInfo dbFileInfo = new FileInfo(dbFile);
             // Grants built-in Users Modify on the .mdb and its folder, so Jet can write the file
             // and create its lock file there without admin rights.
+            // Where the file system has no Windows ACLs there is nothing to grant.
+            try
+            {
             FileSecurity fileSecurity = dbFileInfo.GetAccessControl();
             fileSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.Modify, AccessControlType.Allow));
             dbFileInfo.SetAccessControl(fileSecurity);
@@ -129,6 +132,10 @@ namespace ImagingWorkstation
             DirectorySecurity dirSecurity = dbDirInfo.GetAccessControl();
             dirSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.Modify, AccessControlType.Allow));
             dbDirInfo.SetAccessControl(dirSecurity);
+            }
+            catch (PlatformNotSupportedException)
+            {
+            }
 
             string conn = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Application.StartupPath + "\\Data\\ExamDB.mdb";
             ImagingApp.DataAccessSql.Initialize(conn);

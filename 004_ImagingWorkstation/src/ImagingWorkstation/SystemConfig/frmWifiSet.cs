@@ -168,9 +168,9 @@ namespace ImagingWorkstation.SystemConfig
             }
             else
             {
-                // With no known address a fixed default is used; with exactly one, that address is
-                // used.
-                ImagingWorkstation.ImageListView.useIp = "192.168.1.1";
+                // With no known address the configured default is used; with exactly one, that
+                // address is used.
+                ImagingWorkstation.ImageListView.useIp = ImagingWorkstation.ImageListView.DefaultDeviceIp;
                 if (ImagingWorkstation.ImageListView.ipArray.Count == 1)
                 {
                     ImagingWorkstation.ImageListView.useIp = ImagingWorkstation.ImageListView.ipArray[0];
@@ -218,7 +218,7 @@ namespace ImagingWorkstation.SystemConfig
             }
             else
             {
-                ImagingWorkstation.ImageListView.useIp = "192.168.1.1";
+                ImagingWorkstation.ImageListView.useIp = ImagingWorkstation.ImageListView.DefaultDeviceIp;
                 if (ImagingWorkstation.ImageListView.ipArray.Count == 1)
                 {
                     ImagingWorkstation.ImageListView.useIp = ImagingWorkstation.ImageListView.ipArray[0];
