@@ -1,25 +1,25 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
-using System.Web.Script.Serialization;
+using CydaBex.baseForm;
+using CydaBex.Entity;
 using ExchangeServer;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace ExchangeServerTests
 {
-    /// <summary>An exchange stand-in on a free 127.0.0.1 port, with a few HTTP helpers.</summary>
+    /// <summary>An exchange stand-in on a free 127.0.0.1 port, with the client (BLLClass) pointed at it.</summary>
     public class Exchange : IDisposable
     {
         public readonly Server Server;
         public readonly string Url;
 
-        public Exchange(string clockAt = "2026-12-16 10:00")   // a Wednesday, inside trading hours
+        /// <param name="clockAt">server clock; null = the machine clock. The default is a Wednesday inside trading hours.</param>
+        public Exchange(string clockAt = "2026-12-16 10:00")
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -28,63 +28,42 @@ namespace ExchangeServerTests
             Server.SetClock(clockAt);
             Server = new Server(port, AppDomain.CurrentDomain.BaseDirectory);
             Url = "http://127.0.0.1:" + port;
+            EntityColAll.URIBLL = Url;
         }
 
-        public void Dispose() { Server.Dispose(); }
-
-        public static string Md5(string s)
+        public void Dispose()
         {
-            var sb = new StringBuilder();
-            foreach (var b in MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(s))) sb.Append(b.ToString("x2"));
-            return sb.ToString();
+            BLLClass.timePing.Stop();
+            BLLClass.timePingStream.Stop();
+            Server.Dispose();
         }
 
-        /// <summary>Form POST (or GET when body is null) as the client sends it; returns (status, body).</summary>
-        public Tuple<int, string> Call(string path, string body = null)
+        public static string Md5(string s) { return Security.EncryptMD5(s); }
+
+        /// <summary>Logs the client in as this account (BLLClass.Login, as the login window does).</summary>
+        public static void As(string user, string password = "123456")
+        {
+            BLLClass.Login(user, Md5(password), "test");
+            if (!ConstUser.Success) throw new Exception("login " + user + ": " + ConstUser.Msg);
+        }
+
+        /// <summary>Form POST as the client sends it; returns the HTTP status.</summary>
+        public int Status(string path, string body)
         {
             var req = (HttpWebRequest)WebRequest.Create(Url + path);
-            if (body != null)
-            {
-                var bytes = Encoding.UTF8.GetBytes(body);
-                req.Method = "POST";
-                req.ContentType = "application/x-www-form-urlencoded";
-                req.ContentLength = bytes.Length;
-                using (var s = req.GetRequestStream()) s.Write(bytes, 0, bytes.Length);
-            }
+            var bytes = Encoding.UTF8.GetBytes(body);
+            req.Method = "POST";
+            req.ContentType = "application/x-www-form-urlencoded";
+            req.ContentLength = bytes.Length;
+            using (var s = req.GetRequestStream()) s.Write(bytes, 0, bytes.Length);
             try
             {
-                using (var r = (HttpWebResponse)req.GetResponse()) return Tuple.Create((int)r.StatusCode, new StreamReader(r.GetResponseStream()).ReadToEnd());
+                using (var r = (HttpWebResponse)req.GetResponse()) return (int)r.StatusCode;
             }
             catch (WebException e)
             {
-                var r = (HttpWebResponse)e.Response;
-                return Tuple.Create((int)r.StatusCode, new StreamReader(r.GetResponseStream()).ReadToEnd());
+                return (int)((HttpWebResponse)e.Response).StatusCode;
             }
-        }
-
-        public static object Parse(string json) { return new JavaScriptSerializer().DeserializeObject(json); }
-        public Dictionary<string, object> Json(string path, string body = null) { return (Dictionary<string, object>)Parse(Call(path, body).Item2); }
-        public IList Array(string path, string body = null) { return (IList)Parse(Call(path, body).Item2); }
-
-        /// <summary>Logs in and returns "userId=..&amp;token=.." for private calls.</summary>
-        public string Login(int userId, string password)
-        {
-            var r = Json("/user/terminallogin.html", "userId=" + userId + "&password=" + Md5(password) + "&deviceId=t&versionCode=v2.0&clientType=PC");
-            return "userId=" + userId + "&token=" + r["token"];
-        }
-
-        public Tuple<int, string> Order(string auth, string side, int qty, decimal price, string symbol = "CY0001")
-        {
-            return Call("/exchange/private/order", auth + "&symbol=" + symbol + "&side=" + side + "&type=LIMIT&quantity=" + qty + "&price=" + price);
-        }
-
-        public decimal Money(string auth, string key) { return Convert.ToDecimal(Json("/exchange/private/userMoney", auth)[key]); }
-
-        public Dictionary<string, object> Position(string auth, string symbol = "CY0001")
-        {
-            foreach (Dictionary<string, object> p in Array("/exchange/private/userAsset", auth))
-                if ((string)p["productSymbol"] == symbol) return p;
-            return null;
         }
     }
 }
