@@ -430,9 +430,16 @@ namespace CydaBex
             foreach (System.Diagnostics.Process tempp in p)
             {
                 // ProcessName carries no ".exe" extension, so the bare name matches.
-                if (progressname.Contains(tempp.ProcessName))
+                try
                 {
-                    tempp.Kill();
+                    if (progressname.Contains(tempp.ProcessName))
+                    {
+                        tempp.Kill();
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    // The process ended after the list was taken.
                 }
             }
         }

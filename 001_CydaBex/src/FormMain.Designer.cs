@@ -171,7 +171,7 @@ namespace CydaBex
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(1200, 800);
+            this.ClientSize = new System.Drawing.Size(1050, 760);
             this.Controls.Add(this.panelCenter);
             this.Controls.Add(this.expandableSplitter1);
             this.Controls.Add(this.panelBottom);

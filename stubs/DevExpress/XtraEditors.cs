@@ -124,7 +124,7 @@ namespace DevExpress.XtraEditors
             Label label = new Label { Text = text, AutoSize = true, MaximumSize = new Size(420, 0), Margin = new Padding(0, 8, 0, 16) };
             table.Controls.Add(label, 1, 0);
 
-            FlowLayoutPanel buttonPanel = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.LeftToRight, Anchor = AnchorStyles.Right };
+            FlowLayoutPanel buttonPanel = new FlowLayoutPanel { AutoSize = true, WrapContents = false, FlowDirection = FlowDirection.LeftToRight, Anchor = AnchorStyles.Right };
             foreach (DialogResult result in ResultsOf(buttons))
             {
                 Button button = new Button { Text = Localizer.Active.GetLocalizedString(TextIdOf(result)), DialogResult = result, Name = "btn" + result };

@@ -144,6 +144,11 @@ namespace CydaBex.baseForm
             JavaScriptSerializer ser = new JavaScriptSerializer();
             ser.RegisterConverters(new JavaScriptConverter[] { new DynamicJsonConverter() });
             var jsonData = ser.Deserialize(json, typeof(object));
+            // Under Mono a top-level array comes back as an ArrayList; callers index it and read .Length.
+            if (jsonData is System.Collections.ArrayList)
+            {
+                return ((System.Collections.ArrayList)jsonData).ToArray();
+            }
             return jsonData;
         }
     }
