@@ -271,7 +271,9 @@ namespace DevExpress.XtraBars
             AutoSizeMode = AutoSizeMode.GrowAndShrink;
             Margin = new Padding(2);
             Padding = new Padding(4, 2, 4, 2);
+            ForeColor = SystemColors.ControlText;
             TextImageRelation = large ? TextImageRelation.ImageAboveText : TextImageRelation.ImageBeforeText;
+            TextAlign = large ? ContentAlignment.BottomCenter : ContentAlignment.MiddleCenter;
             MinimumSize = large ? new Size(56, 72) : new Size(0, 22);
             Cursor = Cursors.Hand;
             link.Item.Changed += Item_Changed;
@@ -343,6 +345,7 @@ namespace DevExpress.XtraBars
             this.item = item;
             Name = item.Name;
             AutoSize = true;
+            ForeColor = SystemColors.ControlText;
             Margin = new Padding(6, 4, 6, 0);
             item.Changed += Item_Changed;
             ShowItem();
@@ -498,6 +501,7 @@ namespace DevExpress.XtraBars.Ribbon
                     Height = 22,
                     Margin = new Padding(2, 1, 0, 0),
                     BackColor = page == SelectedPage ? Color.White : BackColor,
+                    ForeColor = SystemColors.ControlText,
                 };
                 header.FlatAppearance.BorderSize = page == SelectedPage ? 1 : 0;
                 header.Click += (s, e) => SelectedPage = target;
@@ -516,11 +520,13 @@ namespace DevExpress.XtraBars.Ribbon
 
         private Control CreateGroupPanel(RibbonPageGroup group)
         {
-            Panel panel = new Panel
+            FlowLayoutPanel panel = new FlowLayoutPanel
             {
                 Name = group.Name,
                 AutoSize = true,
                 AutoSizeMode = AutoSizeMode.GrowAndShrink,
+                FlowDirection = FlowDirection.TopDown,
+                WrapContents = false,
                 Margin = new Padding(2, 2, 6, 2),
                 BorderStyle = BorderStyle.FixedSingle,
             };
@@ -529,7 +535,7 @@ namespace DevExpress.XtraBars.Ribbon
                 AutoSize = true,
                 AutoSizeMode = AutoSizeMode.GrowAndShrink,
                 WrapContents = false,
-                Dock = DockStyle.Top,
+                Margin = Padding.Empty,
             };
             foreach (BarItemLink link in group.ItemLinks)
             {
@@ -543,7 +549,7 @@ namespace DevExpress.XtraBars.Ribbon
             panel.Controls.Add(row);
             if (!string.IsNullOrEmpty(group.Text))
             {
-                panel.Controls.Add(new Label { Text = group.Text, Dock = DockStyle.Bottom, TextAlign = ContentAlignment.MiddleCenter, Height = 16 });
+                panel.Controls.Add(new Label { Text = group.Text, AutoSize = true, ForeColor = SystemColors.ControlText, Anchor = AnchorStyles.None });
             }
             return panel;
         }
