@@ -131,7 +131,7 @@ namespace CydaBex
             }
         }
 
-        /// <summary>Subscribes the trade and depth handlers once and (re)opens the list and depth streams.</summary>
+        /// <summary>Subscribes the stream handlers once and (re)opens the list and depth streams.</summary>
         private void GetWebSocketList()
         {
             if (!feedsSubscribed)
@@ -139,6 +139,7 @@ namespace CydaBex
                 feedsSubscribed = true;
                 WebSocketHelper.CallBackEvent += new WebSocketHelper.CallBack(WebSocketHelper_CallBackEvent);
                 WebSocketHelper.CallBackDepthEvent += new WebSocketHelper.CallBack(WebSocketHelper_CallBackDepthEvent);
+                WebSocketHelper.CallBackPrivateEvent += new WebSocketHelper.CallBack(WebSocketHelper_CallBackPrivateEvent);
             }
             WebSocketHelper.CloseList();
             WebSocketHelper.ConnectList();
