@@ -284,14 +284,26 @@ namespace DevExpress.XtraBars
 
         private void Item_Changed(object sender, EventArgs e)
         {
-            if (IsDisposed) return;
-            if (InvokeRequired)
+            ShowOnUiThread(this, ShowItem);
+        }
+
+        /// <summary>Runs show on the control's thread; items may change from any thread.</summary>
+        internal static void ShowOnUiThread(Control control, MethodInvoker show)
+        {
+            if (control.IsDisposed) return;
+            if (!control.IsHandleCreated)
             {
-                BeginInvoke(new MethodInvoker(ShowItem));
+                show();
+                return;
             }
-            else
+            try
             {
-                ShowItem();
+                if (control.InvokeRequired) control.BeginInvoke(show);
+                else show();
+            }
+            catch (InvalidOperationException)
+            {
+                // the window went away meanwhile
             }
         }
 
@@ -353,9 +365,7 @@ namespace DevExpress.XtraBars
 
         private void Item_Changed(object sender, EventArgs e)
         {
-            if (IsDisposed) return;
-            if (InvokeRequired) BeginInvoke(new MethodInvoker(ShowItem));
-            else ShowItem();
+            BarItemButton.ShowOnUiThread(this, ShowItem);
         }
 
         private void ShowItem()
