@@ -215,7 +215,6 @@ namespace CydaBex.Kline
         {
             int n = dtAllMsg.Rows.Count;
             if (n == 0) return;
-            g.SmoothingMode = SmoothingMode.AntiAlias;
             foreach (IndEntity ie in indicators)
             {
                 ChartPanel p = Panel(ie.panelID);
@@ -229,6 +228,7 @@ namespace CydaBex.Kline
                 double v;
                 foreach (IndModel m in ie.ind.getData())
                 {
+                    g.SmoothingMode = m.type == "hist" ? SmoothingMode.None : SmoothingMode.AntiAlias;
                     if (m.type == "hist")
                     {
                         float y0 = GetValueYPixel(p, 0);
