@@ -51,6 +51,7 @@ namespace CydaBex.Kline
     /// </summary>
     public class ChartPanel
     {
+        private static readonly Font ScaleFont = new Font("宋体", 9f);
         public int PanelID { get; set; }
         public int VerticalPercent { get; set; }
         public Rectangle RectPanel { get; set; }
@@ -83,28 +84,28 @@ namespace CydaBex.Kline
         public Pen PanelBorder_Pen { get; set; } = new Pen(Color.FromArgb(70, 70, 70));
         public Pen Grid_Pen { get; set; } = new Pen(Color.FromArgb(50, 50, 50)) { DashStyle = DashStyle.Dash };
         public Pen CrossHair_Pen { get; set; } = new Pen(Color.FromArgb(200, 200, 200));
-        public Font TitleFont { get; set; } = new Font("宋体", 9f);
+        public Font TitleFont { get; set; } = ScaleFont;
         public Brush TitleFont_Brush { get; set; } = new SolidBrush(Color.FromArgb(207, 207, 207));
         public Pen XScalePen { get; set; } = new Pen(Color.FromArgb(90, 90, 90));
-        public Font CoordinateXFont { get; set; } = new Font("宋体", 9f);
+        public Font CoordinateXFont { get; set; } = ScaleFont;
         public Brush CoordinateXFont_Brush { get; set; } = new SolidBrush(Color.FromArgb(183, 183, 183));
         public Pen LeftScalePen { get; set; } = new Pen(Color.FromArgb(90, 90, 90));
-        public Font LeftYFont { get; set; } = new Font("宋体", 9f);
+        public Font LeftYFont { get; set; } = ScaleFont;
         public Brush LeftYFont_Brush { get; set; } = new SolidBrush(Color.FromArgb(183, 183, 183));
         public Pen RightScalePen { get; set; } = new Pen(Color.FromArgb(90, 90, 90));
-        public Font RightYFont { get; set; } = new Font("宋体", 9f);
+        public Font RightYFont { get; set; } = ScaleFont;
         public Brush RightYFont_Brush { get; set; } = new SolidBrush(Color.FromArgb(183, 183, 183));
         public Brush Xtip_Brush { get; set; } = new SolidBrush(Color.FromArgb(0, 0, 128));
         public Brush XTipFont_Brush { get; set; } = new SolidBrush(Color.White);
-        public Font XTipFont { get; set; } = new Font("宋体", 9f);
+        public Font XTipFont { get; set; } = ScaleFont;
         public Pen XTipFont_Pen { get; set; } = new Pen(Color.White);
         public Brush LeftyTip_Brush { get; set; } = new SolidBrush(Color.FromArgb(0, 0, 128));
         public Brush LeftyTipFont_Brush { get; set; } = new SolidBrush(Color.White);
-        public Font LeftyTipFont { get; set; } = new Font("宋体", 9f);
+        public Font LeftyTipFont { get; set; } = ScaleFont;
         public Pen LeftTipFont_Pen { get; set; } = new Pen(Color.White);
         public Brush RightyTip_Brush { get; set; } = new SolidBrush(Color.FromArgb(0, 0, 128));
         public Brush RightyTipFont_Brush { get; set; } = new SolidBrush(Color.White);
-        public Font RightyTipFont { get; set; } = new Font("宋体", 9f);
+        public Font RightyTipFont { get; set; } = ScaleFont;
         public Pen RightyTipFont_Pen { get; set; } = new Pen(Color.White);
     }
 
