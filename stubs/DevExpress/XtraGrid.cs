@@ -97,6 +97,7 @@ namespace DevExpress.XtraGrid
                 gridColumn.ReadOnly = !column.OptionsColumn.AllowEdit;
                 gridColumn.SortMode = column.OptionsColumn.AllowSort == DefaultBoolean.False ? DataGridViewColumnSortMode.NotSortable : DataGridViewColumnSortMode.Automatic;
                 gridColumn.DefaultCellStyle.Alignment = AlignmentOf(column.AppearanceCell.TextOptions.HAlignment);
+                gridColumn.DefaultCellStyle.Format = column.DisplayFormat.FormatString;
                 gridColumn.HeaderCell.Style.Alignment = AlignmentOf(column.AppearanceHeader.TextOptions.HAlignment);
                 grid.Columns.Add(gridColumn);
             }

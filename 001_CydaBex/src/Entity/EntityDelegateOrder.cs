@@ -19,5 +19,10 @@ namespace CydaBex.Entity
         public long TradeId { get; set; }
         public string timeInForce { get; set; }
         public string type { get; set; }
+
+        /// <summary>The order time (local), the side and the status as the deal area's grids show them.</summary>
+        public System.DateTime dTime { get { return CydaBex.baseForm.TimeHelper.Long2DateTime(time); } }
+        public string sideName { get { return side == "BUY" ? "买入" : side == "SELL" ? "卖出" : side; } }
+        public string statusName { get { return status == "NEW" ? "未成交" : status == "PARTIALLY_FILLED" ? "部分成交" : status == "FILLED" ? "已成交" : status; } }
     }
 }
