@@ -1077,7 +1077,8 @@ namespace ImagingWorkstation
                     mPrintMode = Int32.Parse(cameratype);
                     if (!this.IsWindowsXP())
                     {
-                        Print Container = new Print(myPictureBox, mPk_PtID, mPrintMode, mDoctor, mPatient);
+                        Printing Container = new Printing();
+                        Container.PrintingReport(myPictureBox, mPk_PtID, mPrintMode, mDoctor, mPatient.pt_Name);
                         Container.ShowDialog();
                     }
                     else

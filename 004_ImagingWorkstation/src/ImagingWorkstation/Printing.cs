@@ -219,6 +219,24 @@ namespace ImagingWorkstation
             reportViewer1.RefreshReport();
         }
 
+        /// <summary>
+        /// The image at the half size the program shows (the sizes above are of that size), 24-bit
+        /// as the whitening reads it.
+        /// </summary>
+        private static Bitmap HalfSize(MyPictureBox pb)
+        {
+            using (Image image = Image.FromFile(pb.fileRealPath.Replace('\\', Path.DirectorySeparatorChar)))
+            {
+                Bitmap half = new Bitmap(image.Width / 2, image.Height / 2, PixelFormat.Format24bppRgb);
+                using (Graphics g = Graphics.FromImage(half))
+                {
+                    g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High;
+                    g.DrawImage(image, new Rectangle(Point.Empty, half.Size));
+                }
+                return half;
+            }
+        }
+
         /*resize image which is used by clarity image*/
         public static Bitmap resizeBitmap(Image originBitmap, float iSize)
         {
@@ -368,7 +386,7 @@ namespace ImagingWorkstation
              {
                  case 1:                                 
                      string strFileResized = Path.Combine(Application.StartupPath, "1.jpg");
-                     Bitmap bmpNew = new Bitmap(mPbxArray[0].fileRealPath);
+                     Bitmap bmpNew = HalfSize(mPbxArray[0]);
 
                      ParamPath1 = new ReportParameter("ImgPath1",(mPbxArray[0].fileRealPath));
 
@@ -425,8 +443,8 @@ namespace ImagingWorkstation
                      string strFile1Resized = Path.Combine(Application.StartupPath, "1.jpg");
                      string strFile2Resized = Path.Combine(Application.StartupPath, "2.jpg");
 
-                     Bitmap bmpNew1 = new Bitmap(mPbxArray[0].fileRealPath);
-                     Bitmap bmpNew2 = new Bitmap(mPbxArray[1].fileRealPath);
+                     Bitmap bmpNew1 = HalfSize(mPbxArray[0]);
+                     Bitmap bmpNew2 = HalfSize(mPbxArray[1]);
 
                      Bitmap bmpResized1 =null;
                      try
@@ -629,8 +647,8 @@ namespace ImagingWorkstation
             int cnt = mPbxArray.Length;                                  
             string strFile1Resized = Path.Combine(Application.StartupPath, "1.jpg");
             string strFile2Resized = Path.Combine(Application.StartupPath, "2.jpg");
-            Bitmap bmpNew1 = new Bitmap(mPbxArray[0].fileRealPath);
-            Bitmap bmpNew2 = new Bitmap(mPbxArray[1].fileRealPath);
+            Bitmap bmpNew1 = HalfSize(mPbxArray[0]);
+            Bitmap bmpNew2 = HalfSize(mPbxArray[1]);
             Bitmap bmpResized1 = null;
             try
             {
@@ -823,7 +841,7 @@ namespace ImagingWorkstation
             //图像个数通过mPbxArray获取
             int cnt = mPbxArray.Length;
             string strFile1Resized = Path.Combine(Application.StartupPath, "1.jpg");
-            Bitmap bmpNew1 = new Bitmap(mPbxArray[0].fileRealPath);
+            Bitmap bmpNew1 = HalfSize(mPbxArray[0]);
             ReportParameter sdiagnose = new ReportParameter("ImageNote", sDiagnose);
             Bitmap bmpResized1 = null;
             try
