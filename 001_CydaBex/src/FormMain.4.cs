@@ -241,6 +241,7 @@ namespace CydaBex
                 ConstUser.PayPwd = user.PayPwd;
                 ConstUser.BuyerCommission = user.BuyerCommission;
                 ConstUser.ClientKind = user.ClientKind;
+                ConstUser.Mobile = user.Mobile;
             }
         }
 

@@ -112,7 +112,7 @@ namespace CydaBex
                                 }
                                 #endregion 
                                 #region 4.更新仓位
-                                updatePosition(o, e.qty, e.price, e.fee, "FILLED");
+                                updatePosition(o, e.qty, e.price, e.fee, "PARTIALLY_FILLED");
                                 System.Threading.Tasks.Task.Factory.StartNew(RefreshAllPostion);
                                 #endregion
 
@@ -140,6 +140,7 @@ namespace CydaBex
                                 e.price = lastPrice;
                                 e.fee = commission;
                                 e.productName = o.productName;
+                                e.TradeId = o.TradeId;
                                 e.TradeMoney = e.price * e.qty + e.fee;
                                 if (!CydaBex.Entity.EntityColAll.IsExsitDeal(e.TradeId, e.symbol))
                                 {

@@ -12,7 +12,7 @@ namespace CydaBex.DealForm
         public FrmDepositEdialog()
         {
             Text = "专属e账户";
-            StartPosition = FormStartPosition.CenterParent;
+            StartPosition = FormStartPosition.CenterScreen;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = ShowInTaskbar = false;
             BackColor = DealLayout.Back;

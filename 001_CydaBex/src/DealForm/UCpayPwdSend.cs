@@ -105,7 +105,7 @@ namespace CydaBex.DealForm
 
         private void lklblvocie_Click(object sender, EventArgs e)
         {
-            if (BLLClass.ResetPaymentPassword("", "", "", "1").Success == true)
+            if (BLLClass.ResetPaymentPassword("send", "", "", "1").Success == true)
             {
                 this.lblMessage.Text = "没有接到语音电话？";
                 if (this.timer1.Enabled == false)

@@ -47,7 +47,6 @@ namespace CydaBex.DealForm
                 int y = 8 + i * 24 + (i >= 5 ? 8 : 0);
                 DealLayout.Label(panelLeft, names[i], 290, y, 40);
                 this.lblBookPrice[i] = DealLayout.Label(panelLeft, "--", 330, y, 70);
-                this.lblBookPrice[i].ForeColor = i < 5 ? CydaBex.Entity.EntityColAll.ColorDown : CydaBex.Entity.EntityColAll.ColorUp;
                 this.lblBookQty[i] = DealLayout.Label(panelLeft, "--", 400, y, 60);
             }
             this.tabGrids = new TabControl { Dock = DockStyle.Fill, Name = "tabGrids" };

@@ -285,6 +285,9 @@ namespace CydaBex.DealForm
         private void SetLevel(int row, KeyValuePair<decimal, int>? level)
         {
             lblBookPrice[row].Text = level.HasValue ? level.Value.Key.ToString("0.00") : "--";
+            EntityCollection col = Collection();
+            decimal preClose = col == null ? 0 : col.PreClose;
+            lblBookPrice[row].ForeColor = !level.HasValue || level.Value.Key == preClose ? EntityColAll.ColorWhite : level.Value.Key > preClose ? EntityColAll.ColorUp : EntityColAll.ColorDown;
             lblBookQty[row].Text = level.HasValue ? level.Value.Value.ToString() : "--";
         }
     }

@@ -260,6 +260,7 @@ namespace CydaBex.baseForm
                 ConstUser.PayPwd = user.PayPwd;
                 ConstUser.BuyerCommission = user.BuyerCommission;
                 ConstUser.Mobile = user.Mobile;
+                ConstUser.ClientKind = user.ClientKind;
             }
           
             return isHaveUser;
