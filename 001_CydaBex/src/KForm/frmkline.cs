@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using CydaBex.baseForm;
 using CydaBex.Entity;
+using DevExpress.XtraEditors;
 using log4net;
 
 namespace CydaBex.KForm
@@ -24,8 +25,8 @@ namespace CydaBex.KForm
         private UCKline ucKline1;
         private Panel panelRight;
         private Panel panelChartBar;
-        private Button btnKline;
-        private Button btnDepth;
+        private SimpleButton btnKline;
+        private SimpleButton btnDepth;
         private Label lblName;
         private Label lblPrice;
         private Label lblChange;
@@ -54,38 +55,39 @@ namespace CydaBex.KForm
             this.ForeColor = EntityColAll.ColorWhite;
             this.Text = "frmkline";
 
-            this.panelRight = new Panel { Name = "panelRight", Dock = DockStyle.Right, Width = 280, BackColor = Color.FromArgb(40, 40, 40) };
-            this.lblName = NewLabel(this.panelRight, 8, 6, 264, 22, Color.FromArgb(246, 188, 1));
-            this.lblName.Font = new Font(this.Font.FontFamily, 11f, FontStyle.Bold);
-            this.lblPrice = NewLabel(this.panelRight, 8, 30, 110, 26, EntityColAll.ColorWhite);
-            this.lblPrice.Font = new Font(this.Font.FontFamily, 14f, FontStyle.Bold);
-            this.lblChange = NewLabel(this.panelRight, 120, 36, 150, 20, EntityColAll.ColorWhite);
-            int y = 62;
+            this.panelRight = new Panel { Name = "panelRight", Dock = DockStyle.Right, Width = 270, BackColor = Color.FromArgb(40, 40, 40) };
+            Panel panelQuote = new Panel { Dock = DockStyle.Top };
+            this.lblName = NewLabel(panelQuote, 6, 4, 258, 20, Color.FromArgb(246, 188, 1));
+            this.lblName.Font = new Font(this.Font.FontFamily, 10f, FontStyle.Bold);
+            this.lblPrice = NewLabel(panelQuote, 6, 24, 110, 24, EntityColAll.ColorWhite);
+            this.lblPrice.Font = new Font(this.Font.FontFamily, 13f, FontStyle.Bold);
+            this.lblChange = NewLabel(panelQuote, 118, 28, 150, 18, EntityColAll.ColorWhite);
+            int y = 50;
             for (int i = 0; i < infoNames.Length; i++)
             {
-                int x = i % 2 == 0 ? 8 : 142;
-                NewLabel(this.panelRight, x, y, 62, 18, gray).Text = infoNames[i];
-                this.lblInfo[i] = NewLabel(this.panelRight, x + 62, y, 68, 18, EntityColAll.ColorWhite);
+                int x = i % 2 == 0 ? 6 : 136;
+                NewLabel(panelQuote, x, y, 62, 18, gray).Text = infoNames[i];
+                this.lblInfo[i] = NewLabel(panelQuote, x + 62, y, 66, 18, EntityColAll.ColorWhite);
                 this.lblInfo[i].Name = "lblInfo" + i;
-                if (i % 2 == 1) y += 20;
+                if (i % 2 == 1) y += 18;
             }
-            y += 6;
+            y += 4;
             for (int i = 0; i < 10; i++)
             {
-                if (i == 5) y += 6;
-                NewLabel(this.panelRight, 8, y, 50, 18, gray).Text = levelNames[i];
-                this.lblLevelPrice[i] = NewLabel(this.panelRight, 70, y, 90, 18, EntityColAll.ColorWhite);
+                if (i == 5) y += 4;
+                NewLabel(panelQuote, 6, y, 50, 18, gray).Text = levelNames[i];
+                this.lblLevelPrice[i] = NewLabel(panelQuote, 70, y, 90, 18, EntityColAll.ColorWhite);
                 this.lblLevelPrice[i].Name = "lblLevelPrice" + i;
-                this.lblLevelQty[i] = NewLabel(this.panelRight, 170, y, 90, 18, Color.FromArgb(246, 188, 1));
+                this.lblLevelQty[i] = NewLabel(panelQuote, 170, y, 90, 18, Color.FromArgb(246, 188, 1));
                 this.lblLevelQty[i].Name = "lblLevelQty" + i;
                 this.lblLevelQty[i].TextAlign = ContentAlignment.MiddleRight;
-                y += 20;
+                y += 18;
             }
-            y += 6;
-            this.lblOuter = NewLabel(this.panelRight, 8, y, 90, 18, EntityColAll.ColorUp);
-            this.lblInner = NewLabel(this.panelRight, 98, y, 90, 18, EntityColAll.ColorDown);
-            this.lblNowVol = NewLabel(this.panelRight, 188, y, 90, 18, EntityColAll.ColorWhite);
-            y += 22;
+            panelQuote.Height = y + 2;
+            Panel panelDetail = new Panel { Dock = DockStyle.Top, Height = 22 };
+            this.lblOuter = NewLabel(panelDetail, 6, 2, 86, 18, EntityColAll.ColorUp);
+            this.lblInner = NewLabel(panelDetail, 94, 2, 86, 18, EntityColAll.ColorDown);
+            this.lblNowVol = NewLabel(panelDetail, 182, 2, 86, 18, EntityColAll.ColorWhite);
             this.listTrades = new ListView
             {
                 Name = "listTrades",
@@ -95,16 +97,16 @@ namespace CydaBex.KForm
                 BackColor = Color.FromArgb(40, 40, 40),
                 ForeColor = EntityColAll.ColorWhite,
                 BorderStyle = BorderStyle.None,
-                Location = new Point(4, y),
-                Size = new Size(272, 200),
-                Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right,
+                Dock = DockStyle.Fill,
             };
-            this.listTrades.Columns.Add("时间", 80);
+            this.listTrades.Columns.Add("时间", 90);
             this.listTrades.Columns.Add("价格", 90, HorizontalAlignment.Right);
             this.listTrades.Columns.Add("数量", 80, HorizontalAlignment.Right);
             this.panelRight.Controls.Add(this.listTrades);
+            this.panelRight.Controls.Add(panelDetail);
+            this.panelRight.Controls.Add(panelQuote);
 
-            this.panelChartBar = new Panel { Dock = DockStyle.Top, Height = 26, BackColor = Color.FromArgb(45, 45, 45) };
+            this.panelChartBar = new Panel { Dock = DockStyle.Top, Height = 28, BackColor = Color.FromArgb(45, 45, 45) };
             this.btnKline = NewButton("btnKline", "K线图", 4);
             this.btnKline.Click += (s, e) => ShowDepth(false);
             this.btnDepth = NewButton("btnDepth", "深度图", 80);
@@ -124,18 +126,20 @@ namespace CydaBex.KForm
             return label;
         }
 
-        private Button NewButton(string name, string text, int x)
+        private SimpleButton NewButton(string name, string text, int x)
         {
-            Button btn = new Button { Name = name, Text = text, Location = new Point(x, 2), Size = new Size(72, 22), FlatStyle = FlatStyle.Flat, BackColor = Color.FromArgb(51, 51, 51) };
-            btn.FlatAppearance.BorderColor = Color.FromArgb(73, 73, 73);
+            SimpleButton btn = new SimpleButton { Name = name, Text = text, Location = new Point(x, 2), Size = new Size(72, 24), AllowFocus = false };
+            btn.Appearance.BackColor = Color.FromArgb(51, 51, 51);
+            btn.Appearance.BorderColor = Color.FromArgb(73, 73, 73);
+            btn.ButtonStyle = DevExpress.XtraEditors.Controls.BorderStyles.Simple;
             this.panelChartBar.Controls.Add(btn);
             return btn;
         }
 
         private void SetChartButtons()
         {
-            btnKline.ForeColor = isDepth ? Color.FromArgb(183, 183, 183) : Color.FromArgb(108, 189, 255);
-            btnDepth.ForeColor = isDepth ? Color.FromArgb(108, 189, 255) : Color.FromArgb(183, 183, 183);
+            btnKline.Appearance.ForeColor = isDepth ? Color.FromArgb(183, 183, 183) : Color.FromArgb(108, 189, 255);
+            btnDepth.Appearance.ForeColor = isDepth ? Color.FromArgb(108, 189, 255) : Color.FromArgb(183, 183, 183);
         }
 
         /// <summary>Runs the action on the UI thread; false when the window is gone.</summary>
@@ -332,15 +336,17 @@ namespace CydaBex.KForm
             ucKline1.AddOpenOrder(orders);
         }
 
-        /// <summary>Fits the ticker to the height left and the right panel to the width.</summary>
+        /// <summary>Fits the ticker's columns to its width.</summary>
         public void RefreshSize()
         {
             if (!OnUi(RefreshSize))
             {
                 return;
             }
-            panelRight.Width = Math.Max(280, Width / 5);
-            listTrades.Size = new Size(panelRight.Width - 8, Math.Max(60, panelRight.Height - listTrades.Top - 4));
+            int width = listTrades.ClientSize.Width - 4;
+            listTrades.Columns[0].Width = width * 36 / 100;
+            listTrades.Columns[1].Width = width * 34 / 100;
+            listTrades.Columns[2].Width = width - listTrades.Columns[0].Width - listTrades.Columns[1].Width;
         }
     }
 }

@@ -49,7 +49,24 @@ namespace CydaBex.baseForm
             new Column("总市值(万)", 100, c => c.MarketValue.ToString("0.00")),
         };
 
-        private DataGridView gridControl1;
+        /// <summary>A grid that leaves Enter to the main window (it opens the chart) instead of moving down a row.</summary>
+        private class ListGrid : DataGridView
+        {
+            protected override bool ProcessDialogKey(Keys keyData)
+            {
+                return (keyData & Keys.KeyCode) == Keys.Enter ? false : base.ProcessDialogKey(keyData);
+            }
+
+            protected override void OnKeyDown(KeyEventArgs e)
+            {
+                if (e.KeyCode != Keys.Enter)
+                {
+                    base.OnKeyDown(e);
+                }
+            }
+        }
+
+        private ListGrid gridControl1;
         private Label lblAll;
         private Label lblCollection;
         private ContextMenuStrip menuPortfolio;
@@ -79,7 +96,7 @@ namespace CydaBex.baseForm
         private void InitializeComponent()
         {
             Color back = Color.FromArgb(35, 35, 35);
-            this.gridControl1 = new DataGridView();
+            this.gridControl1 = new ListGrid();
             this.lblAll = new Label();
             this.lblCollection = new Label();
             this.menuPortfolio = new ContextMenuStrip();
@@ -127,17 +144,17 @@ namespace CydaBex.baseForm
             this.gridControl1.DefaultCellStyle.SelectionBackColor = Color.FromArgb(73, 73, 73);
             this.gridControl1.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
             this.gridControl1.RowTemplate.Height = 24;
+            this.gridControl1.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
             this.gridControl1.ContextMenuStrip = this.menuPortfolio;
             foreach (Column column in columns)
             {
-                this.gridControl1.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = column.Caption, Width = column.Width, SortMode = DataGridViewColumnSortMode.NotSortable });
+                this.gridControl1.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = column.Caption, FillWeight = column.Width, SortMode = DataGridViewColumnSortMode.NotSortable });
             }
             this.gridControl1.CellValueNeeded += gridControl1_CellValueNeeded;
             this.gridControl1.CellFormatting += gridControl1_CellFormatting;
             this.gridControl1.CurrentCellChanged += gridControl1_CurrentCellChanged;
             this.gridControl1.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) GridViewEnter(); };
             this.gridControl1.CellMouseDown += gridControl1_CellMouseDown;
-            this.gridControl1.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) e.Handled = true; };
 
             this.BackColor = back;
             this.Controls.Add(this.gridControl1);
@@ -247,6 +264,7 @@ namespace CydaBex.baseForm
             if (caption == "名称" || caption == "代码")
             {
                 e.CellStyle.ForeColor = Color.FromArgb(246, 188, 1);
+                e.CellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
             }
             else if (caption == "最新" || caption == "涨跌" || caption == "涨幅")
             {
@@ -261,6 +279,7 @@ namespace CydaBex.baseForm
             {
                 e.CellStyle.ForeColor = ColorOf(c, caption == "今开" ? c.Open : caption == "最高" ? c.High : c.Low);
             }
+            e.CellStyle.SelectionForeColor = e.CellStyle.ForeColor;
         }
 
         private static Color ColorOf(EntityCollection c, decimal price)
