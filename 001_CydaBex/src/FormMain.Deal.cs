@@ -35,6 +35,7 @@ namespace CydaBex
             frmLock = new FrmLogin2();
             frmLock.TopLevel = false;
             frmLock.FormBorderStyle = FormBorderStyle.None;
+            frmLock.StartPosition = FormStartPosition.Manual;
             frmLock.Controls["lblTitle"].Text = "交易已锁定，请输入密码解锁";
             frmLock.Controls["txtUser"].Text = ConstUser.UserID.ToString();
             ((TextBox)frmLock.Controls["txtUser"]).ReadOnly = true;

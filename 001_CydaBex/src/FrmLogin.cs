@@ -73,10 +73,25 @@ namespace CydaBex
     {
         public event CallBackDelegate CallBackEvent;
 
+        /// <summary>A failed login clears ConstUser.Success; the account logged in before stays
+        /// logged in when this closes without a login.</summary>
+        private readonly bool wasLoggedIn = ConstUser.Success;
+        private bool loggedIn;
+
         protected override void OnLoggedIn()
         {
+            loggedIn = true;
             CallBackEvent?.Invoke();
             this.Close();
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            if (!loggedIn)
+            {
+                ConstUser.Success = wasLoggedIn;
+            }
+            base.OnFormClosed(e);
         }
     }
 }
