@@ -90,8 +90,8 @@ namespace CydaBex
                                 }
                                 #endregion
                                 #region//触发线程
-                                decimal bidMax = EntityColAll.DicBid.Keys.Max();//买深度最高价
-                                decimal aksMin = EntityColAll.DicAsk.Keys.Min();//卖深度最低价
+                                decimal bidMax = EntityColAll.DicBid.Keys.DefaultIfEmpty(decimal.MinValue).Max();//买深度最高价
+                                decimal aksMin = EntityColAll.DicAsk.Keys.DefaultIfEmpty(decimal.MaxValue).Min();//卖深度最低价
                                
                                 if (bidMax >= aksMin)
                                 {

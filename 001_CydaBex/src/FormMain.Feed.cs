@@ -77,18 +77,17 @@ namespace CydaBex
             RefreshDealBuyColName();
         }
 
-        /// <summary>Depth and today's trades of the focused symbol, then the chart and depth views.</summary>
+        /// <summary>Depth stream, book and today's trades of the focused symbol, then the chart and depth views.</summary>
         private void ChartWithDepth()
         {
             if (string.IsNullOrEmpty(WebSocketHelper.Symbol))
             {
                 return;
             }
+            // the depth stream follows the symbol before the book is loaded again
+            WebSocketHelper.ConnectDepth();
             BLLClass.GetDepth();
-            lock (EntityColAll.ListTodayTrade)
-            {
-                BLLClass.GetTodayTrades();
-            }
+            BLLClass.GetTodayTrades();
             if (!EntityColAll.IsList && frmkline != null)
             {
                 frmkline.RefreshDepth();
