@@ -263,6 +263,12 @@ namespace CydaBex.DealForm
         public void RefreshDepth()
         {
             if (DealGrid.OnUi(this, RefreshDepth)) return;
+            EntityCollection focused = FormMain.FocusedCollection;
+            if (focused != null && focused.Symbol != symbol)
+            {
+                // The book comes for a newly focused symbol: the form follows it.
+                RefreshSymbolName();
+            }
             List<KeyValuePair<decimal, int>> asks, bids;
             lock (EntityColAll.DicBid)
             {
