@@ -232,17 +232,17 @@ namespace ImagingTests
                 });
                 Assert.Equal("new", doctors.GetPassword("Li"));
 
-                // deleting asks the logged-in doctor's password
-                foreach (string pwd in new[] { "new", "123456" })
+                // deleting asks the logged-in doctor's password; the logged-in doctor stays
+                foreach (Tuple<int, string> step in new[] { Tuple.Create(1, "new"), Tuple.Create(0, "123456"), Tuple.Create(1, "123456") })
                 {
-                    list.Items[1].Selected = true;
+                    list.Items[step.Item1].Selected = true;
                     With<frmPwd>(() => Ui.Call(admin, "btnDelete_Click", null, EventArgs.Empty), fp =>
                     {
-                        Control<TextBox>(fp, "txtPwd").Text = pwd;
+                        Control<TextBox>(fp, "txtPwd").Text = step.Item2;
                         Control<Button>(fp, "btnOK").PerformClick();
                     });
                 }
-                Assert.Equal(new[] { "不允许删除最后一个医生用户！", "无效的医生姓名！", "医生姓名过长！", "医生姓名过长！", "两次密码输入不一致！", "原始密码不正确！", "密码不正确！" }, boxes.Texts);
+                Assert.Equal(new[] { "不允许删除最后一个医生用户！", "无效的医生姓名！", "医生姓名过长！", "医生姓名过长！", "两次密码输入不一致！", "原始密码不正确！", "密码不正确！", "不允许删除登录用户!" }, boxes.Texts);
             }
             Assert.Equal(new[] { "admin" }, names());
             Assert.Null(doctors.GetPassword("Li"));
