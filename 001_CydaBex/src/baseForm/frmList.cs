@@ -153,7 +153,7 @@ namespace CydaBex.baseForm
             this.gridControl1.CellValueNeeded += gridControl1_CellValueNeeded;
             this.gridControl1.CellFormatting += gridControl1_CellFormatting;
             this.gridControl1.CurrentCellChanged += gridControl1_CurrentCellChanged;
-            this.gridControl1.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) GridViewEnter(); };
+            this.gridControl1.CellDoubleClick += gridControl1_CellDoubleClick;
             this.gridControl1.CellMouseDown += gridControl1_CellMouseDown;
 
             this.BackColor = back;
@@ -307,6 +307,15 @@ namespace CydaBex.baseForm
             {
                 SelectRow(e.RowIndex);
                 FormMain.Instance.AssetChanged(rows[e.RowIndex].Symbol);
+            }
+        }
+
+        private void gridControl1_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex >= 0 && e.RowIndex < rows.Length)
+            {
+                SelectRow(e.RowIndex);
+                GridViewEnter();
             }
         }
 
