@@ -209,7 +209,7 @@ namespace CydaBex.baseForm
             }
             try
             {
-                rows = (isCollection ? EntityColAll.ListPortfoliosCollection : EntityColAll.ListCollection).ToArray();
+                rows = (isCollection ? EntityColAll.ListPortfoliosCollection : EntityColAll.ListCollection).ToArray().Where(x => x != null).ToArray();
             }
             catch (ArgumentException)
             {
