@@ -42,6 +42,8 @@ namespace CydaBexTests
         {
             Ui.Answer("btnYes", () => main.Close());
             Exchange.StopClientTimers();
+            // The program ends with its main window; the tests after this one go on without it.
+            FormMain.Instance = null;
         }
 
         private static T F<T>(object owner, string name) { return Ui.Field<T>(owner, name); }
@@ -288,18 +290,21 @@ namespace CydaBexTests
         private static string AddAccount(FormMain main, string user, string password)
         {
             string msg = null;
+            Exception error = null;
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                FrmLogin2 add = Application.OpenForms.OfType<FrmLogin2>().FirstOrDefault(f => f.Visible);
+                FrmLogin2 add = Application.OpenForms.OfType<FrmLogin2>().FirstOrDefault(f => f.Visible && f.Modal);
                 if (add == null) return;
                 timer.Stop();
-                msg = Ui.LogIn(add, user, password);
+                try { msg = Ui.LogIn(add, user, password); }
+                catch (Exception ex) { error = ex; }
                 if (!add.IsDisposed) add.Close();
             };
             timer.Start();
             F<ToolStripMenuItem>(main, "tsLogin").PerformClick();
             timer.Dispose();
+            if (error != null) throw error;
             return msg;
         }
 
