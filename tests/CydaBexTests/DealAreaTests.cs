@@ -44,6 +44,7 @@ namespace CydaBexTests
             Exchange.StopClientTimers();
             // The program ends with its main window; the tests after this one go on without it.
             FormMain.Instance = null;
+            EntityColAll.IsLockedDeal = false;
         }
 
         private static T F<T>(object owner, string name) { return Ui.Field<T>(owner, name); }

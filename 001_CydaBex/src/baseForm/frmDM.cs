@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using CydaBex.DealForm;
+using CydaBex.Entity;
 
 namespace CydaBex.baseForm
 {
@@ -42,6 +43,11 @@ namespace CydaBex.baseForm
             if (this.InvokeRequired)
             {
                 this.Invoke(new Action<string>(CreateForm), nodeName);
+                return;
+            }
+            if (EntityColAll.IsLockedDeal)
+            {
+                // F1/F2 while locked: the deal area stays as the user left it.
                 return;
             }
             Form form;
