@@ -445,7 +445,7 @@ namespace ImagingWorkstation
                 }
                 catch (SocketException se)
                 {
-                    if (se.ErrorCode == 10060)
+                    if (se.ErrorCode == 10060 || se.ErrorCode == 10035)// a receive timeout: 10060 on Windows, 10035 (WouldBlock) under Mono
                         continue;
                     else
                         break;

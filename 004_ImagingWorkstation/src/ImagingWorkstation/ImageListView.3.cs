@@ -370,9 +370,22 @@ namespace ImagingWorkstation
                     }
 
                     addedPb.mEyeType = GetEyeType(fileName);
+                    image.ig_FileName = Path.GetFileName(fileName);
+                    image.ig_RelativePath = fileName;
+                    image.ig_Eyetype = addedPb.mEyeType;
+                    image.ig_ArchiveDate = addedPb.MArchiveDate;
+                    image.ig_ImageNote = "";
                     flowLayoutPanel1.Invoke(new MethodInvoker(() =>
                     {
-                        flowLayoutPanel1.Controls.Add(addedPb);
+                        lock (imageListLock)
+                        {
+                            if (mAddedImagesList == null)
+                            {
+                                mAddedImagesList = new List<IMAGE>();
+                            }
+                            mAddedImagesList.Add(image);
+                            flowLayoutPanel1.Controls.Add(addedPb);
+                        }
                     }));
 
 

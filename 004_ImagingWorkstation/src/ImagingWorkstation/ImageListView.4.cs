@@ -84,10 +84,8 @@ namespace ImagingWorkstation
                         selectWifi sw = new selectWifi();
                         sw.StartPosition = FormStartPosition.CenterScreen;
                         sw.Run();
-                        if (sw.ShowDialog() == DialogResult.Cancel)
-                        { 
-                            ConnectWifi();//适应于服务器设置的wifi静态IP
-                        }
+                        sw.ShowDialog();
+                        ConnectWifi();//OK: the device picked; Cancel: useIp as it stands (适应于服务器设置的wifi静态IP)
                     }
                     else
                     {
@@ -199,6 +197,7 @@ namespace ImagingWorkstation
                             if (socketState == 1)
                             {
                                 socketState = 0;
+                                if (!bWifiEnabled) break;//closed by Stop (CloseWifiConnection): no message
                                 bWifiEnabled = false;
                                 if (wifiClient != null)
                                 {
@@ -223,8 +222,10 @@ namespace ImagingWorkstation
                         }
                         Action<string> updateMsg = (a) =>
                         {
+                            LoadWifiImportedImage(a);
                         };
-                        updateMsg.BeginInvoke(msgStr, null, null);
+                        if (ret)
+                            BeginInvoke(updateMsg, msgStr);
                     }
                 }
 

@@ -636,6 +636,7 @@ namespace ImagingWorkstation
             this.barBtnSelectWifi.Caption = wifi;
             System.Drawing.Bitmap bitmap = new Bitmap("wifi.png");
             this.barBtnSelectWifi.LargeGlyph = bitmap;
+            this.btnSync.Enabled = true;
         }
         /// <summary>
         /// 查询相应id的病人信息

@@ -7,8 +7,8 @@ using NativeWifi;
 namespace ManagedWiFi
 {
     /// <summary>
-    /// Lists the wireless networks of this computer's WLAN interfaces; choosing one shows it as
-    /// the connection on the owning main screen (ImageListView.SetWifiLabel).
+    /// Lists the wireless networks of this computer's WLAN interfaces; choosing one connects the
+    /// interface to it and shows it as the connection on the owning main screen (ImageListView.SetWifiLabel).
     /// </summary>
     public class frmWifiList : Form
     {
@@ -49,6 +49,7 @@ namespace ManagedWiFi
                     ListViewItem item = new ListViewItem(ssid);
                     item.SubItems.Add(network.wlanSignalQuality + "%");
                     item.SubItems.Add(connected ? (english ? "Connected" : "已连接") : "");
+                    item.Tag = new object[] { wlanIface, network.profileName };
                     lvNetworks.Items.Add(item);
                 }
             }
@@ -60,6 +61,8 @@ namespace ManagedWiFi
             {
                 return;
             }
+            object[] choice = (object[])lvNetworks.SelectedItems[0].Tag;
+            ((WlanClient.WlanInterface)choice[0]).Connect(Wlan.WlanConnectionMode.Profile, Wlan.Dot11BssType.Any, (string)choice[1]);
             ImagingWorkstation.ImageListView owner = Owner as ImagingWorkstation.ImageListView;
             if (owner != null)
             {

@@ -30,6 +30,18 @@ namespace ImagingWorkstation.SystemConfig
         private void btnOK_Click(object sender, EventArgs e)
         {
             DateTime t = dtTime.Value;
+            // the device as frmWifiSet picks it: the user's choice of several, the only one, or the configured address
+            if (ImageListView.ipArray.Count > 1)
+            {
+                Wifi.selectWifi selectdialog = new Wifi.selectWifi();
+                selectdialog.StartPosition = FormStartPosition.CenterScreen;
+                selectdialog.Run();
+                selectdialog.ShowDialog();
+            }
+            else
+            {
+                ImageListView.useIp = ImageListView.ipArray.Count == 1 ? ImageListView.ipArray[0] : ImageListView.DefaultDeviceIp;
+            }
             Client clnt = Client.GetInstance(ImageListView.useIp);
             int ret = clnt.RTCTimeSyncREQ(0, t.Second, t.Minute, t.Hour, t.Day, t.Month, t.Year % 100);
             bool english = Language.getInstance().getLanguageState();

@@ -185,6 +185,7 @@ namespace ImagingWorkstation.SystemConfig
             int nret = 2;
             bool isAsync = false;
             nret = clnt.APConfigREQ(nWifiSetCmd, SSID, Pwd, Server_IP, Mask, Gateway);
+            ShowResult(nret);
             this.Close();
 
         }
@@ -233,7 +234,21 @@ namespace ImagingWorkstation.SystemConfig
             int nret = 2;
             bool isAsync = false;
             nret = clnt.APConfigREQ(nWifiSTSetCmd, SSID, Pwd, Server_IP, Mask, Gateway);
+            ShowResult(nret);
             this.Close();
+        }
+
+        /// <summary>Tells the user the device's answer: 1 accepted, otherwise refused or no answer.</summary>
+        private void ShowResult(int nret)
+        {
+            if (Language.getInstance().getLanguageState())
+            {
+                MessageBox.Show(nret == 1 ? "WiFi setting completed!" : "WiFi setting failed!");
+            }
+            else
+            {
+                MessageBox.Show(nret == 1 ? "WiFi设置成功！" : "WiFi设置失败！");
+            }
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
