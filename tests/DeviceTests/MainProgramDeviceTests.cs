@@ -123,11 +123,10 @@ namespace DeviceTests
         }
 
         // The main screen as the login opens it, shown, once its WLAN state is read. Unless the test
-        // listens for devices, UDP 20560 is held so that no device running elsewhere is discovered.
+        // listens for devices, a socket bound to UDP 20560 after the program's (under Mono the last
+        // one bound gets the datagrams) keeps devices running elsewhere from being discovered.
         void Open(bool discover = false)
         {
-            try { if (!discover) udp = new UdpClient(new IPEndPoint(IPAddress.Any, 20560)); }
-            catch (SocketException) { }
             string ssid = Environment.GetEnvironmentVariable("WLAN_SSID");
             view = new ImageListView("admin") { Owner = new Form() };
             view.Show();
@@ -135,6 +134,10 @@ namespace DeviceTests
             Until(() => Item("barBtnSelectWifi").Caption == state);
             Until(() => false, 1);
             Assert.Equal(state, Item("barBtnSelectWifi").Caption);
+            if (discover) return;
+            udp = new UdpClient(new IPEndPoint(IPAddress.Any, 20560));
+            ImageListView.ipArray.Clear();
+            ImageListView.nameArray.Clear();
         }
 
         Device StartDevice(string ip, string name, StringWriter log, int stopAfter = -1, bool refuse = false)
@@ -149,20 +152,18 @@ namespace DeviceTests
         [Fact]
         public void DiscoveredDevicesAreListedAndTheOnePickedSendsTheImages()
         {
-            // the program listens on UDP 20560: wait while another program holds it
-            Assert.True(Until(() => { try { new UdpClient(new IPEndPoint(IPAddress.Any, 20560)).Close(); return true; } catch (SocketException) { return false; } }, 120));
             Environment.SetEnvironmentVariable("WLAN_SSID", "Clinic");
             AddPatient(id, "Li");
             StringWriter logA = new StringWriter(), logB = new StringWriter();
-            StartDevice("127.0.0.2", "Cam-A", logA);
-            StartDevice("127.0.0.3", "Cam-B", logB);
+            StartDevice("127.0.0.12", "Cam-A", logA);
+            StartDevice("127.0.0.13", "Cam-B", logB);
             Open(true);
             // each device announces its name as the stand-in does
             Assert.True(Until(() =>
             {
-                foreach (string[] d in new[] { new[] { "127.0.0.2", "Cam-A" }, new[] { "127.0.0.3", "Cam-B" } })
-                    using (UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Parse(d[0]), 0)))
-                        udp.Send(Encoding.UTF8.GetBytes(d[1]), d[1].Length, new IPEndPoint(IPAddress.Loopback, 20560));
+                foreach (string[] d in new[] { new[] { "127.0.0.12", "Cam-A" }, new[] { "127.0.0.13", "Cam-B" } })
+                    using (UdpClient announce = new UdpClient(new IPEndPoint(IPAddress.Parse(d[0]), 0)))
+                        announce.Send(Encoding.UTF8.GetBytes(d[1]), d[1].Length, new IPEndPoint(IPAddress.Loopback, 20560));
                 Thread.Sleep(100);
                 return ImageListView.nameArray.Contains("Cam-A") && ImageListView.nameArray.Contains("Cam-B");
             }));
@@ -183,8 +184,8 @@ namespace DeviceTests
             view.btnSync_ItemClick(null, null);
             Assert.True(Until(() => Images() == 2));
             pick.Dispose();
-            Assert.Contains("Cam-A (127.0.0.2)", listed);
-            Assert.Contains("Cam-B (127.0.0.3)", listed);
+            Assert.Contains("Cam-A (127.0.0.12)", listed);
+            Assert.Contains("Cam-B (127.0.0.13)", listed);
             Assert.Contains("shoot for patient Li / ID " + id, logB.ToString());
             Assert.DoesNotContain("shoot", logA.ToString());
             Assert.Empty(Boxes());
@@ -194,9 +195,9 @@ namespace DeviceTests
         public void SyncShowsTheReceivedImagesAndSaveStoresThemWithTheRecord()
         {
             int pk = AddPatient(id, "Li");
-            StartDevice("127.0.0.4", "Cam", new StringWriter());
+            StartDevice("127.0.0.14", "Cam", new StringWriter());
             Open();
-            ImageListView.DefaultDeviceIp = "127.0.0.4";
+            ImageListView.DefaultDeviceIp = "127.0.0.14";
             Assert.True(Until(() => view.bWifiConnected && Item("btnSync").Enabled));
             view.btnSync_ItemClick(null, null);
             Assert.True(Until(() => Images() == 2));
@@ -218,9 +219,9 @@ namespace DeviceTests
         public void DeviceStoppingMidwayGivesTheMessage()
         {
             AddPatient(id, "Li");
-            StartDevice("127.0.0.4", "Cam", new StringWriter(), stopAfter: 1);
+            StartDevice("127.0.0.14", "Cam", new StringWriter(), stopAfter: 1);
             Open();
-            ImageListView.DefaultDeviceIp = "127.0.0.4";
+            ImageListView.DefaultDeviceIp = "127.0.0.14";
             Assert.True(Until(() => view.bWifiConnected));
             view.btnSync_ItemClick(null, null);
             Assert.True(Until(() => Boxes().Length > 0));
@@ -269,10 +270,10 @@ namespace DeviceTests
         public void DeviceWifiAndClockAreSetAndARefusalIsReported()
         {
             StringWriter log = new StringWriter(), refusing = new StringWriter();
-            StartDevice("127.0.0.5", "Cam", log);
-            StartDevice("127.0.0.6", "Old", refusing, refuse: true);
+            StartDevice("127.0.0.15", "Cam", log);
+            StartDevice("127.0.0.16", "Old", refusing, refuse: true);
             Open();
-            ImageListView.DefaultDeviceIp = "127.0.0.5";
+            ImageListView.DefaultDeviceIp = "127.0.0.15";
             WifiSet("btnOK_Click", "Clinic", "1234567");
             WifiSet("btnOK_Click", "Clinic", "12345678");
             WifiSet("btnST_Click", "Office", "87654321");
@@ -282,7 +283,7 @@ namespace DeviceTests
             Assert.Contains("sets STA WiFi: SSID Office, password 87654321", log.ToString());
             Assert.Contains("clock set to 00" + DateTime.Now.ToString("yy-MM-dd HH"), log.ToString());
 
-            ImageListView.DefaultDeviceIp = "127.0.0.6";
+            ImageListView.DefaultDeviceIp = "127.0.0.16";
             WifiSet("btnST_Click", "Office", "87654321");
             Call(new ImagingWorkstation.SystemConfig.frmTimeSync(), "btnOK_Click", null, EventArgs.Empty);
             Assert.Equal(new[] { "WiFi setting failed!", "Time sync failed!" }, Boxes().Skip(4));
@@ -311,8 +312,9 @@ namespace DeviceTests
             stdin.Lines.Add(id + "A");
             Assert.True(Until(() => Text("textBoxName") == "Alpha"));
             stdin.Lines.Add("Z0000000");
-            Assert.True(Until(() => Text("textBoxId") == "Z0000000", 5));
             Until(() => false, 1);
+            Assert.Empty(stdin.Lines);
+            Assert.Equal(id + "A", Text("textBoxId"));
             Assert.Equal("Alpha", Text("textBoxName"));
             Assert.Equal(id + "A", ((PATIENT)Get(view, "mPatient")).pt_PatientID);
             Assert.Empty(Boxes());

@@ -353,6 +353,11 @@ namespace ImagingWorkstation
                     }
                     else
                     {
+                        if (mPatient != null)
+                        {
+                            bScanned = false;
+                            textBoxId.Text = mPatient.pt_PatientID;//an unknown code leaves the patient shown as it is
+                        }
                         return;
                     }
 
