@@ -15,14 +15,14 @@ namespace Ping
         {
             if (args.Length == 0)
             {
-                Console.WriteLine("Usage: ping host");
+                Say("Usage: ping host");
                 return 1;
             }
             string host = args[args.Length - 1];
             int received = 0;
             try
             {
-                Console.WriteLine("Pinging " + host + " with 32 bytes of data:");
+                Say("Pinging " + host + " with 32 bytes of data:");
                 using (System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping())
                 {
                     for (int i = 0; i < 4; i++)
@@ -32,25 +32,28 @@ namespace Ping
                         if (reply.Status == IPStatus.Success)
                         {
                             received++;
-                            Console.WriteLine("Reply from " + reply.Address + ": bytes=32 time=" + reply.RoundtripTime + "ms");
+                            Say("Reply from " + reply.Address + ": bytes=32 time=" + reply.RoundtripTime + "ms");
                         }
                         else
                         {
-                            Console.WriteLine("Request failed: " + reply.Status);
+                            Say("Request failed: " + reply.Status);
                         }
                     }
                 }
-                Console.WriteLine("Packets: Sent = 4, Received = " + received + ", Lost = " + (4 - received));
-            }
-            catch (IOException)
-            {
-                // the caller closed our output without reading it
+                Say("Packets: Sent = 4, Received = " + received + ", Lost = " + (4 - received));
             }
             catch (PingException e)
             {
-                Console.WriteLine("Ping request could not find host " + host + ": " + e.Message);
+                Say("Ping request could not find host " + host + ": " + e.Message);
             }
             return received > 0 ? 0 : 1;
+        }
+
+        // The workstation closes our output without reading it: the pings go on regardless.
+        static void Say(string line)
+        {
+            try { Console.WriteLine(line); }
+            catch (IOException) { }
         }
     }
 }
