@@ -10,6 +10,14 @@ namespace ImagingWorkstation
         /// <summary>Device address used when no device has announced itself (Config.xml DeviceIp).</summary>
         public static string DefaultDeviceIp = "127.0.0.1";
 
+        /// <summary>The device lists start empty, so that the device dialogs also work before the main screen opens.</summary>
+        static ImageListView()
+        {
+            ipArray = new List<string>();
+            nameArray = new List<string>();
+            useIp = DefaultDeviceIp;
+        }
+
         /// <summary>
         /// Reads the settings of the main screen from Config.xml: the diagnosis labels of both
         /// languages and the default device address; starts the lists of devices found empty.
