@@ -17,6 +17,8 @@ namespace CydaBexTests
     /// <summary>The K-line chart (UCKline over ChartGraph): periods, live bars, indicators, depth, orders, zoom and scroll.</summary>
     public class ChartGraphTests
     {
+        public ChartGraphTests() { Ui.FreshStart(); }
+
         /// <summary>A ChartGraph whose keys and wheel a test can press.</summary>
         private class TestChart : ChartGraph
         {

@@ -19,11 +19,10 @@ namespace CydaBexTests
     {
         private const string Clock = "2030-01-02 10:00";
 
+        public DealAreaTests() { Ui.FreshStart(); }
+
         private static FormMain Open(FrmLogin login)
         {
-            // Feed handlers of the main windows of earlier tests would apply every message again.
-            foreach (string e in new[] { "CallBackEvent", "CallBackDepthEvent", "CallBackPrivateEvent" })
-                typeof(WebSocketHelper).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             login.Show();
             Assert.Null(Ui.LogIn(login, "100001", "123456"));
             FormMain main = FormMain.Instance;
@@ -42,9 +41,6 @@ namespace CydaBexTests
         {
             Ui.Answer("btnYes", () => main.Close());
             Exchange.StopClientTimers();
-            // The program ends with its main window; the tests after this one go on without it.
-            FormMain.Instance = null;
-            EntityColAll.IsLockedDeal = false;
         }
 
         private static T F<T>(object owner, string name) { return Ui.Field<T>(owner, name); }

@@ -17,19 +17,10 @@ namespace CydaBexTests
     {
         private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
+        public FeedTests() { Ui.FreshStart(); }
+
         private static FormMain LogIn(FrmLogin login)
         {
-            if (FormMain.Instance != null && !FormMain.Instance.IsDisposed)
-            {
-                Close(FormMain.Instance);
-            }
-            // a fresh start: no symbol, and no handler of an earlier test's main window on the streams
-            WebSocketHelper.Symbol = null;
-            FormMain.FocusedCollection = null;
-            foreach (string e in new[] { "CallBackEvent", "CallBackDepthEvent", "CallBackPrivateEvent" })
-            {
-                typeof(WebSocketHelper).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-            }
             login.Show();
             Ui.LogIn(login, "100001", "123456");
             FormMain main = FormMain.Instance;
@@ -40,15 +31,13 @@ namespace CydaBexTests
         private static bool Open(string stream, string symbol = null)
         {
             var ws = (WebSocketSharp.WebSocket)typeof(WebSocketHelper).GetField(stream, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            return ws != null && ws.ReadyState == WebSocketSharp.WebSocketState.Open && (symbol == null || ws.Url.Query.EndsWith(symbol));
+            return ws != null && ws.ReadyState == WebSocketSharp.WebSocketState.Open && (symbol == null || ws.Url.Query.Contains("symbol=" + symbol));
         }
 
         private static void Close(FormMain main)
         {
             Ui.Answer("btnYes", () => main.Close());
             Exchange.StopClientTimers();
-            // as after the program's end: no main window for the next test's login
-            FormMain.Instance = null;
         }
 
         private static frmList List(FormMain main) { return Ui.Field<frmList>(main, "frmList"); }
@@ -97,7 +86,8 @@ namespace CydaBexTests
         {
             Focus(main, symbol);
             Key(main, Keys.Enter);
-            Ui.Wait(() => Host(main) != null && Ui.Field<Label>(Host(main), "lblName").Text.Contains(symbol));
+            // the time-share loads in the background and opens the K-line stream last: a period clicked before would be undone
+            Ui.Wait(() => Host(main) != null && Ui.Field<Label>(Host(main), "lblName").Text.Contains(symbol) && Open("wsKline", symbol));
         }
 
         [Fact]
@@ -109,9 +99,10 @@ namespace CydaBexTests
                 FormMain main = LogIn(login);
                 Assert.Equal("--", Cell(main, "CY0002", "最新"));
                 Place(x, 100002, "CY0002", "BUY", 150, 32.37m);
-                Ui.Wait(() => Cell(main, "CY0002", "最新") == "32.37");
+                // the feed thread writes the row's fields one by one, the change rate last
+                Ui.Wait(() => Cell(main, "CY0002", "涨幅") == "0.06%");
+                Assert.Equal("32.37", Cell(main, "CY0002", "最新"));
                 Assert.Equal("0.02", Cell(main, "CY0002", "涨跌"));
-                Assert.Equal("0.06%", Cell(main, "CY0002", "涨幅"));
                 Assert.Equal("150", Cell(main, "CY0002", "成交量"));
                 Assert.Equal("150", Cell(main, "CY0002", "外盘"));
                 Close(main);

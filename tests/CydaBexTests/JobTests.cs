@@ -14,6 +14,8 @@ namespace CydaBexTests
 {
     public class JobTests
     {
+        public JobTests() { Ui.FreshStart(); }
+
         [Fact]
         public void Start_OpensTheLoginWindow()
         {
@@ -83,7 +85,7 @@ namespace CydaBexTests
                 Assert.Equal("隐藏", hide.Text);
 
                 // The 5 s ping: icon green while the server answers, grey while it is down.
-                Ui.Wait(() => !CydaBex.Entity.EntityColAll.IsNetClosed, 15);
+                Ui.Wait(() => BLLClass.timePing.Enabled && !CydaBex.Entity.EntityColAll.IsNetClosed, 15);
                 Color connected = Ui.NetIcon(main);
                 exchange.Dispose();
                 Ui.Wait(() => Ui.NetIcon(main) != connected, 15);

@@ -69,6 +69,36 @@ namespace CydaBexTests
             return Answer("btnOK", () => ((Button)login.Controls["btnLogin"]).PerformClick());
         }
 
+        /// <summary>The fewest busy pool threads seen: those of the test runner itself.</summary>
+        private static int idle = int.MaxValue;
+
+        /// <summary>The client's static state as at a fresh program start. What an earlier test's client still runs on
+        /// the thread pool (task chains, a timer tick) ends first, its calls to the UI answered; then its streams, timers
+        /// and main window are ended, each static field takes its default and the static initializers run again.</summary>
+        public static void FreshStart()
+        {
+            BLLClass.timePing.Stop();
+            BLLClass.timePingStream.Stop();
+            DateTime end = DateTime.Now.AddSeconds(10);
+            for (int quiet = 0; quiet < 10 && DateTime.Now < end; Thread.Sleep(20))
+            {
+                ThreadPool.GetMaxThreads(out int max, out int io);
+                ThreadPool.GetAvailableThreads(out int free, out io);
+                idle = Math.Min(idle, max - free);
+                quiet = max - free > idle ? 0 : quiet + 1;
+                Application.DoEvents();
+            }
+            foreach (Type t in new[] { typeof(CydaBex.FormMain), typeof(EntityColAll), typeof(ConstUser), typeof(WebSocketHelper), typeof(BLLClass) })
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsInitOnly && !f.IsLiteral))
+                {
+                    (f.GetValue(null) as IDisposable)?.Dispose();
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                }
+                t.TypeInitializer?.Invoke(null, null);
+            }
+        }
+
         public static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
