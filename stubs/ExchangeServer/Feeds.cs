@@ -1,11 +1,14 @@
 // Stands in for the exchange server's four websocket streams (websocket-sharp):
 //   /ws/list                          all-market "trade" events
 //   /ws/depth?symbol=S                "depthUpdate" and "trade" of one symbol
-//   /ws/kline?symbol=S&interval=I     "kline" of one symbol and interval (1m 5m 15m 30m 1h 1d 1w)
+//   /ws/kline?symbol=S&interval=I     "kline" of one symbol and interval (1m 5m 15m 30m 1h 1d 1w); a trading
+//                                     minute's 1m bar also when the minute begins
 //   /ws/user?listenKey=K              "executionReport" and "outboundAccountInfo" of the key's account
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
 using System.Web.Script.Serialization;
 using WebSocketSharp;
 using WebSocketSharp.Server;
@@ -39,11 +42,18 @@ namespace ExchangeServer
         }
     }
 
-    public class Feeds : IFeed
+    public class Feeds : IFeed, IDisposable
     {
         readonly HttpServer http;
         readonly Market m;
-        public Feeds(HttpServer http, Market m) { this.http = http; this.m = m; }
+        readonly Timer timer;
+        long minute;
+        public Feeds(HttpServer http, Market m)
+        {
+            this.http = http;
+            this.m = m;
+            timer = new Timer(MinuteTick, null, 1000, 1000);
+        }
 
         public static string F2(decimal x) { return x.ToString("0.00", CultureInfo.InvariantCulture); }
         public static string Json(object o) { return new JavaScriptSerializer { MaxJsonLength = int.MaxValue }.Serialize(o); }
@@ -74,11 +84,14 @@ namespace ExchangeServer
             foreach (var s in On("/ws/depth").Where(x => x.Symbol == p.symbol)) s.Push(msg);
         }
 
-        public void Kline(Product p, Trade t)
+        public void Kline(Product p, Trade t) { Kline(p, t.time, Market.Intervals); }
+
+        /// <summary>Sends the bar holding the time ms to the symbol's kline sessions of the given intervals.</summary>
+        void Kline(Product p, long ms, string[] intervals)
         {
-            foreach (var g in On("/ws/kline").Where(x => x.Symbol == p.symbol && Market.Intervals.Contains(x.Interval)).GroupBy(x => x.Interval))
+            foreach (var g in On("/ws/kline").Where(x => x.Symbol == p.symbol && intervals.Contains(x.Interval)).GroupBy(x => x.Interval))
             {
-                var start = Clock.Ms(Market.BarStart(Clock.Local(t.time), g.Key));
+                var start = Clock.Ms(Market.BarStart(Clock.Local(ms), g.Key));
                 var b = m.Bars(p, g.Key).LastOrDefault(x => x.t == start);
                 if (b == null) continue;
                 var msg = Json(new
@@ -89,6 +102,22 @@ namespace ExchangeServer
                 foreach (var s in g) s.Push(msg);
             }
         }
+
+        /// <summary>Each second: when a new trading minute has begun, its 1m bar goes out even without a trade.</summary>
+        void MinuteTick(object state)
+        {
+            lock (m.Sync)
+            {
+                var now = Clock.Now;
+                var start = Clock.Ms(Market.BarStart(now, "1m"));
+                if (start == minute) return;
+                minute = start;
+                if (Clock.InSession(now))
+                    foreach (var p in m.products) Kline(p, start, new[] { "1m" });
+            }
+        }
+
+        public void Dispose() { timer.Dispose(); }
 
         public void Execution(Order o, string execType, Trade t, decimal fee)
         {

@@ -486,11 +486,37 @@ namespace ExchangeServer
             return res;
         }
 
+        /// <summary>The 1m bars with one bar for each trading minute of the server's day up to its clock:
+        /// a minute without trades is a flat bar at the last price with volume 0.</summary>
+        static List<Bar> Minutes(Product p)
+        {
+            var res = new List<Bar>();
+            var now = Clock.Now;
+            var t = now.Date.AddHours(9.5);
+            Action<long> flatUpTo = end =>
+            {
+                for (; t <= now && Clock.Ms(t) < end; t = t.AddMinutes(1))
+                    if (Clock.InSession(t) && res.Count > 0)
+                    {
+                        var c = res.Last().c;
+                        res.Add(new Bar { t = Clock.Ms(t), o = c, h = c, l = c, c = c });
+                    }
+            };
+            foreach (var b in p.bars1m)
+            {
+                flatUpTo(b.t);
+                if (Clock.Ms(t) == b.t) t = t.AddMinutes(1);
+                res.Add(b);
+            }
+            flatUpTo(long.MaxValue);
+            return res;
+        }
+
         public List<Bar> Bars(Product p, string interval)
         {
             switch (interval)
             {
-                case "1m": return p.bars1m;
+                case "1m": return Minutes(p);
                 case "5m": case "15m": case "30m": case "1h": return Group(p.bars1m, interval);
                 case "1d": return p.daysBars.Concat(Group(p.bars1m, "1d")).ToList();
                 case "1w": return Group(Bars(p, "1d"), "1w");

@@ -43,7 +43,11 @@ namespace ExchangeServer
             http.Start();
         }
 
-        public void Dispose() { http.Stop(); }
+        public void Dispose()
+        {
+            ((Feeds)Market.Feed).Dispose();
+            http.Stop();
+        }
 
         /// <summary>Moves the server clock so that it reads the given time now ("HH:mm" keeps today's date).</summary>
         public static void SetClock(string at)

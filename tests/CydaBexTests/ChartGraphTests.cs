@@ -135,6 +135,35 @@ namespace CydaBexTests
         }
 
         [Fact]
+        public void TimeShare_EachTradeInItsOwnMinute_AndANewMinuteMovesTheLineOn()
+        {
+            using (var x = new Exchange("2030-01-02 10:08"))
+            using (var form = new Form())
+            {
+                Trade(x, 9.14m);
+                ExchangeServer.Server.SetClock("2030-01-02 10:11");
+                Trade(x, 9.14m);
+                UCKline uc = NewKline(form);
+                ChartGraph chart = Ui.Field<ChartGraph>(uc, "chartGraph1");
+                uc.changeToLine();
+                int rows = BLLClass.GetKlines(null, "line", "1m", "CY0001").Count;
+                Ui.Wait(() => chart.dtAllMsg.Rows.Count == rows && KlineStreamOpen());
+                ExchangeServer.Server.SetClock("2030-01-02 10:12");
+                Ui.Wait(() => { lock (chart.refresh_lock) return chart.dtAllMsg.Rows.Count == rows + 1; });
+                Assert.Equal("0", chart.dtAllMsg.Rows[rows]["VOL"].ToString());
+                Assert.Equal("9.14", chart.dtAllMsg.Rows[rows]["CLOSE"].ToString());
+
+                // After the close the time-share starts at the day's 09:30: slot i is minute i of the 240.
+                ExchangeServer.Server.SetClock("2030-01-02 15:30");
+                uc.changeToLine();
+                Ui.Wait(() => chart.dtAllMsg.Rows.Count == 240);
+                Assert.Equal(new[] { "10", "0", "0", "10", "0" }, Enumerable.Range(38, 5).Select(i => chart.dtAllMsg.Rows[i]["VOL"].ToString()));
+                WebSocketHelper.CloseKline();
+                uc.Dispose();
+            }
+        }
+
+        [Fact]
         public void EachIndicatorButton_DrawsItsOwnComputation_OnItsPanel()
         {
             using (var x = new Exchange("09:00"))

@@ -174,6 +174,21 @@ namespace CydaBexTests
         }
 
         [Fact]
+        public void Deposit_OutsideDepositHours_StaysOnTheFirstStep()
+        {
+            using (new Exchange("2030-01-02 16:00"))
+            using (var login = new FrmLogin())
+            {
+                FormMain main = Open(login);
+                main.frmDM.SetNode("NFDepoit");
+                frmDepoit deposit = main.frmDM.frmDepoit;
+                Assert.Equal("非常抱歉！当前时间不允许出入金，我们的出入金时间为工作日9:00-15:00", Click(F<UCDepoitFirst>(deposit, "ucFirst"), "btn_sure"));
+                Assert.False(F<Panel>(deposit, "panelSecond").Visible);
+                Close(main);
+            }
+        }
+
+        [Fact]
         public void ChangeLoginPassword_LocksUntilTheNewOne_ChangeFundPassword_EachCheckGivesItsMessage()
         {
             using (var exchange = new Exchange(Clock))
