@@ -490,25 +490,16 @@ namespace ExchangeServer
         /// a minute without trades is a flat bar at the last price with volume 0.</summary>
         static List<Bar> Minutes(Product p)
         {
-            var res = new List<Bar>();
+            var res = p.bars1m.ToList();
             var now = Clock.Now;
-            var t = now.Date.AddHours(9.5);
-            Action<long> flatUpTo = end =>
+            for (var t = now.Date.AddHours(9.5); t <= now; t = t.AddMinutes(1))
             {
-                for (; t <= now && Clock.Ms(t) < end; t = t.AddMinutes(1))
-                    if (Clock.InSession(t) && res.Count > 0)
-                    {
-                        var c = res.Last().c;
-                        res.Add(new Bar { t = Clock.Ms(t), o = c, h = c, l = c, c = c });
-                    }
-            };
-            foreach (var b in p.bars1m)
-            {
-                flatUpTo(b.t);
-                if (Clock.Ms(t) == b.t) t = t.AddMinutes(1);
-                res.Add(b);
+                var start = Clock.Ms(t);
+                if (!Clock.InSession(t) || res.Any(x => x.t == start)) continue;
+                int i = res.FindLastIndex(x => x.t < start);
+                var c = res[i].c;
+                res.Insert(i + 1, new Bar { t = start, o = c, h = c, l = c, c = c });
             }
-            flatUpTo(long.MaxValue);
             return res;
         }
 

@@ -15,6 +15,7 @@ namespace ExchangeServer
     {
         public readonly Market Market;
         readonly HttpServer http;
+        readonly Feeds feeds;
 
         public Server(int port, string dataDir)
         {
@@ -39,13 +40,13 @@ namespace ExchangeServer
             http.AddWebSocketService<FeedSession>("/ws/depth");
             http.AddWebSocketService<FeedSession>("/ws/kline");
             http.AddWebSocketService<UserSession>("/ws/user");
-            Market.Feed = new Feeds(http, Market);
+            Market.Feed = feeds = new Feeds(http, Market);
             http.Start();
         }
 
         public void Dispose()
         {
-            ((Feeds)Market.Feed).Dispose();
+            feeds.Dispose();
             http.Stop();
         }
 
