@@ -693,13 +693,13 @@ namespace CommonLibrary
 			string nTag  = "<" + newTag + ">" + newVal + "</" + newTag + ">";
 			int bgn = xml.IndexOf(eTag);
 			if(bgn > 0)
-				xml = xml.Substring(0, bgn + eTag.Length + 3) + nTag + xml.Substring(bgn + eTag.Length + 3);
+				xml = xml.Substring(0, bgn + eTag.Length) + nTag + xml.Substring(bgn + eTag.Length);
 			else
 			{
                 eTag = "<" + tag + "/>";
 				bgn = xml.IndexOf(eTag);
 				if(bgn > 0)
-					xml = xml.Substring(0, bgn + eTag.Length + 3) + nTag + xml.Substring(bgn + eTag.Length + 3);
+					xml = xml.Substring(0, bgn + eTag.Length) + nTag + xml.Substring(bgn + eTag.Length);
 			}
 		}
 

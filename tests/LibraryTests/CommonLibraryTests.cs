@@ -47,6 +47,8 @@ namespace LibraryTests
             DataUtil.RepFlag(ref xml, "a", "new");
             DataUtil.RepFlag(ref xml, "b", "x");
             Assert.Equal("<r><a>new</a><b>x</b></r>", xml);
+            DataUtil.InsertFlagAfter(ref xml, "a", "c", "1");
+            Assert.Equal("<r><a>new</a><c>1</c><b>x</b></r>", xml);
         }
     }
 
