@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -135,6 +136,36 @@ namespace CydaBexTests
         }
 
         [Fact]
+        public void DayThenWeekAtOnce_TheWeekIsShownAndStreamed()
+        {
+            using (var x = new Exchange("09:00"))
+            using (var form = new Form())
+            {
+                UCKline uc = NewKline(form);
+                ChartGraph chart = Ui.Field<ChartGraph>(uc, "chartGraph1");
+                SimpleButton line = Ui.Field<SimpleButton>(uc, "btn_timeline"), day = Ui.Field<SimpleButton>(uc, "btn_day"), week = Ui.Field<SimpleButton>(uc, "btn_week");
+                int weeks = BLLClass.GetKlines(null, "kline", "1w", "CY0001").Count;
+                uc.changeToLine();
+                for (int round = 0; round < 2; round++)
+                {
+                    Ui.Wait(() => chart.dtAllMsg.Rows.Count > 0 && KlineStreamOpen());
+                    Click(day);
+                    Click(week);
+                    Ui.Wait(() => KlineStreamOpen() && Ui.Field<string>(uc, "intervalStr") == "1w");
+                    System.Threading.Thread.Sleep(1000);
+                    Ui.Wait(() => KlineStreamOpen());
+                    Assert.Equal(weeks, chart.dtAllMsg.Rows.Count);
+                    int n = weeks, volume = Convert.ToInt32(chart.dtAllMsg.Rows[n - 1]["VOL"]);
+                    Trade(x, 9.14m);
+                    Ui.Wait(() => { lock (chart.refresh_lock) return chart.dtAllMsg.Rows[n - 1]["VOL"].ToString() == (volume + 10).ToString(); });
+                    Click(line);
+                }
+                WebSocketHelper.CloseKline();
+                uc.Dispose();
+            }
+        }
+
+        [Fact]
         public void TimeShare_EachTradeInItsOwnMinute_AndANewMinuteMovesTheLineOn()
         {
             using (var x = new Exchange("2030-01-02 10:08"))
@@ -186,7 +217,7 @@ namespace CydaBexTests
                     IndEntity ie = chart.indicators.Single();
                     Assert.Equal(b.Tag.ToString(), ie.type.ToString().ToLower());
                     ChartPanel panel = chart.dicChartPanel[ie.panelID];
-                    bool overlay = new[] { "boll", "ema", "trix", "vwap" }.Contains(b.Tag);
+                    bool overlay = new[] { "boll", "ema", "vwap" }.Contains(b.Tag);
                     Assert.Equal(overlay ? ChartPanelType.K : ChartPanelType.Indicator, panel.PanelType);
                     Assert.Equal(overlay ? 2 : 3, chart.dicChartPanel.Count);
 
@@ -247,6 +278,95 @@ namespace CydaBexTests
                     Assert.True(body.R > 180 && body.G < 60, "candle " + r + " " + body);
                 }
                 uc.Dispose();
+            }
+        }
+
+        [Fact]
+        public void LineStyleVolume_TakesItsCandlesColour_AndHighLowMarksSitOnTheirCandlesAfterABlank()
+        {
+            var c = new TestChart();
+            c.SetXScaleField("TTime");
+            int main = c.AddChartPanel(60);
+            c.AddCandle("K", "OPEN", "HIGH", "LOW", "CLOSE", main, true);
+            c.SetPanelType(main, ChartPanelType.K);
+            int vol = c.AddChartPanel(40);
+            c.AddHistogram("VOL", "", "K", vol);
+            c.SetHistogramStyle("VOL", Color.Red, Color.Lime, 3, true);
+            c.SetPanelType(vol, ChartPanelType.VOL);
+            List<EntityKline> days = Days(40, new DateTime(2025, 1, 1));
+            for (int i = 0; i < days.Count; i += 2) days[i].Open = days[i].Close + 0.05m;
+            c.addData(days);
+            c.Blank = 4;
+            Bitmap bmp = Paint(c);
+            Func<int, float> barX = r => c.LeftPixSpace + (r + 2 - c.firstVisibleRecord + c.Blank) * c.axisSpace - c.axisSpace / 2;
+            ChartPanel vp = c.dicChartPanel[vol];
+            for (int r = 0; r < days.Count; r++)
+            {
+                Color px = bmp.GetPixel((int)barX(r), (int)c.GetValueYPixel(vp, (double)days[r].Volume / 2));
+                bool rising = days[r].Close > days[r].Open;
+                Assert.True(rising ? px.R > 200 && px.G < 100 : px.G > 200 && px.R < 100, "bar " + r + " " + px);
+            }
+            // the white pointer of the highest and of the lowest price starts at its candle
+            ChartPanel k = c.dicChartPanel[main];
+            CandleSeries cs = k.CandleSeriesList.Single();
+            foreach (double[] mark in new[] { new double[] { cs.MaxRecord, (double)days[cs.MaxRecord].High }, new double[] { cs.MinRecord, (double)days[cs.MinRecord].Low } })
+            {
+                int x = (int)barX((int)mark[0]), y = (int)c.GetValueYPixel(k, mark[1]);
+                Assert.Contains(Enumerable.Range(-1, 9), i => { Color p = bmp.GetPixel(x - 1 + i % 3, y - 1 + i / 3); return p.R > 240 && p.G > 240 && p.B > 240; });
+            }
+        }
+
+        private static DataTable Bars(int n, Func<int, double> close, double up, double down)
+        {
+            var t = new DataTable();
+            foreach (string col in new[] { "OPEN", "HIGH", "LOW", "CLOSE", "VOL" }) t.Columns.Add(col, typeof(double));
+            for (int i = 0; i < n; i++) t.Rows.Add(close(i), close(i) + up, close(i) - down, close(i), 100 + i);
+            return t;
+        }
+
+        [Fact]
+        public void Cci_Obv_Trix_Ema_GiveTheirTextbookValues()
+        {
+            // a rise of 0.1 a bar, high 0.2 above and low 0.1 below the close: the typical price lies 0.95 above
+            // its 20-bar average and 0.5 from it on average, so CCI = 0.95 / (0.015 * 0.5)
+            var cci = new CciInd();
+            cci.update(Bars(40, i => 10 + 0.1 * i, 0.2, 0.1), 30, 39);
+            List<double> v = cci.getData()[0].data;
+            Assert.All(v.Skip(v.Count - 10), value => Assert.Equal(126.67, value, 2));
+
+            // from the bar before i0, each bar up to i1 adds its volume (100 + row) on a rise and takes it on a fall
+            var obv = new ObvInd();
+            obv.update(Bars(5, i => new[] { 10, 11, 10.5, 10.8, 12 }[i], 0.1, 0.1), 1, 4);
+            Assert.Equal(new double[] { 100, 201, 99, 202, 306 }, obv.getData()[0].data);
+
+            // a steady rise of 1% a bar: the triple average rises 1% a bar too, from the first shown bar on
+            DataTable rise = Bars(100, i => 10 * Math.Pow(1.01, i), 0.1, 0.1);
+            var trix = new TrixInd();
+            trix.update(rise, 60, 99);
+            List<double> t = trix.getData()[0].data;
+            Assert.All(t.Skip(t.Count - 40), value => Assert.InRange(value, 0.85, 1.01));
+            Assert.Equal(1.0, t[t.Count - 1], 2);
+
+            // the EMA runs its warm-up bars too: at the first shown bar it is the EMA of the whole history
+            EmaInd shown = new EmaInd(), whole = new EmaInd();
+            shown.update(rise, 60, 99);
+            whole.update(rise, 0, 99);
+            List<double> e = shown.getData()[0].data, w = whole.getData()[0].data;
+            Assert.Equal(w[w.Count - 40], e[e.Count - 40], 0.01);
+        }
+
+        [Fact]
+        public void EveryIndicator_EndsAtTheLastRow_AlsoWhenI1IsPastIt()
+        {
+            DataTable bars = Bars(80, i => 10 + Math.Sin(i / 5.0), 0.2, 0.1);
+            foreach (Type type in typeof(Indicator).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(Indicator)) && t.Name.EndsWith("Ind")))
+            {
+                var atLast = (Indicator)Activator.CreateInstance(type);
+                var past = (Indicator)Activator.CreateInstance(type);
+                atLast.update(bars, 40, 79);
+                past.update(bars, 40, 82);
+                Assert.True(atLast.getData().Count > 0, type.Name);
+                Assert.Equal(past.getData().Select(m => m.data), atLast.getData().Select(m => m.data));
             }
         }
 

@@ -188,16 +188,22 @@ namespace CydaBex.KForm
                 // below does not wait for them.
                 Task.Factory.StartNew(() =>
                 {
-                    baseForm.WebSocketHelper.IsKlineHandClosing = true;
-                    // The old stream is closed before the new history loads, and the new stream
-                    // starts only after the redraw.
-                    StopKlineStreamer();
-                    GetKlineDataMin1();
+                    lock (klineLoadLock)
+                    {
+                        if (lastClick != "line")
+                        {
+                            return;
+                        }
+                        baseForm.WebSocketHelper.IsKlineHandClosing = true;
+                        // The old stream is closed before the new history loads, and the new stream
+                        // starts only after the redraw.
+                        StopKlineStreamer();
+                        GetKlineDataMin1();
 
-                    UpdateDataToGraph(listData);
+                        UpdateDataToGraph(listData);
 
-                    streamer(symbol, "1m");
-
+                        streamer(symbol, "1m");
+                    }
                 });
             }
             callBackDepth("");

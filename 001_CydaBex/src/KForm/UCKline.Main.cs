@@ -36,6 +36,8 @@ namespace CydaBex.KForm
         private int volumePanelID = -1;
         private int indictorPanelID = -1;
         private bool stopDepthStream;
+        /// <summary>held by each worker that loads a period, so one load draws at a time</summary>
+        private readonly object klineLoadLock = new object();
 
         public UCKline()
         {
@@ -67,10 +69,17 @@ namespace CydaBex.KForm
             SetKBtnStyle(btn_timeline);
             Task.Factory.StartNew(() =>
             {
-                GetKlineDataMin1();
-                chartGraph1.preClose = GetPreClose();
-                UpdateDataToGraph(listData);
-                streamer(symbol, "1m");
+                lock (klineLoadLock)
+                {
+                    if (lastClick != "line")
+                    {
+                        return;
+                    }
+                    GetKlineDataMin1();
+                    chartGraph1.preClose = GetPreClose();
+                    UpdateDataToGraph(listData);
+                    streamer(symbol, "1m");
+                }
             });
         }
 
@@ -133,9 +142,16 @@ namespace CydaBex.KForm
             SetKBtnStyle(btn);
             Task.Factory.StartNew(() =>
             {
-                getKlineData();
-                UpdateDataToGraph(listData);
-                streamer(symbol, interval);
+                lock (klineLoadLock)
+                {
+                    if (lastClick != click)
+                    {
+                        return;
+                    }
+                    getKlineData();
+                    UpdateDataToGraph(listData);
+                    streamer(symbol, interval);
+                }
             });
         }
     }

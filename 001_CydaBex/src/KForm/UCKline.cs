@@ -30,9 +30,16 @@ namespace CydaBex.KForm
             SetKBtnStyle(btn_day);
             Task.Factory.StartNew(() =>
             {
-                GetKlineDataDay();
-                UpdateDataToGraph(listData);
-                this.streamer(symbol, "1d");
+                lock (klineLoadLock)
+                {
+                    if (lastClick != "1d")
+                    {
+                        return;
+                    }
+                    GetKlineDataDay();
+                    UpdateDataToGraph(listData);
+                    this.streamer(symbol, "1d");
+                }
             }); ;
         }
         private void btn_week_Click(object sender, EventArgs e)
@@ -51,9 +58,16 @@ namespace CydaBex.KForm
             SetKBtnStyle(btn_week);
             Task.Factory.StartNew(() =>
            {
-               GetKlineDataWeek();
-               UpdateDataToGraph(listData);
-               streamer(symbol, "1w");
+               lock (klineLoadLock)
+               {
+                   if (lastClick != "1w")
+                   {
+                       return;
+                   }
+                   GetKlineDataWeek();
+                   UpdateDataToGraph(listData);
+                   streamer(symbol, "1w");
+               }
            }); ;
         }
         private void btn_kline_Click(object sender, EventArgs e)
@@ -278,7 +292,14 @@ namespace CydaBex.KForm
                 }
                 this.chartGraph1.RefreshGraph();
 
-                this.chartGraph1.Enabled = true;
+                if (this.chartGraph1.InvokeRequired)
+                {
+                    this.chartGraph1.BeginInvoke(new MethodInvoker(() => this.chartGraph1.Enabled = true));
+                }
+                else
+                {
+                    this.chartGraph1.Enabled = true;
+                }
             }
         }        public void CandleGraph()        {
             lock (chartGraph1.refresh_lock)

@@ -29,8 +29,8 @@ namespace CydaBex.Kline
             List<double> cci = new List<double>();
             double num = p[0];
             double avgValue;
-            // The loop starts 20 bars before i0, and the close average never reaches back past
-            // this row.
+            // The loop starts 20 bars before i0, and the typical-price average never reaches back
+            // past this row.
             double start = Math.Max(0, i0 - p[0]);
 
             for (int i = Math.Max(0, i0 - p[0]); i <= Math.Min(data.Rows.Count - 1, i1); i++)
@@ -45,7 +45,7 @@ namespace CydaBex.Kline
 
                 for (int j = i; j >=Math.Max(i-num+1,start); j--)
                 {
-                    sum += Convert.ToDouble(data.Rows[j]["CLOSE"]);
+                    sum += (Convert.ToDouble(data.Rows[j]["HIGH"]) + Convert.ToDouble(data.Rows[j]["LOW"]) + Convert.ToDouble(data.Rows[j]["CLOSE"])) / 3;
                 }
 
                 // Divides by the number of bars actually summed. Two bars after start this is 3,
@@ -63,7 +63,7 @@ namespace CydaBex.Kline
 
                 for (int k = 0; k <= cci.Count - 1; k++)
                 {
-                    ms += Math.Abs(cci[k] - Convert.ToDouble(data.Rows[i - k]["CLOSE"]));
+                    ms += Math.Abs(ma - (Convert.ToDouble(data.Rows[i - k]["HIGH"]) + Convert.ToDouble(data.Rows[i - k]["LOW"]) + Convert.ToDouble(data.Rows[i - k]["CLOSE"])) / 3);
 
                 }
                 double md = ms / cci.Count;
@@ -97,8 +97,7 @@ namespace CydaBex.Kline
             str += "(20):";
             if (index >= 0 && output.Count > 0 && index < output[0].data.Count)
             {
-                str += ": ";
-                str += output[0].data[index].ToString("f2") + ", ";
+                str += output[0].data[index].ToString("f2");
             }
             return str;
         }

@@ -287,11 +287,11 @@ namespace CydaBex.Kline
                                                     }
                                                     else if (open > close)
                                                     {
-                                                        pen = hs.Up_Pen;
+                                                        pen = hs.Down_Pen;
                                                     }
                                                     else
                                                     {
-                                                        pen = hs.Down_Pen;
+                                                        pen = hs.Up_Pen;
                                                     }
                                                     pen.Width = lineWidth;
                                                     if (start.Y <= panel.RectPanel.Y) start.Y = panel.RectPanel.Y;
@@ -590,7 +590,7 @@ namespace CydaBex.Kline
                             var drMax = dtAllMsg.Rows[cs.MaxRecord];
                             double maxValue = Convert.ToDouble(drMax[cs.HighField]);
 
-                            float xPixOfMax = leftPixSpace + (cs.MaxRecord + 2 - firstVisibleRecord) * axisSpace - axisSpace / 2;
+                            float xPixOfMax = leftPixSpace + (cs.MaxRecord + 2 - firstVisibleRecord + this.Blank) * axisSpace - axisSpace / 2;
                             float yPixOfMax = this.GetValueYPixel(cp, maxValue);
                             SizeF sizeMax = g.MeasureString(maxValue.ToString("0.00"), this.Font);
                             PointF PositionMax = new PointF();
@@ -616,7 +616,7 @@ namespace CydaBex.Kline
                             var drMin = dtAllMsg.Rows[cs.MinRecord];
                             double minValue = Convert.ToDouble(drMin[cs.LowField]);
                             SizeF sizeMin = g.MeasureString(minValue.ToString("0.00"), this.Font);
-                            float xPixOfMin = leftPixSpace + (cs.MinRecord + 2 - firstVisibleRecord) * axisSpace - axisSpace / 2;
+                            float xPixOfMin = leftPixSpace + (cs.MinRecord + 2 - firstVisibleRecord + this.Blank) * axisSpace - axisSpace / 2;
                             float yPixOfMin = this.GetValueYPixel(cp, minValue);
                             PointF PositionMin = new PointF();
                             if (xPixOfMin < leftPixSpace + sizeMin.Width)

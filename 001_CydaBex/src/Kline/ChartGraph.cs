@@ -174,8 +174,8 @@ namespace CydaBex.Kline
 				}
 				else
 				{
-					current.MaxValue *= 1.02;
-					current.MinValue /= 1.02;
+					current.MaxValue = current.MaxValue > 0.0 ? current.MaxValue * 1.02 : current.MaxValue / 1.02;
+					current.MinValue = current.MinValue > 0.0 ? current.MinValue / 1.02 : current.MinValue * 1.02;
 				}
 			}
 		}
@@ -473,7 +473,7 @@ namespace CydaBex.Kline
 			candleSeries.Up_Color = Color.Red;
 			candleSeries.DisplayTitleField = displayTitleField;
 			chartPanel.CandleSeriesList.Add(candleSeries);
-			return null;
+			return candleSeries;
 		}
 		public HistogramSeries AddHistogram(string field, string displayName, string relateCandleName, int panelID)
 		{

@@ -88,8 +88,8 @@ namespace CydaBex.Kline
                 Minus_di.Add(Minus_di1);
                 Plus_di.Add(Plus_di1);
                 ADX.Add(Adx);
-                // The y range covers only the bars before i1.
-                if (i < i1)
+                // The y range covers only the bars from i0 to i1.
+                if (i >= i0 && i <= i1)
                 {
                     if (Minus_di1 < min) min = Minus_di1;
                     if (Plus_di1 < min) min = Plus_di1;

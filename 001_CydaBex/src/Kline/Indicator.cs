@@ -413,12 +413,13 @@ namespace CydaBex.Kline
             double ema2 = ema1;
             double ema3 = ema2;
 
-            for (int i = Math.Max(0, i0); i <= Math.Min(data.Rows.Count - 1, i1); ++i)
+            for (int i = Math.Max(0, i0 - (int)count); i <= Math.Min(data.Rows.Count - 1, i1); ++i)
             {
+                double prev = ema3;
                 ema1 = a * Convert.ToDouble(data.Rows[i]["CLOSE"]) + (1 - a) * ema1;
                 ema2 = a * ema1 + (1 - a) * ema2;
                 ema3 = a * ema2 + (1 - a) * ema3;
-                trix.Add(ema3);
+                trix.Add((ema3 - prev) / prev * 100);
             }
 
             output.Clear();
@@ -467,7 +468,7 @@ namespace CydaBex.Kline
 
             ema.Add(Convert.ToDouble(data.Rows[Math.Max(0, i0 - (int)count - 1)]["CLOSE"]));
 
-            for (int i = Math.Max(0, i0); i <= Math.Min(data.Rows.Count - 1, i1); ++i)
+            for (int i = Math.Max(0, i0 - (int)count); i <= Math.Min(data.Rows.Count - 1, i1); ++i)
             {
                 val = a * Convert.ToDouble(data.Rows[i]["CLOSE"]) + (1 - a) * ema[ema.Count - 1];
                 ema.Add(val);
@@ -700,12 +701,12 @@ namespace CydaBex.Kline
 
             List<double> lineOBV = new List<double>();
 
-            lineOBV.Add(Convert.ToDouble(data.Rows[Math.Max(1, i0 - 1)]["VOL"]) / BTC_INT);
+            lineOBV.Add(Convert.ToDouble(data.Rows[Math.Max(0, i0 - 1)]["VOL"]) / BTC_INT);
 
             min = lineOBV[0];
             max = min;
 
-            for (int i = Math.Max(1, i0 + 1); i <= Math.Min(data.Rows.Count - 1, i1 - 1); ++i)
+            for (int i = Math.Max(1, i0); i <= Math.Min(data.Rows.Count - 1, i1); ++i)
             {
                 bool up = Convert.ToDouble(data.Rows[i]["CLOSE"]) > Convert.ToDouble(data.Rows[i - 1]["CLOSE"]);
                 if (up)
@@ -784,13 +785,13 @@ namespace CydaBex.Kline
                             up += ups[j];
                         }
                         if (ups.Count == 0) up = 0;
-                        else up /= ups.Count;
+                        else up /= p[0];
                         for (int j = 0; j < downs.Count; ++j)
                         {
                             down += downs[j];
                         }
                         if (downs.Count == 0) down = 0;
-                        else down /= downs.Count;
+                        else down /= p[0];
                         rs = up / (down + 0.00000001);
                         lineRSI.Add(100 - 100 / (1 + rs));
                     }
@@ -877,13 +878,13 @@ namespace CydaBex.Kline
                             up += ups[j];
                         }
                         if (ups.Count == 0) up = 0;
-                        else up /= ups.Count;
+                        else up /= p[0];
                         for (int j = 0; j < downs.Count; ++j)
                         {
                             down += downs[j];
                         }
                         if (downs.Count == 0) down = 0;
-                        else down /= downs.Count;
+                        else down /= p[0];
                         rs = up / (down + 0.00000001);
                         rsi = 100 - 100 / (1 + rs);
                     }
@@ -996,7 +997,7 @@ namespace CydaBex.Kline
             pre_emv = emv;
             lineEMV.Add(pre_emv);
 
-            for (index += 1; index <= i1 - 1; ++index)
+            for (index += 1; index <= Math.Min(data.Rows.Count - 1, i1); ++index)
             {
                 cur = data.Rows[index];
                 prev = data.Rows[index - 1];
