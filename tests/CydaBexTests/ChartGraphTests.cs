@@ -334,10 +334,11 @@ namespace CydaBexTests
             List<double> v = cci.getData()[0].data;
             Assert.All(v.Skip(v.Count - 10), value => Assert.Equal(126.67, value, 2));
 
-            // from the bar before i0, each bar up to i1 adds its volume (100 + row) on a rise and takes it on a fall
+            // from the bar before i0, each bar up to i1 adds its volume (100 + row) on a rise, takes it on a fall,
+            // keeps the balance on an unchanged close
             var obv = new ObvInd();
-            obv.update(Bars(5, i => new[] { 10, 11, 10.5, 10.8, 12 }[i], 0.1, 0.1), 1, 4);
-            Assert.Equal(new double[] { 100, 201, 99, 202, 306 }, obv.getData()[0].data);
+            obv.update(Bars(6, i => new[] { 10, 11, 10.5, 10.5, 10.8, 12 }[i], 0.1, 0.1), 1, 5);
+            Assert.Equal(new double[] { 100, 201, 99, 99, 203, 308 }, obv.getData()[0].data);
 
             // a steady rise of 1% a bar: the triple average rises 1% a bar too, from the first shown bar on
             DataTable rise = Bars(100, i => 10 * Math.Pow(1.01, i), 0.1, 0.1);

@@ -711,8 +711,10 @@ namespace CydaBex.Kline
                 bool up = Convert.ToDouble(data.Rows[i]["CLOSE"]) > Convert.ToDouble(data.Rows[i - 1]["CLOSE"]);
                 if (up)
                     lineOBV.Add(lineOBV[lineOBV.Count - 1] + Convert.ToDouble(data.Rows[i]["VOL"]) / BTC_INT);
-                else
+                else if (Convert.ToDouble(data.Rows[i]["CLOSE"]) < Convert.ToDouble(data.Rows[i - 1]["CLOSE"]))
                     lineOBV.Add(lineOBV[lineOBV.Count - 1] - Convert.ToDouble(data.Rows[i]["VOL"]) / BTC_INT);
+                else
+                    lineOBV.Add(lineOBV[lineOBV.Count - 1]);
 
                 if (lineOBV[lineOBV.Count - 1] < min) min = lineOBV[lineOBV.Count - 1];
                 if (lineOBV[lineOBV.Count - 1] > max) max = lineOBV[lineOBV.Count - 1];
