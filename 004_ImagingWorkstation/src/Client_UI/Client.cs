@@ -131,7 +131,8 @@ namespace Client_UI
             }
             catch
             {
-                client.Shutdown(SocketShutdown.Both);
+                if (client.Connected)
+                    client.Shutdown(SocketShutdown.Both);
                 client.Close();
             }
         }
@@ -148,7 +149,8 @@ namespace Client_UI
             }
             catch
             {
-                client.Shutdown(SocketShutdown.Both);
+                if (client.Connected)
+                    client.Shutdown(SocketShutdown.Both);
                 client.Close();
             }
         }
@@ -194,7 +196,13 @@ namespace Client_UI
                 {
                     try
                     {
-                        recvBytes = client.Receive(data); //1024
+                        int n;
+                        recvBytes = 0;
+                        do
+                        {
+                            n = client.Receive(data, recvBytes, data.Length - recvBytes, SocketFlags.None); //1024
+                            recvBytes += n;
+                        } while (n > 0 && recvBytes < data.Length);
                         Byte[] byPic = new Byte[recvBytes];
                         Array.Copy(data, 0, byPic, 0, recvBytes);
                         PicContent pc = (PicContent)this.Bytes2Struct(byPic, new PicContent().GetType());
@@ -237,6 +245,7 @@ namespace Client_UI
                     }
                     catch (Exception )
                     {
+                        break;
                     }
                 }
                 
@@ -323,9 +332,17 @@ namespace Client_UI
 
             Byte[] bytes = new byte[size];
 
-            IntPtr structPtr = Marshal.UnsafeAddrOfPinnedArrayElement(bytes, 0);
+            GCHandle handle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
+            try
+            {
+                IntPtr structPtr = handle.AddrOfPinnedObject();
 
-            Marshal.StructureToPtr(obj, structPtr, false);
+                Marshal.StructureToPtr(obj, structPtr, false);
+            }
+            finally
+            {
+                handle.Free();
+            }
             return bytes;
         }
     }

@@ -110,9 +110,9 @@ namespace Client_UI
         {
             this.cmd = command;
             this.picSize = pSize;
-            this.contentSize = 948;
+            this.contentSize = contSize;
             this.fileName = System.Text.Encoding.Unicode.GetBytes(name.PadRight(64, '\0'));
-            this.content = System.Text.Encoding.Unicode.GetBytes(cont.PadRight(contentSize, '\0'));
+            this.content = System.Text.Encoding.Unicode.GetBytes(cont.PadRight(948, '\0'));
         }
     }
 }

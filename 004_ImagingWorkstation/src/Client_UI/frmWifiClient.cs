@@ -50,9 +50,17 @@ namespace Client_UI
 
             Byte[] bytes = new byte[size];
 
-            IntPtr structPtr = Marshal.UnsafeAddrOfPinnedArrayElement(bytes, 0);
+            GCHandle handle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
+            try
+            {
+                IntPtr structPtr = handle.AddrOfPinnedObject();
 
-            Marshal.StructureToPtr(obj, structPtr, false);
+                Marshal.StructureToPtr(obj, structPtr, false);
+            }
+            finally
+            {
+                handle.Free();
+            }
             return bytes;
         }
 
@@ -133,23 +141,35 @@ namespace Client_UI
 
 		private void btnReceive_Click(object sender, EventArgs e)
 		{
+            int nCount = 0;
             while (true)
             {
                 btnVerify_Click(null, null);
+                nCount++;
                 if (nStatus == 1)
                 {
                     break;
                 }
                 Thread.Sleep(200);
+                if (nCount > 1)
+                {
+                    return;
+                }
             }
+            nCount = 0;
             while (true)
             {
                 btnShoot_Click(null, null);
+                nCount++;
                 if (nStatus == 1)
                 {
                     break;
                 }
                 Thread.Sleep(200);
+                if (nCount > 1)
+                {
+                    return;
+                }
             }
 
 			int nPackRecv = 0;
