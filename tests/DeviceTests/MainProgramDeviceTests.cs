@@ -290,6 +290,17 @@ namespace DeviceTests
             Assert.Contains("refuses STA WiFi", refusing.ToString());
         }
 
+        // No device at the address: the socket never connects, and Dispose (as GetInstance does when
+        // the address changes) still closes it.
+        [Fact]
+        public void DisposeClosesASocketThatNeverConnected()
+        {
+            Client c = Client.GetInstance("127.0.0.9");
+            Socket s = (Socket)Get(c, "client");
+            c.Dispose();
+            Assert.Throws<ObjectDisposedException>(() => s.Available);
+        }
+
         // Lines of the program's standard input, as the scanner types them.
         sealed class Scanned : TextReader
         {

@@ -114,6 +114,7 @@ namespace ImagingWorkstation
                 }
                 catch
                 {
+                    client.Close();
                     client = null;
                     instance = null;
                 }
@@ -175,6 +176,7 @@ namespace ImagingWorkstation
 
         public Client(string serverIP, int serverPort)
         {
+            this.aimIp = serverIP;
             /* Get Server Addressing Info*/
             IPAddress serverIp = IPAddress.Parse(serverIP);
 
@@ -187,7 +189,7 @@ namespace ImagingWorkstation
             /* connect to the CT server */
             try
             {
-                client.Connect(new IPEndPoint(serverIp, nPort));
+                client.Connect(new IPEndPoint(serverIp, serverPort));
             }
             catch
             {
@@ -373,7 +375,8 @@ namespace ImagingWorkstation
         public int RTCTimeSyncREQ()
         {
             RTCTime rtc = new RTCTime();
-            rtc.InitRTCTime(0, 59, 59, 23, 31, 12, 99);
+            DateTime now = DateTime.Now;
+            rtc.InitRTCTime(0, now.Second, now.Minute, now.Hour, now.Day, now.Month, now.Year % 100);
             byte[] bufSend = Struct2Bytes(rtc);
             byte[] bufRecv;
             try
@@ -480,18 +483,18 @@ namespace ImagingWorkstation
 
             if (System.IO.File.Exists(path))
             {
-                string[] file = path.Split('_');
-                int length    = path.Length;
+                string[] file = System.IO.Path.GetFileName(path).Split('_');
+                int length    = path.Length - file[file.Length - 1].Length;
 
-                if (file.Length == 4)
+                if (file.Length > 1)
                 {
                     string first    = "";
                     int second      = 1;
-                    first = path.Substring(0, length - 7) + "_" + second + "_" + file[3];
+                    first = path.Substring(0, length - 1) + "_" + second + "_" + file[file.Length - 1];
                     while (System.IO.File.Exists(first))
                     {
                         second++;
-                        first = path.Substring(0, length - 7) + "_" + second + "_" + file[3];
+                        first = path.Substring(0, length - 1) + "_" + second + "_" + file[file.Length - 1];
                     }
                     path = first;
                 }
@@ -506,7 +509,9 @@ namespace ImagingWorkstation
                     recvBytes = client.Receive(data);
                     if (recvBytes <= 0)
                     {
-                        continue;
+                        state = 1;
+                        result = false;
+                        break;
                     }
                     else if ((alreadyRecvBytes + recvBytes <= picSize) && (alreadyRecvBytes + recvBytes <= nRecvDataBufferSize))
                     {
@@ -548,6 +553,12 @@ namespace ImagingWorkstation
                 }
                 catch (Exception ex)
                 {
+                    if (!(ex is SocketException))
+                    {
+                        result = false;
+                        this.picResult(false, 0);
+                        break;
+                    }
                     if (count % 100 == 0)
                     {
                         bool status = this.CheckConnectionState();
