@@ -99,9 +99,9 @@ namespace Client_UI
         }
         public Byte[] ReceiveACK(int n)
         {
-            client.ReceiveTimeout = 1000 * 6; //6 seconds
             try
             {
+                client.ReceiveTimeout = 1000 * 6; //6 seconds
                 recvBytes = client.Receive(data);
             }
             catch (Exception ee)
