@@ -100,7 +100,7 @@ namespace CydaBex
                                 e.TradeId = o.TradeId;
                                 e.fee = commission;
                                 e.TradeMoney = e.price * e.qty + e.fee;
-                                if (!CydaBex.Entity.EntityColAll.IsExsitDeal(e.TradeId, e.symbol))
+                                if (!CydaBex.Entity.EntityColAll.IsExsitDeal(e.TradeId, e.symbol, e.side))
                                 {
                                     log.DebugFormat("privateWebSocket:PARTIALLY_FILLED:当日成交新增订单：{0}成交数量={1},orderId={2}, tradeId={3}", e.symbol, e.qty, o.orderId, e.TradeId);
                                     CydaBex.Entity.EntityColAll.ListDeal.Insert(0, e);
@@ -142,7 +142,7 @@ namespace CydaBex
                                 e.productName = o.productName;
                                 e.TradeId = o.TradeId;
                                 e.TradeMoney = e.price * e.qty + e.fee;
-                                if (!CydaBex.Entity.EntityColAll.IsExsitDeal(e.TradeId, e.symbol))
+                                if (!CydaBex.Entity.EntityColAll.IsExsitDeal(e.TradeId, e.symbol, e.side))
                                 {
                                     log.DebugFormat("privateWebSocket:FILLED:当日成交新增订单：{0}成交数量={1},orderId={2}, tradeId={3}", e.symbol, e.qty, o.orderId, e.TradeId);
                                     CydaBex.Entity.EntityColAll.ListDeal.Insert(0, e);

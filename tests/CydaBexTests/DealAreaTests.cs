@@ -104,6 +104,39 @@ namespace CydaBexTests
         }
 
         [Fact]
+        public void Buy_AgainstTheOwnRestingSell_ListsBothDeals_AServerErrorIsShownAsAFailure()
+        {
+            using (new Exchange(Clock))
+            using (var login = new FrmLogin())
+            {
+                FormMain main = Open(login);
+                frmDealBuy buy = main.frmDM.frmDealBuy;
+                // One trade, two fills of the user's own orders: the sell and the buy are both deals.
+                Assert.Equal("", BLLClass.TakeOrder("CY0001", "SELL", "LIMIT", 100, 9.13m));
+                Assert.Equal("", BLLClass.TakeOrder("CY0001", "BUY", "LIMIT", 100, 9.13m));
+                Ui.Wait(() => Rows(buy, "gridControlDeal") == 2);
+                Assert.Equal(new[] { "BUY", "SELL" }, EntityColAll.ListDeal.Select(d => d.side).OrderBy(s => s));
+
+                var failing = new System.Net.HttpListener();
+                string uri = EntityColAll.URIBLL;
+                EntityColAll.URIBLL = "http://127.0.0.1:" + Ui.FreePort();
+                failing.Prefixes.Add(EntityColAll.URIBLL + "/");
+                failing.Start();
+                System.Threading.Tasks.Task.Run(() =>
+                {
+                    try { while (true) { var c = failing.GetContext(); c.Response.StatusCode = 500; c.Response.Close(); } }
+                    catch (Exception) { }
+                });
+                F<TextBox>(buy, "txtPrice").Text = "9.10";
+                F<TextBox>(buy, "txtQuantity").Text = "100";
+                Assert.Equal("下单失败:服务器异常(500)", Click(buy, "btnOrder"));
+                EntityColAll.URIBLL = uri;
+                failing.Close();
+                Close(main);
+            }
+        }
+
+        [Fact]
         public void OpenOrders_CancelTheFocusedOne()
         {
             using (new Exchange(Clock))

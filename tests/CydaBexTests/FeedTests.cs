@@ -110,7 +110,7 @@ namespace CydaBexTests
         }
 
         [Fact]
-        public void CollectionList_F10ShowsThePortfolio_AddAndRemoveReachTheServer()
+        public void CollectionList_F10ShowsThePortfolio_AddAndRemoveReachTheServer_KeptWhileTheServerIsDown()
         {
             using (var x = new Exchange("10:00"))
             using (var login = new FrmLogin())
@@ -135,7 +135,12 @@ namespace CydaBexTests
                 Assert.Equal("", Cell(main, "CY0003", "名称"));
                 var m = Market(x);
                 lock (m.Sync) Assert.Equal(new[] { "CY0001", "CY0002" }, m.UserById(100001).portfolios);
-                Close(main);
+
+                // no answer from the server: the collection stays as it was
+                x.Dispose();
+                BLLClass.GetPortfolios();
+                Assert.Equal(new[] { "CY0001", "CY0002" }, EntityColAll.ListPortfoliosCollection.Select(c => c.Symbol));
+                using (new Exchange("10:00", x.Port)) Close(main);
             }
         }
 

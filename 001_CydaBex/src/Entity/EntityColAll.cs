@@ -91,13 +91,13 @@ namespace CydaBex.Entity
             set { EntityColAll._totalMoney = value; }
         }
 
-        public static bool IsExsitDeal(long tradeId, String symbol)
+        public static bool IsExsitDeal(long tradeId, String symbol, String side)
         {
             bool result = false;
             for (int i = 0; i < ListDeal.Count; i++)
             {
                 EntityDealOrder ent = ListDeal[i];
-                if (ent.TradeId != -2 && ent.TradeId != -1 && ent.TradeId == tradeId && ent.symbol == symbol)
+                if (ent.TradeId != -2 && ent.TradeId != -1 && ent.TradeId == tradeId && ent.symbol == symbol && ent.side == side)
                 {
                     result = true;
                     break;

@@ -77,6 +77,10 @@ namespace CydaBex.baseForm
                 tb.Append("&token=" + ConstUser.Token); ;
                 byte[] data = System.Text.Encoding.UTF8.GetBytes(tb.ToString());
                 string returnVaule = CallingRest.CallPost(CydaBex.Entity.EntityColAll.URIBLL + method, data);
+                if (returnVaule == "400")
+                {
+                    return;
+                }
                 jo = ConvertJson(returnVaule);
                 //清空自选
                 EntityColAll.ListPortfoliosCollection.Clear();

@@ -48,7 +48,8 @@ namespace CydaBex.baseForm
                                 var proxy = new WebProxy(ConstUser.ProxyURI, ConstUser.ProxyPort);
                                 if (!string.IsNullOrEmpty(ConstUser.ProxyUser))
                                     proxy.Credentials = new NetworkCredential(ConstUser.ProxyUser, ConstUser.ProxyPwd);
-                                proxy.UseDefaultCredentials = true;
+                                else
+                                    proxy.UseDefaultCredentials = true;
                                 req.Proxy = proxy;
                                 break;
                             }
@@ -97,6 +98,10 @@ namespace CydaBex.baseForm
                             WebSocketHelper.ClosePrivate();
                             return "下单失败:您的信息已失效，需重新登陆";
                         }
+                        else
+                        {
+                            msg = "下单失败:服务器异常(" + (int)response.StatusCode + ")";
+                        }
                     }
                     else
                     {
@@ -134,7 +139,8 @@ namespace CydaBex.baseForm
                                 var proxy = new WebProxy(ConstUser.ProxyURI, ConstUser.ProxyPort);
                                 if (!string.IsNullOrEmpty(ConstUser.ProxyUser))
                                     proxy.Credentials = new NetworkCredential(ConstUser.ProxyUser, ConstUser.ProxyPwd);
-                                proxy.UseDefaultCredentials = true;
+                                else
+                                    proxy.UseDefaultCredentials = true;
                                 req.Proxy = proxy;
                                 break;
                             }
@@ -191,8 +197,8 @@ namespace CydaBex.baseForm
         {
             string method = "/user/terminallogin.html";
             StringBuilder data = new StringBuilder();
-            data.Append("userId=" + userID);
-            data.Append("&password=" + pwd);
+            data.Append("userId=" + Uri.EscapeDataString(userID));
+            data.Append("&password=" + Uri.EscapeDataString(pwd));
             data.Append("&deviceId=" + deviceID);
             data.Append("&versionCode=" + EntityColAll.VersionCode);
             data.Append("&clientType=" + EntityColAll.ClientType);
