@@ -190,7 +190,7 @@ namespace CydaBex.baseForm
             sb.Append("&token=" + ConstUser.Token);
             sb.Append("&transferType=4");
             sb.Append("&transferAmount=" + amount);
-            sb.Append("&payPassword=" + payPassword);
+            sb.Append("&payPassword=" + Uri.EscapeDataString(payPassword));
             byte[] entityByte = System.Text.Encoding.UTF8.GetBytes(sb.ToString());
             string resJson = CallingRest.CallPost(EntityColAll.URIBLL + relativePath, entityByte);
             if (resJson == "400")//网路异常

@@ -27,7 +27,7 @@ namespace CydaBex.baseForm
             strPara.Append("userId=" + ConstUser.UserID);
             strPara.Append("&token=" + ConstUser.Token);
             strPara.Append("&transferAmount=" + amount );
-            strPara.Append("&payPassword=" + payPassword);
+            strPara.Append("&payPassword=" + Uri.EscapeDataString(payPassword));
             strPara.Append("&bankOption=O");
             byte[] content = Encoding.UTF8.GetBytes(strPara.ToString());
             var stateString = CallingRest.CallPost(EntityColAll.URIBLL + url, content);

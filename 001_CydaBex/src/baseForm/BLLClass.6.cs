@@ -55,8 +55,8 @@ namespace CydaBex.baseForm
             StringBuilder partms = new StringBuilder();
             partms.Append("userId=" + ConstUser.UserID);
             partms.Append("&token=" + ConstUser.Token);
-            partms.Append("&oldPwd=" + oldPwd);
-            partms.Append("&newPwd=" + newPwd);
+            partms.Append("&oldPwd=" + Uri.EscapeDataString(oldPwd));
+            partms.Append("&newPwd=" + Uri.EscapeDataString(newPwd));
             byte[] Params = System.Text.Encoding.UTF8.GetBytes(partms.ToString());
             string recj = CallingRest.CallPost(EntityColAll.URIBLL + relUrl, Params);
             if (recj == "400")
@@ -92,8 +92,8 @@ namespace CydaBex.baseForm
             StringBuilder partms = new StringBuilder();
             partms.Append("userId=" + ConstUser.UserID);
             partms.Append("&token=" + ConstUser.Token);
-            partms.Append("&oldPayPwd=" + oldPayPwd);
-            partms.Append("&newPayPwd=" + newPayPwd);
+            partms.Append("&oldPayPwd=" + Uri.EscapeDataString(oldPayPwd));
+            partms.Append("&newPayPwd=" + Uri.EscapeDataString(newPayPwd));
             byte[] Params = System.Text.Encoding.UTF8.GetBytes(partms.ToString());
             string recj = CallingRest.CallPost(EntityColAll.URIBLL + relUrl, Params);
             if (recj == "400")
@@ -142,10 +142,10 @@ namespace CydaBex.baseForm
             switch (action)
             {
                 case "check":
-                    partms.Append("&verifyCode=" + verifyCode);
+                    partms.Append("&verifyCode=" + Uri.EscapeDataString(verifyCode));
                     break;
                 case "reset":
-                    partms.Append("&password=" + password);
+                    partms.Append("&password=" + Uri.EscapeDataString(password));
                     break;
             }
 

@@ -19,8 +19,8 @@ namespace CydaBex.baseForm
             StringBuilder sbUrl = new StringBuilder();
             sbUrl.Append("userId=" + ConstUser.UserID);
             sbUrl.Append("&token=" + ConstUser.Token);
-            sbUrl.Append("&loginPwd=" + loginPwd);
-            sbUrl.Append("&paypassword=" + paypassword);
+            sbUrl.Append("&loginPwd=" + Uri.EscapeDataString(loginPwd));
+            sbUrl.Append("&paypassword=" + Uri.EscapeDataString(paypassword));
             byte[] byt = System.Text.Encoding.UTF8.GetBytes(sbUrl.ToString());
             string result = CallingRest.CallPost(EntityColAll.URIBLL + uriParameter, byt);
             if (result == "400")

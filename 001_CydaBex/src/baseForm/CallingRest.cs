@@ -45,7 +45,8 @@ namespace CydaBex.baseForm
                             WebProxy proxy = new WebProxy(ConstUser.ProxyURI, ConstUser.ProxyPort);
                             if (!string.IsNullOrEmpty(ConstUser.ProxyUser))
                                 proxy.Credentials = new NetworkCredential(ConstUser.ProxyUser, ConstUser.ProxyPwd); //登陆验证
-                            proxy.UseDefaultCredentials = true;
+                            else
+                                proxy.UseDefaultCredentials = true;
                             httpWebRequest.Proxy = proxy; //将代理信息设置给代理请求对象
                             break;
                         default:
@@ -131,7 +132,8 @@ namespace CydaBex.baseForm
                         WebProxy proxy = new WebProxy(ConstUser.ProxyURI, ConstUser.ProxyPort);
                         if (!string.IsNullOrEmpty(ConstUser.ProxyUser))
                             proxy.Credentials = new NetworkCredential(ConstUser.ProxyUser, ConstUser.ProxyPwd); //登陆验证
-                        proxy.UseDefaultCredentials = true;
+                        else
+                            proxy.UseDefaultCredentials = true;
                         httpWebRequest.Proxy = proxy; //将代理信息设置给代理请求对象
                         break;
                     default:
