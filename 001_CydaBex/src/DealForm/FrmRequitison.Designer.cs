@@ -555,7 +555,7 @@ namespace CydaBex.DealForm
             this.gridColumn20.AppearanceHeader.Options.UseTextOptions = true;
             this.gridColumn20.AppearanceHeader.TextOptions.HAlignment = HorzAlignment.Center;
             this.gridColumn20.Caption = "收货人";
-            this.gridColumn20.FieldName = "InitialQuantity";
+            this.gridColumn20.FieldName = "Consignee";
             this.gridColumn20.Name = "gridColumn20";
             this.gridColumn20.OptionsColumn.AllowEdit = false;
             this.gridColumn20.OptionsColumn.AllowMove = false;
@@ -570,7 +570,7 @@ namespace CydaBex.DealForm
             this.gridColumn21.AppearanceHeader.Options.UseTextOptions = true;
             this.gridColumn21.AppearanceHeader.TextOptions.HAlignment = HorzAlignment.Center;
             this.gridColumn21.Caption = "提货/邮寄地址";
-            this.gridColumn21.FieldName = "SellQuantity";
+            this.gridColumn21.FieldName = "Address";
             this.gridColumn21.Name = "gridColumn21";
             this.gridColumn21.OptionsColumn.AllowEdit = false;
             this.gridColumn21.OptionsColumn.AllowMove = false;
@@ -585,7 +585,7 @@ namespace CydaBex.DealForm
             this.gridColumn23.AppearanceHeader.Options.UseTextOptions = true;
             this.gridColumn23.AppearanceHeader.TextOptions.HAlignment = HorzAlignment.Center;
             this.gridColumn23.Caption = "状态";
-            this.gridColumn23.FieldName = "LatestPrice";
+            this.gridColumn23.FieldName = "StatusName";
             this.gridColumn23.Name = "gridColumn23";
             this.gridColumn23.OptionsColumn.AllowEdit = false;
             this.gridColumn23.OptionsColumn.AllowMove = false;

@@ -24,7 +24,7 @@ namespace CydaBex.baseForm
         public static bool IsPhoneNum(string phoneNum)
         {
             // phoneNum must not be null, because Regex.IsMatch throws on null.
-            return Regex.IsMatch(phoneNum, "^[1]+[3,5,7,8]+\\d{9}");
+            return Regex.IsMatch(phoneNum, "^[1][3578]\\d{9}$");
         }
 
         /// <summary>
