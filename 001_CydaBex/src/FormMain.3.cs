@@ -161,7 +161,7 @@ namespace CydaBex
                                     log.Error(ee.Message);
                                 }
                             }
-                            if (!EntityColAll.IsList)
+                            if (!EntityColAll.IsList && frmkline != null)
                             {                                
                                 frmkline.RefreshDepthDetail();
                                 frmkline.RefreshDetailPanel();

@@ -30,8 +30,8 @@ namespace CydaBex.DealForm
 
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            FrmDepositEdialog frmDepositEdialog = new FrmDepositEdialog();
-            frmDepositEdialog.ShowDialog();
+            using (FrmDepositEdialog frmDepositEdialog = new FrmDepositEdialog())
+                frmDepositEdialog.ShowDialog();
         }
 
         private void btn_sure_Click(object sender, EventArgs e)

@@ -219,6 +219,11 @@ namespace CydaBex.baseForm
             {
                 st = "Unknown";
             }
+            finally
+            {
+                if (registryKey != null)
+                    registryKey.Close();
+            }
 
             return st; 
         }

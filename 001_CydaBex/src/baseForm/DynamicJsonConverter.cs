@@ -62,7 +62,8 @@ namespace CydaBex.baseForm
 
         public override bool TryGetMember(GetMemberBinder binder, out object result)
         {
-            result = Dictionary[binder.Name];
+            if (!Dictionary.TryGetValue(binder.Name, out result))
+                return false;
 
             // Nested JSON objects are wrapped again, so chained access like obj.a.b works. JSON
             // arrays come back as a List<object> copy.
