@@ -16,7 +16,8 @@ using Xunit;
 
 namespace ImagingTests
 {
-    // Patient list, doctors, printing, About, ID card and barcode label (issue 8).
+    // Patient list, doctors, printing, About, ID card and barcode label (issue 8); a save that
+    // the database refuses and the device choice of the WiFi settings (issues 18, 19).
     public class PatientViewTests : Workstation, IDisposable
     {
         private readonly ImageListView view;
@@ -145,6 +146,79 @@ namespace ImagingTests
                 search.combIndex = period;
                 pv.Search();
                 Assert.Equal(period == 0 ? 7 : period, Rows(pv).Rows.Count);
+            }
+            // nothing found: a click on a column header (to sort; the cell row is -1) finds no selected row
+            search.txtName = "Nobody";
+            pv.Search();
+            Assert.Empty(Rows(pv).Rows);
+            Ui.Call(pv, "drgPatientGridView_CellClick", Ui.Get<DataGridView>(pv, "drgPatientGridView"), new DataGridViewCellEventArgs(1, -1));
+        }
+
+        [Fact]
+        public void APatientSaveThatTheDatabaseRefusesKeepsTheFormForAnotherTry()
+        {
+            AddPatient("A1", "Li", new DateTime(1970, 1, 1), DateTime.Now);
+            PatientView pv = List();
+            DataAccessSql db = DataAccessSql.Instance();
+            Action<string> sql = text => { db.Open(); db.ExeSql(text); db.Close(); };
+            // the database refuses new and changed rows, as a full disk or a read-only file does
+            sql("create trigger refuse_insert before insert on patient begin select raise(abort, 'disk full'); end");
+            sql("create trigger refuse_update before update on patient begin select raise(abort, 'disk full'); end");
+            List<bool> openAfterRefusal = new List<bool>();
+            using (MessageBoxes boxes = new MessageBoxes("OK"))
+            {
+                With<PatientEdit>(() => Ui.Call(pv, "btnItemAdd_ItemClick", null, null), pe =>
+                {
+                    Fill(pe, "B2", "Wang");
+                    Ui.Call(pe, "btnSubmit_Click", null, EventArgs.Empty);
+                    openAfterRefusal.Add(pe.Visible);
+                    sql("drop trigger refuse_insert");
+                    Ui.Call(pe, "btnSubmit_Click", null, EventArgs.Empty);
+                });
+                Select(pv, "A1");
+                With<PatientEdit>(() => Ui.Call(pv, "barButtonEdit_ItemClick", null, null), pe =>
+                {
+                    Fill(pe, "A1", "Liu");
+                    Ui.Call(pe, "btnSubmit_Click", null, EventArgs.Empty);
+                    openAfterRefusal.Add(pe.Visible && Ui.Get<TextBox>(pe, "txtName").Text == "Liu");
+                    sql("drop trigger refuse_update");
+                    Ui.Call(pe, "btnSubmit_Click", null, EventArgs.Empty);
+                });
+                Assert.Equal(new[] { "AddPatientEntry", "Error!", "Error!" }, boxes.Texts.Select(t => t.Split(' ', '\n')[0]));
+            }
+            Assert.Equal(new[] { true, true }, openAfterRefusal);
+            Assert.Equal(new[] { "Liu", "Wang" }, DBMgr.Instance().GetPatientList().Select(p => p.pt_Name).OrderBy(n => n));
+            Assert.Equal(2, DBMgr.Instance().ReadPatientByPtID("B2").Single().pk_pt);
+        }
+
+        [Fact]
+        public void WifiSettingsAreSentToNoDeviceWhenTheDeviceChoiceIsCancelled()
+        {
+            ImageListView.ipArray.AddRange(new[] { "127.0.0.97", "127.0.0.98" });
+            ImageListView.nameArray.AddRange(new[] { "HFC-1", "HFC-2" });
+            ImageListView.useIp = "127.0.0.99";
+            ImagingWorkstation.SystemConfig.frmWifiSet form = new ImagingWorkstation.SystemConfig.frmWifiSet();
+            form.Show();
+            Control<TextBox>(form, "txtSSID").Text = "Clinic";
+            Control<TextBox>(form, "txtPwd").Text = "12345678";
+            try
+            {
+                using (MessageBoxes boxes = new MessageBoxes("OK"))
+                {
+                    foreach (string button in new[] { "btnOK_Click", "btnST_Click" })
+                    {
+                        With<ImagingWorkstation.Wifi.selectWifi>(() => Ui.Call(form, button, null, EventArgs.Empty), select => { });
+                    }
+                    Assert.Empty(boxes.Texts);
+                }
+                Assert.True(form.Visible);
+                Assert.Equal("127.0.0.99", ImageListView.useIp);
+            }
+            finally
+            {
+                form.Close();
+                ImageListView.ipArray.Clear();
+                ImageListView.nameArray.Clear();
             }
         }
 

@@ -153,7 +153,7 @@ namespace ImagingWorkstation
             if (Language.getInstance().getLanguageState())//英文
             {
                 len = txtName.Text.Trim().Length;
-                if (Regex.IsMatch(txtName.Text.Trim(), @"[\u4e00-\u9fa5]+$"))
+                if (reg2.IsMatch(txtName.Text.Trim()) && Regex.IsMatch(txtName.Text.Trim(), @"[\u4e00-\u9fa5]+$"))
                 {
                     len = len * 2;
                 }
@@ -177,7 +177,7 @@ namespace ImagingWorkstation
             else
             {//原始
                 len = txtName.Text.Trim().Length;
-                if (Regex.IsMatch(txtName.Text.Trim(), @"[\u4e00-\u9fa5]+$"))
+                if (reg.IsMatch(txtName.Text.Trim()) && Regex.IsMatch(txtName.Text.Trim(), @"[\u4e00-\u9fa5]+$"))
                 {
                     len = len * 2;
                 }

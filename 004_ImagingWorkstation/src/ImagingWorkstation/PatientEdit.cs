@@ -295,6 +295,11 @@ namespace ImagingWorkstation
                         pt = CreatePatientFromUI();
                         pt.pt_ArchiveDate = DateTime.Now;
                         InsertPatientInfo(pt);
+                        if (pt.pk_pt == 0)
+                        {
+                            pt = null;
+                            return;
+                        }
                     }
                     else
                     {
@@ -334,6 +339,7 @@ namespace ImagingWorkstation
             catch (Exception ex)
             {
                 MessageBox.Show("Error!\n" + ex.ToString());
+                return;
             }
             if (bBarcodeMode && !bEdit)
             {

@@ -837,6 +837,10 @@ namespace ImagingWorkstation
 
         private void drgPatientGridView_CellClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (drgPatientGridView.SelectedRows.Count == 0)
+            {
+                return;
+            }
             highLightIndex = drgPatientGridView.SelectedRows[0].Index;
             isCellClick = true;
         }

@@ -127,6 +127,7 @@ namespace ImagingWorkstation
             Bitmap cropBmp = new Bitmap(2 * R, 2 * R);
             try
             {
+                cropBmp.Dispose();
                 cropBmp = Crop(src, rectCrop);
             }
             catch (Exception)
@@ -136,6 +137,7 @@ namespace ImagingWorkstation
             }
             
             Bitmap whitedBmp = WhitenBackgroundPlus(cropBmp);
+            cropBmp.Dispose();
             return whitedBmp;
         }
 

@@ -122,7 +122,8 @@ namespace ImagingWorkstation
             FileInfo dbFileInfo = new FileInfo(dbFile);
             // Grants built-in Users Modify on the .mdb and its folder, so Jet can write the file
             // and create its lock file there without admin rights.
-            // Where the file system has no Windows ACLs there is nothing to grant.
+            // Where the file system has no Windows ACLs, or the user may not change them (a
+            // standard user who does not own the file), the rights stay as they are.
             try
             {
             FileSecurity fileSecurity = dbFileInfo.GetAccessControl();
@@ -134,6 +135,9 @@ namespace ImagingWorkstation
             dbDirInfo.SetAccessControl(dirSecurity);
             }
             catch (PlatformNotSupportedException)
+            {
+            }
+            catch (UnauthorizedAccessException)
             {
             }
 

@@ -302,7 +302,7 @@ namespace ImagingWorkstation.SampleCode
                 System.Windows.Forms.MessageBox.Show("AddPatientEntry  "+ex.Message +"  pk_pt = "+objValues[0] +"  pt_PatientID = "+objValues[1] +
                     "  pt_Name = "+objValues[2] + "  pt_Gender = "+objValues[3] + "  pt_BirthDate = "+objValues[4] + "  pt_Phone = "+objValues[5] +
                     "  pt_Address = "+objValues[6] + "  pt_Notes = "+objValues[7] + "  pt_ArchiveDate = "+objValues[8]);
-                return;
+                throw;
             }
             finally
             {
@@ -337,7 +337,7 @@ namespace ImagingWorkstation.SampleCode
             catch (Exception ex)
             {
                 System.Windows.Forms.MessageBox.Show("AddPatientEntry  1  "+ex.Message);
-                return;
+                throw;
             }
             finally
             {
@@ -365,6 +365,7 @@ namespace ImagingWorkstation.SampleCode
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -400,6 +401,7 @@ namespace ImagingWorkstation.SampleCode
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {

@@ -157,13 +157,16 @@ namespace ImagingWorkstation.SystemConfig
                 return;
             }
             // With several known addresses the user picks one in selectWifi, and the send then
-            // uses useIp as it stands after that dialog closes.
+            // uses the useIp that dialog set; cancelling it sends nothing.
             if (ImagingWorkstation.ImageListView.ipArray.Count > 1)
             {
                 ImagingWorkstation.Wifi.selectWifi selectdialog = new ImagingWorkstation.Wifi.selectWifi();
                 selectdialog.StartPosition = FormStartPosition.CenterScreen;
                 selectdialog.Run();
-                selectdialog.ShowDialog();
+                if (selectdialog.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
 
             }
             else
@@ -214,7 +217,10 @@ namespace ImagingWorkstation.SystemConfig
                 ImagingWorkstation.Wifi.selectWifi selectdialog = new ImagingWorkstation.Wifi.selectWifi();
                 selectdialog.StartPosition = FormStartPosition.CenterScreen;
                 selectdialog.Run();
-                selectdialog.ShowDialog();
+                if (selectdialog.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
 
             }
             else
