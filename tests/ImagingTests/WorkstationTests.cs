@@ -199,6 +199,121 @@ namespace ImagingTests
         }
 
         [Fact]
+        public void EyeAndNoteOfAnUnsavedImageGoToItsOwnRecord()
+        {
+            string first = Image(1824, 1368), second = Image(2336, 1752);
+            ImageListView view = NewPatient("E5", first, second);
+            view.Show();
+            MyPictureBox clicked = (MyPictureBox)view.flowLayoutPanel1.Controls[1];
+            ContextMenuStrip menu = Ui.Get<ContextMenuStrip>(view, "oneImgContextMenuStrip");
+            Ui.Set(menu, "source_control", clicked); // the picture the menu was opened on
+            Ui.Call(view, "lEyeToolStripMenuItem_Click", null, EventArgs.Empty);
+            Assert.Equal(new[] { 1, 0 }, view.AddedImagesList.Select(i => i.ig_Eyetype));
+            Ui.Call(view, "rEyeToolStripMenuItem_Click", null, EventArgs.Empty);
+            Assert.Equal(new[] { 1, 1 }, view.AddedImagesList.Select(i => i.ig_Eyetype));
+            Ui.Call(view, "noteToolStripMenuItem_Click", null, EventArgs.Empty);
+            FormNote note = Application.OpenForms.OfType<FormNote>().Last();
+            Ui.Get<TextBox>(note, "txtNote").Text = "cotton";
+            Ui.Call(note, "btnOK_Click", null, EventArgs.Empty);
+            Assert.Equal(new[] { "", "cotton" }, view.AddedImagesList.Select(i => i.ig_ImageNote));
+            Assert.Equal(new[] { first, second }, view.AddedImagesList.Select(i => i.ig_RelativePath));
+        }
+
+        [Fact]
+        public void AFailedSaveKeepsTheRecordAndItsImagesUnsaved()
+        {
+            ImageListView view = NewPatient("D4", Image(1824, 1368));
+            DataAccessSql db = DataAccessSql.Instance();
+            db.Open();
+            db.ExeSql("alter table patient rename to patient_old");
+            db.Close();
+            using (new MessageBoxes("OK")) Save(view);
+            Assert.Empty(Rows("select * from images").Rows);
+            Assert.Single(view.AddedImagesList);
+            Assert.True(Ui.Get<TextBox>(view, "textBoxName").Enabled);
+
+            db.Open();
+            db.ExeSql("alter table patient_old rename to patient");
+            db.Close();
+            using (MessageBoxes boxes = new MessageBoxes("OK"))
+            {
+                Save(view);
+                Assert.Empty(boxes.Texts);
+            }
+            int pk = Convert.ToInt32(((DataRow)Assert.Single(Rows("select pk_pt from patient").Rows))[0]);
+            string stored = (string)((DataRow)Assert.Single(Rows("select ig_RelativePath from images where pk_pt = " + pk).Rows))[0];
+            File.Delete(stored);
+        }
+
+        [Fact]
+        public void ASaveRefusedByItsChecksKeepsTheRecordOnScreen()
+        {
+            ImageListView view = NewPatient("F6", Image(1824, 1368));
+            view.Show();
+            Save(view);
+            TextBox name = Ui.Get<TextBox>(view, "textBoxName");
+            name.Text = new string('a', 21);
+            using (MessageBoxes boxes = new MessageBoxes("Yes"))
+            {
+                Ui.Call(view, "btnNew_ItemClick", null, null);
+                Assert.Equal(new string('a', 21), name.Text);
+                Assert.Single(view.flowLayoutPanel1.Controls);
+                Assert.False((bool)Ui.Call(view, "CheckSave"));
+                name.Text = "Zhou";
+                Assert.True((bool)Ui.Call(view, "CheckSave"));
+                Assert.Equal(new[] { "确定保存旧病历吗？", "病人姓名过长！", "需要保存修改的信息吗", "病人姓名过长！", "需要保存修改的信息吗" }, boxes.Texts);
+            }
+            Assert.Equal("Zhou", ((DataRow)Assert.Single(Rows("select pt_Name from patient").Rows))[0]);
+            foreach (IMAGE img in view.ImgListDB) File.Delete(img.ig_RelativePath);
+        }
+
+        [Fact]
+        public void APatientListThatCannotBeReadOpensAnEmptyScreen()
+        {
+            DataAccessSql db = DataAccessSql.Instance();
+            db.Open();
+            db.ExeSql("drop table patient");
+            db.Close();
+            using (new MessageBoxes("OK"))
+            {
+                ImageListView view = Open();
+                Assert.Equal("", Ui.Get<TextBox>(view, "textBoxName").Text);
+                view.backWithNull();
+            }
+        }
+
+        [Fact]
+        public void ImageBrightnessWeighsTheThreeColours()
+        {
+            ImageListView view = Open();
+            using (Bitmap colour = new Bitmap(4, 4))
+            using (Bitmap dark = new Bitmap(4, 4, PixelFormat.Format24bppRgb))
+            {
+                using (Graphics g = Graphics.FromImage(colour)) g.Clear(Color.FromArgb(200, 100, 50));
+                Assert.Equal(125, Ui.Call(view, "CalcImageHuidu", colour));
+                Assert.Equal(0, Ui.Call(view, "GetAvgIntensity", dark));
+            }
+        }
+
+        [Fact]
+        public void TheWifiStateIsShownFromTheWindowsThread()
+        {
+            ImageListView view = Open();
+            view.Show();
+            List<int> threads = new List<int>();
+            DevExpress.XtraBars.BarItem wifi = Ui.Get<DevExpress.XtraBars.BarItem>(view, "barBtnSelectWifi");
+            EventHandler changed = (s, e) => { lock (threads) threads.Add(System.Threading.Thread.CurrentThread.ManagedThreadId); };
+            typeof(DevExpress.XtraBars.BarItem).GetEvent("Changed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetAddMethod(true).Invoke(wifi, new object[] { changed });
+            DateTime end = DateTime.Now.AddSeconds(1.5);
+            while (DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+            lock (threads)
+            {
+                Assert.NotEmpty(threads);
+                Assert.All(threads, t => Assert.Equal(System.Threading.Thread.CurrentThread.ManagedThreadId, t));
+            }
+        }
+
+        [Fact]
         public void DiagnosisIsPickedFromTheList()
         {
             ImageListView view = Open();

@@ -64,6 +64,10 @@ namespace ImagingWorkstation
                     MessageBox.Show("数据库连接错误，请检查网络连接或数据库设置！");
                 }
             }
+            if (mPatientList == null)
+            {
+                mPatientList = new List<PATIENT>();
+            }
 
             return mPatientList;
         }
@@ -703,6 +707,7 @@ namespace ImagingWorkstation
             catch (Exception err)
             {
                 MessageBox.Show("Error!\n" + err.ToString());
+                throw;
             }
         }
 
@@ -1186,8 +1191,12 @@ namespace ImagingWorkstation
                         img = tempimg;
 
                         absolutePath = sourceMpb.fileRealPath;
-                        pathArray = absolutePath.Split('\\');
+                        pathArray = absolutePath.Split('\\', '/');
                         fileName = pathArray[pathArray.Length - 1].ToString();
+                        if (fileName != img.ig_FileName)
+                        {
+                            continue;
+                        }
 
                         img.ig_Eyetype = sourceMpb.mEyeType;
                         img.ig_RelativePath = sourceMpb.fileRealPath;
@@ -1207,8 +1216,12 @@ namespace ImagingWorkstation
                     img = tempimg;
 
                     absolutePath = sourceMpb.fileRealPath;
-                    pathArray = absolutePath.Split('\\');
+                    pathArray = absolutePath.Split('\\', '/');
                     fileName = pathArray[pathArray.Length - 1].ToString();
+                    if (fileName != img.ig_FileName)
+                    {
+                        continue;
+                    }
 
                     img.ig_Eyetype = sourceMpb.mEyeType;
                     img.ig_RelativePath = sourceMpb.fileRealPath;

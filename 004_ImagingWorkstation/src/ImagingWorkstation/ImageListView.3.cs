@@ -52,8 +52,8 @@ namespace ImagingWorkstation
                         foreach (IMAGE img in mAddedImagesList)
                         {
                             IMAGE image = img;
-                            string fileName = mPicBox.fileRealPath.Split('\\')[mPicBox.fileRealPath.Split('\\').Length - 1].ToString();
-                            if (mPicBox.mEyeType != 0)//lefteye
+                            string fileName = mPicBox.fileRealPath.Split('\\', '/')[mPicBox.fileRealPath.Split('\\', '/').Length - 1].ToString();
+                            if (fileName == image.ig_FileName && mPicBox.mEyeType != 0)//lefteye
                             {
                                 mPicBox.mEyeType = 0;
                                 mPicBox.ContentChangedState = true;
@@ -84,8 +84,8 @@ namespace ImagingWorkstation
                     foreach (IMAGE image in mAddedImagesList)
                     {
                         IMAGE img = image;
-                        string fileName = mPictureBox_load.fileRealPath.Split('\\')[mPictureBox_load.fileRealPath.Split('\\').Length - 1].ToString();
-                        if (mPictureBox_load.mEyeType != 0)//lefteye
+                        string fileName = mPictureBox_load.fileRealPath.Split('\\', '/')[mPictureBox_load.fileRealPath.Split('\\', '/').Length - 1].ToString();
+                        if (fileName == img.ig_FileName && mPictureBox_load.mEyeType != 0)//lefteye
                         {
                             mPictureBox_load.mEyeType = 0;
                             mPictureBox_load.ContentChangedState = true;
@@ -145,7 +145,8 @@ namespace ImagingWorkstation
                         foreach (IMAGE img in mAddedImagesList)
                         {
                             IMAGE image = img;
-                            string fileName = mPictureBox_load.fileRealPath.Split('\\')[mPictureBox_load.fileRealPath.Split('\\').Length - 1].ToString();
+                            string fileName = mPicBox.fileRealPath.Split('\\', '/')[mPicBox.fileRealPath.Split('\\', '/').Length - 1].ToString();
+                            if (fileName == image.ig_FileName)
                             {
                                 mPicBox.mEyeType = 1;
                                 image.ig_Eyetype = mPicBox.mEyeType;
@@ -172,7 +173,11 @@ namespace ImagingWorkstation
                     foreach (IMAGE image in mAddedImagesList)
                     {
                         IMAGE img = image;
-                        string fileName = mPictureBox_load.fileRealPath.Split('\\')[mPictureBox_load.fileRealPath.Split('\\').Length - 1].ToString();
+                        string fileName = mPictureBox_load.fileRealPath.Split('\\', '/')[mPictureBox_load.fileRealPath.Split('\\', '/').Length - 1].ToString();
+                        if (fileName != img.ig_FileName)
+                        {
+                            continue;
+                        }
                         mPictureBox_load.mEyeType = 1;//righteye
                         mPictureBox_load.ContentChangedState = true;
                         img.ig_Eyetype = mPictureBox_load.mEyeType;
@@ -818,6 +823,9 @@ namespace ImagingWorkstation
                     {
                         MessageBox.Show("保存病人信息和图片错误！");
                     }
+                    bInfoChanged = true;
+                    EnableWidgets();
+                    return;
                 }
                 try
                 {
@@ -976,7 +984,10 @@ namespace ImagingWorkstation
                         }
                     }
                 }
-                CreateNewRecord();
+                if (dr == DialogResult.No || !(bInfoChanged || bImageChanged))
+                {
+                    CreateNewRecord();
+                }
             }
         }
         /// <summary>

@@ -172,10 +172,11 @@ namespace ImagingWorkstation
                 msgCnt = 0;
                 while (bWifiEnabled == true)
                 {
-                    PicContent msgcontent = wifiClient.receivePictureContent();
-                    if (wifiClient != null)
+                    WifiCient client = wifiClient;//Stop (CloseWifiConnection) may set the field to null meanwhile
+                    if (client != null)
                     {
-                        ret = wifiClient.ReceiveImage(msgcontent, ref msgStr, ref socketState, ref destPath);
+                        PicContent msgcontent = client.receivePictureContent();
+                        ret = client.ReceiveImage(msgcontent, ref msgStr, ref socketState, ref destPath);
                         msgCnt++;
                         if (ret == true)
                         {
@@ -192,8 +193,7 @@ namespace ImagingWorkstation
                         }
                         else
                         {
-                            if (wifiClient != null)
-                                wifiClient.ResetBuffer();
+                            client.ResetBuffer();
                             if (socketState == 1)
                             {
                                 socketState = 0;
@@ -832,7 +832,7 @@ namespace ImagingWorkstation
         {
             Bitmap bitmap = new Bitmap(image);
             System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height);
-            System.Drawing.Imaging.BitmapData bmpData = bitmap.LockBits(rect, System.Drawing.Imaging.ImageLockMode.ReadWrite, bitmap.PixelFormat);
+            System.Drawing.Imaging.BitmapData bmpData = bitmap.LockBits(rect, System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
             IntPtr ptr = bmpData.Scan0;
             int len = bmpData.Stride * bitmap.Height;
@@ -849,7 +849,7 @@ namespace ImagingWorkstation
                     int R = array[y * bmpData.Stride + x + 2];
                     int G = array[y * bmpData.Stride + x + 1];
                     int B = array[y * bmpData.Stride + x];
-                    float gray = (R * 150 + G * 59 + G * 11 + 150) / 150;
+                    float gray = (R * 30 + G * 59 + B * 11 + 50) / 100;
                     count++;
                     b += gray;
                 }
@@ -938,7 +938,7 @@ namespace ImagingWorkstation
                 }
             }
             src.UnlockBits(bmpData);
-            return Convert.ToInt32(sum / w/3);
+            return w == 0 ? 0 : Convert.ToInt32(sum / w/3);
         }
         #endregion
         #region 医师管理

@@ -89,6 +89,10 @@ namespace ImagingWorkstation
                     {
                         btnSave_ItemClick(null, null);
                     }
+                    if (bInfoChanged || bImageChanged)
+                    {
+                        return false; //Not saved.
+                    }
                 }
 
                 return true;
@@ -106,6 +110,10 @@ namespace ImagingWorkstation
                     if (!NotValidPatient())
                     {
                         btnSave_ItemClick(null, null);
+                    }
+                    if (bInfoChanged || bImageChanged)
+                    {
+                        return false; //Not saved.
                     }
                 }
 

@@ -344,47 +344,53 @@ namespace ImagingWorkstation
                 {
                     ipAdrList = Dns.GetHostAddresses(hostName);
 
-                    if (ipAdrList == null || ipAdrList.Length == 0 ||
-                        GetWLanSSID().Length == 0)
+                    if (IsHandleCreated) BeginInvoke(new MethodInvoker(() =>
                     {
-                        barBtnSelectWifi.LargeGlyph = disableBitmap;
-                        if (Language.getInstance().getLanguageState())
+                        if (ipAdrList == null || ipAdrList.Length == 0 ||
+                            GetWLanSSID().Length == 0)
                         {
-                            barBtnSelectWifi.Caption = "Disconnected";
+                            barBtnSelectWifi.LargeGlyph = disableBitmap;
+                            if (Language.getInstance().getLanguageState())
+                            {
+                                barBtnSelectWifi.Caption = "Disconnected";
+                            }
+                            else
+                            {
+                                barBtnSelectWifi.Caption = "未连接";
+                            }
+
+                            if (bWifiConnected)
+                            {
+                                CloseWifiConnection();
+                            }
+                            bWifiConnected = false;
+                            btnSync.Enabled = false;
                         }
                         else
                         {
-                            barBtnSelectWifi.Caption = "未连接";
-                        }
-
-                        if (bWifiConnected)
-                        {
-                            CloseWifiConnection();
-                        }
-                        bWifiConnected = false;
-                        btnSync.Enabled = false;
-                    }
-                    else
-                    {
-                        bWifiConnected = true;
-                        String wifiName = GetWLanSSID();
-                        if (wifiName.Length > 0)
-                        {
-                            if (!GetWLanSSID().Equals(barBtnSelectWifi.Caption))
+                            bWifiConnected = true;
+                            String wifiName = GetWLanSSID();
+                            if (wifiName.Length > 0)
                             {
-                                if (!isStationJustOne)
+                                if (!GetWLanSSID().Equals(barBtnSelectWifi.Caption))
                                 {
-                                    ipArray.Clear();
-                                    nameArray.Clear();
-                                    isReceiveUdp = false;
+                                    if (!isStationJustOne)
+                                    {
+                                        lock (ipArray)
+                                        {
+                                            ipArray.Clear();
+                                            nameArray.Clear();
+                                        }
+                                        isReceiveUdp = false;
+                                    }
+                                    barBtnSelectWifi.Caption = GetWLanSSID();
+                                    btnSync.Enabled = true;
+                                    barBtnSelectWifi.LargeGlyph = bitmap;
                                 }
-                                barBtnSelectWifi.Caption = GetWLanSSID();
-                                btnSync.Enabled = true;
-                                barBtnSelectWifi.LargeGlyph = bitmap;
                             }
-                        }
 
-                    }
+                        }
+                    }));
                     Thread.Sleep(500);
                 }
   
@@ -430,8 +436,11 @@ namespace ImagingWorkstation
                                 byte[] strNameByteArray = new Byte[Enumerable.Count(data)];
                                 Array.Copy(data, 0, strNameByteArray, 0, Enumerable.Count(data));
                                 String strName = System.Text.Encoding.UTF8.GetString(strNameByteArray);
-                                nameArray.Add(strName);
-                                ipArray.Add(strIp);
+                                lock (ipArray)
+                                {
+                                    nameArray.Add(strName);
+                                    ipArray.Add(strIp);
+                                }
                             }
                             else
                             {
@@ -440,8 +449,11 @@ namespace ImagingWorkstation
                                     byte[] strNameByteArray = new Byte[Enumerable.Count(data)];
                                     Array.Copy(data, 0, strNameByteArray, 0, Enumerable.Count(data));
                                     String strName = System.Text.Encoding.UTF8.GetString(strNameByteArray);
-                                    nameArray.Add(strName);
-                                    ipArray.Add(strIp);
+                                    lock (ipArray)
+                                    {
+                                        nameArray.Add(strName);
+                                        ipArray.Add(strIp);
+                                    }
                                 }
                             }
                         }
