@@ -241,6 +241,16 @@ namespace ImagingTests
                 Assert.Empty(boxes.Texts);
             }
             int pk = Convert.ToInt32(((DataRow)Assert.Single(Rows("select pk_pt from patient").Rows))[0]);
+
+            db.Open();
+            db.ExeSql("create trigger refuse_update before update on patient begin select raise(abort, 'disk full'); end");
+            db.Close();
+            Ui.Get<TextBox>(view, "textBoxName").Text = "Qian";
+            using (new MessageBoxes("OK")) Save(view);
+            Assert.True(Ui.Get<TextBox>(view, "textBoxName").Enabled);
+            db.Open();
+            db.ExeSql("drop trigger refuse_update");
+            db.Close();
             string stored = (string)((DataRow)Assert.Single(Rows("select ig_RelativePath from images where pk_pt = " + pk).Rows))[0];
             File.Delete(stored);
         }

@@ -931,6 +931,7 @@ namespace ImagingWorkstation
             catch (Exception err)
             {
                 MessageBox.Show("Error!\n" + err.ToString());
+                throw;
             }
         }
 
