@@ -8,8 +8,8 @@ namespace CommonLibrary
 {
     public  class DataUtil
     {
-        public static int INT_NULL = (int)(-1);
-        public static int DOUBLE_NULL= (int)(-1);
+        public static int INT_NULL = -1;
+        public static int DOUBLE_NULL= -1;
 
  
 		/// <summary>
@@ -26,7 +26,6 @@ namespace CommonLibrary
 				if(!IsEmpty(val))
 				{
 					double vd = System.Double.Parse(val.Trim());
-					System.Math.Round(vd, 0).ToString();
 					vin = System.Int16.Parse(System.Math.Round(vd, 0).ToString().Trim());
 				}
 
@@ -52,7 +51,6 @@ namespace CommonLibrary
 				if(!IsEmpty(val))
 				{
 					double vd = System.Double.Parse(val.Trim());
-					System.Math.Round(vd, 0).ToString();
 					vin = System.Int16.Parse(System.Math.Round(vd, 0).ToString().Trim());
 				}
 
@@ -78,7 +76,6 @@ namespace CommonLibrary
 				if(!IsEmpty(val))
 				{
 					double vd = System.Double.Parse(val.Trim());
-					System.Math.Round(vd, 0).ToString();
 					vin = System.Int32.Parse(System.Math.Round(vd, 0).ToString().Trim());
 				}
 
@@ -103,7 +100,6 @@ namespace CommonLibrary
 				if(!IsEmpty(val))
 				{
 					double vd = System.Double.Parse(val.Trim());
-					System.Math.Round(vd, 0).ToString();
 					vin = System.Int32.Parse(System.Math.Round(vd, 0).ToString().Trim());
 				}
 
@@ -565,12 +561,11 @@ namespace CommonLibrary
 		/// <returns></returns>
 		public static string GetString(OleDbDataReader rd, int idx, string rep)
 		{
-			string val = null;
-			val = rd.IsDBNull(idx) ? rep : rd.GetString(idx);
+			string val = rd.IsDBNull(idx) ? rep : rd.GetString(idx);
 			if(val == null)
 				return rep;
 			else
-				return val.ToString().Trim();
+				return val.Trim();
 		}
 
 		/// <summary>
@@ -580,8 +575,7 @@ namespace CommonLibrary
 		/// <returns></returns>
 		public static int GetInt32(OleDbDataReader rd, int idx, int rep)
 		{
-			int val = rd.IsDBNull(idx) ? rep : rd.GetInt32(idx);
-			return val;
+			return rd.IsDBNull(idx) ? rep : rd.GetInt32(idx);
 		}
 
 		/// <summary>
@@ -591,8 +585,7 @@ namespace CommonLibrary
 		/// <returns></returns>
 		public static double GetDouble(OleDbDataReader rd, int idx, double rep)
 		{
-			double val = rd.IsDBNull(idx) ? rep : rd.GetDouble(idx);
-			return val;
+			return rd.IsDBNull(idx) ? rep : rd.GetDouble(idx);
 		}
 
 		/// <summary>
@@ -602,8 +595,7 @@ namespace CommonLibrary
 		/// <returns></returns>
 		public static double GetDecimal(OleDbDataReader rd, int idx, double rep)
 		{
-			double val = rd.IsDBNull(idx) ? rep : System.Convert.ToDouble(rd.GetDecimal(idx));
-			return val;
+			return rd.IsDBNull(idx) ? rep : System.Convert.ToDouble(rd.GetDecimal(idx));
 		}
 
 		public static string EstrXML(string param)

@@ -11,7 +11,7 @@ namespace CommonLibrary
         private static string levels = "";
         private static string logFilePath = SystemConfig.Instance.LogFilePath.TrimEnd('\\') + @"\UILog\";
         private static string MainAppVer = Application.ProductVersion;
-        private static readonly object _lookObj = new object();
+        private static readonly object _lockObj = new object();
 
         #region "Methods Implement"
         public static void Write(string content, string title)
@@ -26,7 +26,7 @@ namespace CommonLibrary
 
         private static void WriteLog(LogType type, string content, string title)
         {
-            lock (_lookObj)
+            lock (_lockObj)
             {
                 if (CheckLogLevel(type) == false)
                 {
@@ -36,9 +36,8 @@ namespace CommonLibrary
                 StreamWriter sw = null;
                 try
                 {
-                    string filePath = string.Empty;
-                    filePath = logFilePath + DateTime.Now.ToString("yyyyMMdd") + @"\" + type.ToString() + @"\";
-                    string fileName = string.Empty;
+                    string filePath = logFilePath + DateTime.Now.ToString("yyyyMMdd") + @"\" + type.ToString() + @"\";
+                    string fileName;
                     GetOrCreateFileName(filePath, out fileName);
                     fileStream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
                     fileStream.Close();
@@ -83,7 +82,7 @@ namespace CommonLibrary
 
         private static void WriteLog(LogType type, Exception ex)
         {
-            lock (_lookObj)
+            lock (_lockObj)
             {
                 if (CheckLogLevel(type) == false)
                 {
@@ -93,20 +92,19 @@ namespace CommonLibrary
                 StreamWriter sw = null;
                 try
                 {
-                    string filePath = string.Empty;
-                    filePath = logFilePath + DateTime.Now.ToString("yyyyMMdd") + @"\" + type.ToString() + @"\";
-                    string fileName = string.Empty;
+                    string filePath = logFilePath + DateTime.Now.ToString("yyyyMMdd") + @"\" + type.ToString() + @"\";
+                    string fileName;
                     GetOrCreateFileName(filePath, out fileName);
                     fileStream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
                     fileStream.Close();
                     sw = new StreamWriter(fileName, true);
 
-                    sw.WriteLine("Source        : " + ex.Source.ToString().Trim());
-                    sw.WriteLine("Method        : " + ex.TargetSite.Name.ToString());
+                    sw.WriteLine("Source        : " + ex.Source.Trim());
+                    sw.WriteLine("Method        : " + ex.TargetSite.Name);
                     sw.WriteLine("Date Time     : " + DateTime.Now.ToString("yyyy.MM.dd HH:mm:ss.fff"));
                     sw.WriteLine("APP Version   : " + MainAppVer);
-                    sw.WriteLine("Message       : " + ex.Message.ToString().Trim());
-                    sw.WriteLine("Stack Trace   : " + ex.StackTrace.ToString().Trim());
+                    sw.WriteLine("Message       : " + ex.Message.Trim());
+                    sw.WriteLine("Stack Trace   : " + ex.StackTrace.Trim());
                     sw.WriteLine("^^-------------------------------------------------------------------^^");
 
                 }
