@@ -17,116 +17,115 @@ namespace CydaBex.Kline
 			{
 				return;
 			}
-			int num = this.firstVisibleRecord - 1;
-			int num2 = this.LastVisibleRecord;
-			foreach (ChartPanel current in this.dicChartPanel.Values)
+			int startRecord = this.firstVisibleRecord - 1;
+			int endRecord = this.LastVisibleRecord;
+			foreach (ChartPanel panel in this.dicChartPanel.Values)
 			{
-				Dictionary<CandleSeries, List<object[]>> dictionary = new Dictionary<CandleSeries, List<object[]>>();
-				List<double> list = new List<double>();
+				Dictionary<CandleSeries, List<object[]>> candleValues = new Dictionary<CandleSeries, List<object[]>>();
+				List<double> values = new List<double>();
 				if (this.dtAllMsg.Rows.Count > 0)
 				{
-					for (int i = num; i < num2; i++)
+					for (int i = startRecord; i < endRecord; i++)
 					{
-						string text = this.dtAllMsg.Rows[i][this.timekeyField].ToString();
 						DataRow dataRow = this.dtAllMsg.Rows[i];
-						foreach (string current2 in current.YScaleField)
+						foreach (string field in panel.YScaleField)
 						{
-							double num3 = 0.0;
-							double.TryParse(dataRow[current2].ToString(), out num3);
-							list.Add(num3);
+							double value = 0.0;
+							double.TryParse(dataRow[field].ToString(), out value);
+							values.Add(value);
 						}
-						foreach (CandleSeries current3 in current.CandleSeriesList)
+						foreach (CandleSeries candle in panel.CandleSeriesList)
 						{
-							if (!dictionary.ContainsKey(current3))
+							if (!candleValues.ContainsKey(candle))
 							{
-								dictionary.Add(current3, new List<object[]>());
+								candleValues.Add(candle, new List<object[]>());
 							}
-							double num3 = 0.0;
-							double.TryParse(dataRow[current3.OpenField].ToString(), out num3);
-							double num4 = 0.0;
-							double.TryParse(dataRow[current3.HighField].ToString(), out num4);
-							double num5 = 0.0;
-							double.TryParse(dataRow[current3.LowField].ToString(), out num5);
-							double num6 = 0.0;
-							double.TryParse(dataRow[current3.CloseField].ToString(), out num6);
-							dictionary[current3].Add(new object[]
+							double open = 0.0;
+							double.TryParse(dataRow[candle.OpenField].ToString(), out open);
+							double high = 0.0;
+							double.TryParse(dataRow[candle.HighField].ToString(), out high);
+							double low = 0.0;
+							double.TryParse(dataRow[candle.LowField].ToString(), out low);
+							double close = 0.0;
+							double.TryParse(dataRow[candle.CloseField].ToString(), out close);
+							candleValues[candle].Add(new object[]
 							{
 								i,
-								num3
+								open
 							});
-							dictionary[current3].Add(new object[]
+							candleValues[candle].Add(new object[]
 							{
 								i,
-								num4
+								high
 							});
-							dictionary[current3].Add(new object[]
+							candleValues[candle].Add(new object[]
 							{
 								i,
-								num5
+								low
 							});
-							dictionary[current3].Add(new object[]
+							candleValues[candle].Add(new object[]
 							{
 								i,
-								num6
+								close
 							});
-							if (current.YScaleField.Count == 0)
+							if (panel.YScaleField.Count == 0)
 							{
-								list.Add(num3);
-								list.Add(num4);
-								list.Add(num5);
-								list.Add(num6);
+								values.Add(open);
+								values.Add(high);
+								values.Add(low);
+								values.Add(close);
 							}
 							else
 							{
-								if (current.YScaleField.Contains(current3.OpenField))
+								if (panel.YScaleField.Contains(candle.OpenField))
 								{
-									list.Add(num3);
+									values.Add(open);
 								}
-								if (current.YScaleField.Contains(current3.HighField))
+								if (panel.YScaleField.Contains(candle.HighField))
 								{
-									list.Add(num4);
+									values.Add(high);
 								}
-								if (current.YScaleField.Contains(current3.LowField))
+								if (panel.YScaleField.Contains(candle.LowField))
 								{
-									list.Add(num5);
+									values.Add(low);
 								}
-								if (current.YScaleField.Contains(current3.CloseField))
+								if (panel.YScaleField.Contains(candle.CloseField))
 								{
-									list.Add(num6);
-								}
-							}
-						}
-						foreach (HistogramSeries current4 in current.HistoramSeriesList)
-						{
-							double num7 = 0.0;
-							double.TryParse(dataRow[current4.Field].ToString(), out num7);
-							if (current.YScaleField.Count == 0)
-							{
-								list.Add(0.0);
-								list.Add(num7);
-							}
-							else
-							{
-								if (current.YScaleField.Contains(current4.Field))
-								{
-									list.Add(0.0);
-									list.Add(num7);
+									values.Add(close);
 								}
 							}
 						}
-						foreach (TrendLineSeries current5 in current.TrendLineSeriesList)
+						foreach (HistogramSeries histogram in panel.HistoramSeriesList)
 						{
-							double num8 = 0.0;
-							double.TryParse(dataRow[current5.Field].ToString(), out num8);
-							if (current.YScaleField.Count == 0)
+							double value = 0.0;
+							double.TryParse(dataRow[histogram.Field].ToString(), out value);
+							if (panel.YScaleField.Count == 0)
 							{
-								list.Add(num8);
+								values.Add(0.0);
+								values.Add(value);
 							}
 							else
 							{
-								if (current.YScaleField.Contains(current5.Field))
+								if (panel.YScaleField.Contains(histogram.Field))
 								{
-									list.Add(num8);
+									values.Add(0.0);
+									values.Add(value);
+								}
+							}
+						}
+						foreach (TrendLineSeries trendLine in panel.TrendLineSeriesList)
+						{
+							double value = 0.0;
+							double.TryParse(dataRow[trendLine.Field].ToString(), out value);
+							if (panel.YScaleField.Count == 0)
+							{
+								values.Add(value);
+							}
+							else
+							{
+								if (panel.YScaleField.Contains(trendLine.Field))
+								{
+									values.Add(value);
 								}
 							}
 						}
@@ -134,48 +133,48 @@ namespace CydaBex.Kline
 				}
 				if (this.IsKlineOrDepth == "depth")
 				{
-					list.Clear();
-					foreach (AskBidEntity current6 in this.Asksum)
+					values.Clear();
+					foreach (AskBidEntity ask in this.Asksum)
 					{
-						list.Add(current6.vol);
+						values.Add(ask.vol);
 					}
-					foreach (AskBidEntity current7 in this.Bidsum)
+					foreach (AskBidEntity bid in this.Bidsum)
 					{
-						list.Add(current7.vol);
+						values.Add(bid.vol);
 					}
 				}
-				current.MaxValue = CommonClass.GetHighValue(list);
-				current.MinValue = CommonClass.GetLowValue(list);
-				if (current.MaxValue == 0.0 && current.MinValue == 0.0)
+				panel.MaxValue = CommonClass.GetHighValue(values);
+				panel.MinValue = CommonClass.GetLowValue(values);
+				if (panel.MaxValue == 0.0 && panel.MinValue == 0.0)
 				{
-					current.MaxValue = 100.0;
-					current.MinValue = 0.0;
+					panel.MaxValue = 100.0;
+					panel.MinValue = 0.0;
 				}
-				foreach (CandleSeries current8 in dictionary.Keys)
+				foreach (CandleSeries candle in candleValues.Keys)
 				{
-					current8.MaxRecord = CommonClass.GetHighRecord(dictionary[current8]);
-					current8.MinRecord = CommonClass.GetLoweRecord(dictionary[current8]);
+					candle.MaxRecord = CommonClass.GetHighRecord(candleValues[candle]);
+					candle.MinRecord = CommonClass.GetLoweRecord(candleValues[candle]);
 				}
-				if (this.chartType == "line" && current.PanelID == this.LinePanelID)
+				if (this.chartType == "line" && panel.PanelID == this.LinePanelID)
 				{
-					double num9 = current.MaxValue - this.preClose;
-					double num10 = this.preClose - current.MinValue;
-					double num11 = this.preClose * 0.004;
-					if (Math.Max(num9, num10) < num11 || Math.Max(num9, num10) < 0.07)
+					double above = panel.MaxValue - this.preClose;
+					double below = this.preClose - panel.MinValue;
+					double minRange = this.preClose * 0.004;
+					if (Math.Max(above, below) < minRange || Math.Max(above, below) < 0.07)
 					{
-						current.MaxValue = Math.Max(num11, 0.07) + this.preClose;
-						current.MinValue = this.preClose - Math.Max(num11, 0.07);
+						panel.MaxValue = Math.Max(minRange, 0.07) + this.preClose;
+						panel.MinValue = this.preClose - Math.Max(minRange, 0.07);
 					}
 					else
 					{
-						current.MaxValue = Math.Max(num9, num10) + this.preClose;
-						current.MinValue = this.preClose - Math.Max(num9, num10);
+						panel.MaxValue = Math.Max(above, below) + this.preClose;
+						panel.MinValue = this.preClose - Math.Max(above, below);
 					}
 				}
 				else
 				{
-					current.MaxValue = current.MaxValue > 0.0 ? current.MaxValue * 1.02 : current.MaxValue / 1.02;
-					current.MinValue = current.MinValue > 0.0 ? current.MinValue / 1.02 : current.MinValue * 1.02;
+					panel.MaxValue = panel.MaxValue > 0.0 ? panel.MaxValue * 1.02 : panel.MaxValue / 1.02;
+					panel.MinValue = panel.MinValue > 0.0 ? panel.MinValue / 1.02 : panel.MinValue * 1.02;
 				}
 			}
 		}
