@@ -309,32 +309,31 @@ namespace CydaBex.Kline
 		}
 		public void SetCandleStyle(string candleName, Color upColor, Color downColor, Color middleColor)
 		{
-			foreach (ChartPanel current in this.dicChartPanel.Values)
+			foreach (ChartPanel panel in this.dicChartPanel.Values)
 			{
-				foreach (CandleSeries current2 in current.CandleSeriesList)
+				foreach (CandleSeries candle in panel.CandleSeriesList)
 				{
-					if (current2.CandleName == candleName)
+					if (candle.CandleName == candleName)
 					{
-						current2.Up_Color = upColor;
-						current2.Down_Color = downColor;
-						current2.Middle_Color = middleColor;
+						candle.Up_Color = upColor;
+						candle.Down_Color = downColor;
+						candle.Middle_Color = middleColor;
 					}
 				}
 			}
 		}
 		public void SetHistogramStyle(string field, Color upColor, Color downColor, int width, bool lineStyle)
 		{
-			foreach (ChartPanel current in this.dicChartPanel.Values)
+			foreach (ChartPanel panel in this.dicChartPanel.Values)
 			{
-				foreach (HistogramSeries current2 in current.HistoramSeriesList)
+				foreach (HistogramSeries histogram in panel.HistoramSeriesList)
 				{
-					if (current2.Field == field)
+					if (histogram.Field == field)
 					{
-						current2.LineStyle = lineStyle;
-						current2.LineWidth = width;
-						current2.Up_LineColor = upColor;
-						current2.Down_lineColor = downColor;
-						current2.LineStyle = lineStyle;
+						histogram.LineStyle = lineStyle;
+						histogram.LineWidth = width;
+						histogram.Up_LineColor = upColor;
+						histogram.Down_lineColor = downColor;
 						return;
 					}
 				}
@@ -345,18 +344,18 @@ namespace CydaBex.Kline
 			if (this.dicChartPanel.ContainsKey(panelID))
 			{
 				ChartPanel chartPanel = this.dicChartPanel[panelID];
-				foreach (TrendLineSeries current in chartPanel.TrendLineSeriesList)
+				foreach (TrendLineSeries trendLine in chartPanel.TrendLineSeriesList)
 				{
-					if (current.Field == field)
+					if (trendLine.Field == field)
 					{
-						current.Up_LineColor = upLineColor;
-						current.Up_LinePen.Width = (float)width;
-						current.Down_LineColor = downLineColor;
-						current.Down_linePen.Width = (float)width;
+						trendLine.Up_LineColor = upLineColor;
+						trendLine.Up_LinePen.Width = width;
+						trendLine.Down_LineColor = downLineColor;
+						trendLine.Down_linePen.Width = width;
 						if (dashStyle != DashStyle.Custom)
 						{
-							current.Up_LinePen.DashStyle = dashStyle;
-							current.Down_linePen.DashStyle = dashStyle;
+							trendLine.Up_LinePen.DashStyle = dashStyle;
+							trendLine.Down_linePen.DashStyle = dashStyle;
 						}
 						return;
 					}
@@ -365,16 +364,16 @@ namespace CydaBex.Kline
 		}
 		public int AddChartPanel(int verticalPercent)
 		{
-			int num = 0;
-			foreach (ChartPanel current in this.dicChartPanel.Values)
+			int top = 0;
+			foreach (ChartPanel panel in this.dicChartPanel.Values)
 			{
-				num += Convert.ToInt32((double)current.VerticalPercent / 100.0 * (double)base.Height);
+				top += Convert.ToInt32(panel.VerticalPercent / 100.0 * base.Height);
 			}
-			int num2 = Convert.ToInt32((double)verticalPercent / 100.0 * (double)base.Height);
+			int height = Convert.ToInt32(verticalPercent / 100.0 * base.Height);
 			ChartPanel chartPanel = new ChartPanel();
 			chartPanel.VerticalPercent = verticalPercent;
 			chartPanel.PanelID = CommonClass.GetPanelID();
-			chartPanel.RectPanel = new Rectangle(0, num, Width, num2);
+			chartPanel.RectPanel = new Rectangle(0, top, Width, height);
 			this.dicChartPanel[chartPanel.PanelID] = chartPanel;
 			return chartPanel.PanelID;
 		}
@@ -439,14 +438,14 @@ namespace CydaBex.Kline
 						candleSeries.Down_Color = Color.Green;
 						candleSeries.Up_Color = Color.Red;
 						candleSeries.DisplayTitleField = displayTitleField;
-						DataColumn column = new DataColumn(openfield);
-						DataColumn column2 = new DataColumn(highfield);
-						DataColumn column3 = new DataColumn(lowfield);
-						DataColumn column4 = new DataColumn(closefield);
-						this.dtAllMsg.Columns.Add(column);
-						this.dtAllMsg.Columns.Add(column2);
-						this.dtAllMsg.Columns.Add(column3);
-						this.dtAllMsg.Columns.Add(column4);
+						DataColumn openColumn = new DataColumn(openfield);
+						DataColumn highColumn = new DataColumn(highfield);
+						DataColumn lowColumn = new DataColumn(lowfield);
+						DataColumn closeColumn = new DataColumn(closefield);
+						this.dtAllMsg.Columns.Add(openColumn);
+						this.dtAllMsg.Columns.Add(highColumn);
+						this.dtAllMsg.Columns.Add(lowColumn);
+						this.dtAllMsg.Columns.Add(closeColumn);
 						chartPanel.CandleSeriesList.Add(candleSeries);
 						result = candleSeries;
 					}
@@ -458,7 +457,6 @@ namespace CydaBex.Kline
 		{
 			ChartPanel chartPanel = this.dicChartPanel[panelID];
 			CandleSeries candleSeries = new CandleSeries();
-			candleSeries = new CandleSeries();
 			candleSeries.CandleName = candleName;
 			candleSeries.OpenField = openfield;
 			candleSeries.HighField = highfield;
@@ -623,7 +621,6 @@ namespace CydaBex.Kline
 				indicatorMACD.LongCycle = longCycle;
 				indicatorMACD.ShortCycle = shortCycle;
 				indicatorMACD.SignalPeriods = signalPeriods;
-				CommonClass.GetGuid();
 				indicatorMACD.HsMACD = this.AddHistogram(macd, macd, null, panelID);
 				this.SetHistogramStyle(macd, Color.Red, Color.SkyBlue, 1, true);
 				indicatorMACD.TlsDiff = this.AddTrendLine(diff, diff, panelID);
@@ -786,9 +783,9 @@ namespace CydaBex.Kline
 			this.indicators = (from a in this.indicators
 			where a.type != type
 			select a).ToList<IndEntity>();
-			foreach (ChartPanel current in this.dicChartPanel.Values)
+			foreach (ChartPanel panel in this.dicChartPanel.Values)
 			{
-				current.TitleFieldList = (from x in current.TitleFieldList
+				panel.TitleFieldList = (from x in panel.TitleFieldList
 				where x.Field != type.ToString()
 				select x).ToList<TitleField>();
 			}
@@ -822,19 +819,19 @@ namespace CydaBex.Kline
 		}
 		public void ClearSelectObj()
 		{
-			foreach (ChartPanel current in this.dicChartPanel.Values)
+			foreach (ChartPanel panel in this.dicChartPanel.Values)
 			{
-				foreach (CandleSeries current2 in current.CandleSeriesList)
+				foreach (CandleSeries candle in panel.CandleSeriesList)
 				{
-					current2.HasSelect = false;
+					candle.HasSelect = false;
 				}
-				foreach (HistogramSeries current3 in current.HistoramSeriesList)
+				foreach (HistogramSeries histogram in panel.HistoramSeriesList)
 				{
-					current3.HasSelect = false;
+					histogram.HasSelect = false;
 				}
-				foreach (TrendLineSeries current4 in current.TrendLineSeriesList)
+				foreach (TrendLineSeries trendLine in panel.TrendLineSeriesList)
 				{
-					current4.HasSelect = false;
+					trendLine.HasSelect = false;
 				}
 			}
 			this.selectedObject = null;
