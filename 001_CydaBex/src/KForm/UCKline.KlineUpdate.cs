@@ -11,13 +11,13 @@ namespace CydaBex.KForm
 {
     public partial class UCKline : UserControl
     {
-        public void lockFn(string text, string time)
+        public void UpdateKlines(string text, string time)
         {
             lock (chartGraph1.refresh_lock)
             {
                 if (text != null)
                 {
-                    if (text != null && !string.IsNullOrEmpty(text))
+                    if (!string.IsNullOrEmpty(text))
                     {
                         try
                         {
@@ -47,8 +47,7 @@ namespace CydaBex.KForm
                                     chartGraph1.SetValue("LOW", json.low, dt);
                                     chartGraph1.SetValue("CLOSE", json.close, dt);
                                     chartGraph1.SetValue("VOL", json.volume, dt);
-                                    double v = 0;
-                                    v = (Convert.ToDouble(json.low) + Convert.ToDouble(json.close) + Convert.ToDouble(json.high)) / 3;
+                                    double v = (Convert.ToDouble(json.low) + Convert.ToDouble(json.close) + Convert.ToDouble(json.high)) / 3;
                                     chartGraph1.SetValue("(CLOSE+HIGH+LOW)/3", v, dt);
                                     chartGraph1.RefreshGraph();
                                 }

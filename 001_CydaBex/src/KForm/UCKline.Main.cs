@@ -19,7 +19,7 @@ namespace CydaBex.KForm
     {
         /// <summary>the shown period: "line", "1m", "5m", "15m", "30m", "60m", "1d", "1w"</summary>
         private string lastClick = string.Empty;
-        private bool sockketReady;
+        private bool socketReady;
         /// <summary>"line" (time-share) or "kline"</summary>
         private string chartType = "line";
         private List<EntityKline> listData = new List<EntityKline>();
@@ -62,7 +62,7 @@ namespace CydaBex.KForm
             {
                 InitLineGraph();
             }
-            sockketReady = false;
+            socketReady = false;
             lastClick = "line";
             this.chartType = "line";
             this.chartGraph1.MainPanelType = ChartPanelType.Line;
@@ -135,7 +135,7 @@ namespace CydaBex.KForm
             {
                 CandleGraph();
             }
-            sockketReady = false;
+            socketReady = false;
             lastClick = click;
             this.chartType = "kline";
             this.chartGraph1.MainPanelType = ChartPanelType.K;

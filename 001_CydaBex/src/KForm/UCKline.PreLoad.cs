@@ -15,7 +15,7 @@ namespace CydaBex.KForm
         log4net.ILog log;
         public void preLoadData(String time) {
             log.Debug("preloadData  threadId:" + Thread.CurrentThread.ManagedThreadId);
-            lockFn(null, time);
+            UpdateKlines(null, time);
         }
 
     }

@@ -23,7 +23,7 @@ namespace CydaBex.KForm
             if (lastClick == "line")
             {                CandleGraph();
             }
-            sockketReady = false;
+            socketReady = false;
             lastClick = "1d";
             this.chartType = "kline";
             this.chartGraph1.MainPanelType = ChartPanelType.K;
@@ -51,7 +51,7 @@ namespace CydaBex.KForm
             if (lastClick == "line")
             {                CandleGraph();
             }
-            sockketReady = false;
+            socketReady = false;
             this.chartGraph1.MainPanelType = ChartPanelType.K;
             lastClick = "1w";
             this.chartType = "kline";
@@ -249,12 +249,12 @@ namespace CydaBex.KForm
             btn.Appearance.BackColor = Color.FromArgb(51, 51, 51);
             btn.Appearance.BackColor2 = Color.FromArgb(51, 51, 51);
             btn.Appearance.BorderColor = Color.FromArgb(51, 51, 51);
-        }        public void UpdateDataToGraph(object obj)
+        }        public void UpdateDataToGraph(object data)
         {
             lock (chartGraph1.refresh_lock)
             {
                 chartGraph1.DtAllMsg.Clear();
-                List<EntityKline> klineList = obj as List<EntityKline>;
+                List<EntityKline> klineList = data as List<EntityKline>;
                 this.chartGraph1.SetTitle(mainPanelID, title);
                 chartGraph1.SetTitle(volumePanelID, "VOL(5,10)");
                 chartGraph1.SetTitle(indictorPanelID, indictorTitle);
@@ -438,7 +438,7 @@ namespace CydaBex.KForm
         #region web socket消息处理等
         private void callBackKline(string text)        {
             log.Debug("callBackKline  threadId:" + System.Threading.Thread.CurrentThread.ManagedThreadId);
-            lockFn(text, null);
+            UpdateKlines(text, null);
         }
         #endregion
     }
