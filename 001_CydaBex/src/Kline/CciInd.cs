@@ -25,9 +25,9 @@ namespace CydaBex.Kline
         {
             if (data.Rows.Count == 0) return;
             p = new List<int>(new int[] { 20 });
-            List<double> hmm = new List<double>();
-            List<double> cci = new List<double>();
-            double num = p[0];
+            List<double> cciValues = new List<double>();
+            List<double> averages = new List<double>();
+            double period = p[0];
             double avgValue;
             // The loop starts 20 bars before i0, and the typical-price average never reaches back
             // past this row.
@@ -43,30 +43,30 @@ namespace CydaBex.Kline
 
                 double sum = 0;
 
-                for (int j = i; j >=Math.Max(i-num+1,start); j--)
+                for (int j = i; j >=Math.Max(i-period+1,start); j--)
                 {
                     sum += (Convert.ToDouble(data.Rows[j]["HIGH"]) + Convert.ToDouble(data.Rows[j]["LOW"]) + Convert.ToDouble(data.Rows[j]["CLOSE"])) / 3;
                 }
 
                 // Divides by the number of bars actually summed. Two bars after start this is 3,
                 // not 20.
-                double ma=sum/(i+1 - Math.Max(i - num + 1, start));
+                double ma=sum/(i+1 - Math.Max(i - period + 1, start));
                 // Holds recent averages, newest first, capped at 20, so the deviation below spans
                 // at most 20 bars.
-                cci.Insert(0, ma);
-                if (cci.Count > num)
+                averages.Insert(0, ma);
+                if (averages.Count > period)
                 {
-                    cci.RemoveAt(cci.Count - 1);
+                    averages.RemoveAt(averages.Count - 1);
                 }
 
                 double ms = 0;
 
-                for (int k = 0; k <= cci.Count - 1; k++)
+                for (int k = 0; k <= averages.Count - 1; k++)
                 {
                     ms += Math.Abs(ma - (Convert.ToDouble(data.Rows[i - k]["HIGH"]) + Convert.ToDouble(data.Rows[i - k]["LOW"]) + Convert.ToDouble(data.Rows[i - k]["CLOSE"])) / 3);
 
                 }
-                double md = ms / cci.Count;
+                double md = ms / averages.Count;
 
                 double m = 0;
 
@@ -79,13 +79,13 @@ namespace CydaBex.Kline
                 {
                     m=(avgValue - ma) / md / 0.015;
                 }
-                hmm.Add(m);
+                cciValues.Add(m);
             }
             // A fixed range just beyond the ±200 guide levels.
             max = 240;
             min = -240;
             output.Clear();
-            output.Add(new IndModel { type = "line", data = hmm });
+            output.Add(new IndModel { type = "line", data = cciValues });
         }
         public override List<IndModel> getData()
         {
