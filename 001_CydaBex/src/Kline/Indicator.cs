@@ -148,8 +148,8 @@ namespace CydaBex.Kline
         {
             this.p = new List<int>(new int[] { 9, 3, 3 });
 
-            double hhv = 1.0e15;
-            double llv = -1.0e15;
+            double llv = 1.0e15;
+            double hhv = -1.0e15;
             double close;
             double RSV = 0;
             double lineK = 0;
@@ -172,27 +172,27 @@ namespace CydaBex.Kline
                 close = Convert.ToDouble(data.Rows[i]["CLOSE"]);
                 closes.Insert(0, close);
 
-                if (close > llv) llv = close;
-                if (close < hhv) hhv = close;
+                if (close > hhv) hhv = close;
+                if (close < llv) llv = close;
 
                 if (closes.Count > p[0])
                 {
                     double close1 = closes[closes.Count - 1];
                     closes.RemoveAt(closes.Count - 1);
 
-                    if (close1 >= llv || close1 <= hhv)
+                    if (close1 >= hhv || close1 <= llv)
                     {
-                        hhv = 1.0e15;
-                        llv = -1.0e15;
+                        llv = 1.0e15;
+                        hhv = -1.0e15;
                         for (int j = 0; j < closes.Count; ++j)
                         {
-                            if (closes[j] > llv) llv = closes[j];
-                            if (closes[j] < hhv) hhv = closes[j];
+                            if (closes[j] > hhv) hhv = closes[j];
+                            if (closes[j] < llv) llv = closes[j];
                         }
                     }
                 }
-                if (llv == hhv) RSV = 100.0;
-                else RSV = 100 * (close - hhv) / (llv - hhv);
+                if (hhv == llv) RSV = 100.0;
+                else RSV = 100 * (close - llv) / (hhv - llv);
 
                 lineK = SMOOTH1 * RSV + (1 - SMOOTH1) * lineK;
                 lineD = SMOOTH2 * lineK + (1 - SMOOTH2) * lineD;
@@ -577,33 +577,33 @@ namespace CydaBex.Kline
             List<double> lineWR = new List<double>();
             List<double> prices = new List<double>();
 
-            double hhv = 1.0e15, llv = -1.0e15, close, close1;
+            double llv = 1.0e15, hhv = -1.0e15, close, close1;
             double wr = 0;
 
             for (int i = Math.Max(0, i0); i <= Math.Min(data.Rows.Count - 1, i1); ++i)
             {
                 close = Convert.ToDouble(data.Rows[i]["CLOSE"]);
                 prices.Insert(0, close);
-                if (close > llv) llv = close;
-                if (close < hhv) hhv = close;
+                if (close > hhv) hhv = close;
+                if (close < llv) llv = close;
 
                 if (prices.Count > p[0])
                 {
                     close1 = prices[prices.Count - 1];
                     prices.RemoveAt(prices.Count - 1);
-                    if (close1 >= llv || close1 <= hhv)
+                    if (close1 >= hhv || close1 <= llv)
                     {
-                        hhv = 1.0e15;
-                        llv = -1.0e15;
+                        llv = 1.0e15;
+                        hhv = -1.0e15;
                         for (int j = 0; j < prices.Count; ++j)
                         {
-                            if (prices[j] > llv) llv = prices[j];
-                            if (prices[j] < hhv) hhv = prices[j];
+                            if (prices[j] > hhv) hhv = prices[j];
+                            if (prices[j] < llv) llv = prices[j];
                         }
                     }
                 }
-                if (llv == hhv) wr = 100.0;
-                else wr = 100 * (close - hhv) / (llv - hhv);
+                if (hhv == llv) wr = 100.0;
+                else wr = 100 * (close - llv) / (hhv - llv);
 
                 lineWR.Add(wr);
             }
@@ -854,7 +854,7 @@ namespace CydaBex.Kline
             List<double> downs = new List<double>();
             List<double> rsis = new List<double>();
 
-            double hhv = 1.0e15, llv = -1.0e15, close, rsi, K = 0, D = 0;
+            double llv = 1.0e15, hhv = -1.0e15, close, rsi, K = 0, D = 0;
             double RSV = 0;
             double SMOOTH1 = 2f / (p[2] + 1);
             double SMOOTH2 = 2f / (p[3] + 1);
@@ -902,26 +902,26 @@ namespace CydaBex.Kline
 
 
                 rsis.Insert(0, rsi);
-                if (rsi > llv) llv = rsi;
-                if (rsi < hhv) hhv = rsi;
+                if (rsi > hhv) hhv = rsi;
+                if (rsi < llv) llv = rsi;
 
                 if (rsis.Count > p[1])
                 {
                     close = rsis[rsis.Count - 1];
                     rsis.RemoveAt(rsis.Count - 1);
-                    if (close >= llv || close <= hhv)
+                    if (close >= hhv || close <= llv)
                     {
-                        hhv = 1.0e15;
-                        llv = -1.0e15;
+                        llv = 1.0e15;
+                        hhv = -1.0e15;
                         for (int j = 0; j < rsis.Count; ++j)
                         {
-                            if (rsis[j] > llv) llv = rsis[j];
-                            if (rsis[j] < hhv) hhv = rsis[j];
+                            if (rsis[j] > hhv) hhv = rsis[j];
+                            if (rsis[j] < llv) llv = rsis[j];
                         }
                     }
                 }
-                if (llv == hhv) RSV = 100.0;
-                else RSV = 100 * (rsi - hhv) / (llv - hhv);
+                if (hhv == llv) RSV = 100.0;
+                else RSV = 100 * (rsi - llv) / (hhv - llv);
 
 
                 K = SMOOTH1 * RSV + (1 - SMOOTH1) * K;
