@@ -119,8 +119,7 @@ namespace CydaBex.Kline
                                                 height = 1;
                                             }
                                             RectangleF real_body = new RectangleF((int)x - (int)(axisSpace / 3), this.GetValueYPixel(panel, close), (int)(axisSpace * 7 / 10), height);
-                                            Pen body_penUp = null;
-                                            body_penUp = new Pen(ColorTranslator.FromHtml("#d90019"));
+                                            Pen body_penUp = new Pen(ColorTranslator.FromHtml("#d90019"));
                                             if (cs.MiddleLine_Pen != null)
                                             {
                                                 g.DrawLine(cs.MiddleLine_Pen, x, this.GetValueYPixel(panel, high), x, this.GetValueYPixel(panel, low));
@@ -140,8 +139,7 @@ namespace CydaBex.Kline
                                                 height = 1;
                                             }
                                             RectangleF real_body = new RectangleF((int)x - (int)(3.5 * axisSpace / 10), this.GetValueYPixel(panel, open), (int)(axisSpace * 7 / 10), height);
-                                            Pen body_penDown = null;
-                                            body_penDown = penDown;
+                                            Pen body_penDown = penDown;
                                             if (cs.MiddleLine_Pen != null)
                                             {
                                                 g.DrawLine(cs.MiddleLine_Pen, x, this.GetValueYPixel(panel, high), x, this.GetValueYPixel(panel, low));
@@ -162,8 +160,7 @@ namespace CydaBex.Kline
                                             height = 1;
                                         }
                                         RectangleF real_body = new RectangleF((int)x - (int)(3.5 * axisSpace / 10), this.GetValueYPixel(panel, close), (int)(axisSpace * 7 / 10), height);
-                                        Pen body_penUp = null;
-                                        body_penUp = new Pen(ColorTranslator.FromHtml("#d90019"));
+                                        Pen body_penUp = new Pen(ColorTranslator.FromHtml("#d90019"));
                                         if (cs.MiddleLine_Pen != null)
                                         {
                                             g.DrawLine(cs.MiddleLine_Pen, x, this.GetValueYPixel(panel, high), x, this.GetValueYPixel(panel, low));
@@ -184,8 +181,7 @@ namespace CydaBex.Kline
                                             height = 1;
                                         }
                                         RectangleF real_body = new RectangleF((int)x - (int)(3.5 * axisSpace / 10), this.GetValueYPixel(panel, open), (int)(axisSpace * 7 / 10), height);
-                                        Pen body_penDown = null;
-                                        body_penDown = penDown;
+                                        Pen body_penDown = penDown;
                                         if (cs.MiddleLine_Pen != null)
                                         {
                                             g.DrawLine(cs.MiddleLine_Pen, x, this.GetValueYPixel(panel, high), x, this.GetValueYPixel(panel, low));

@@ -195,7 +195,7 @@ namespace CydaBex.Kline
 			{
 				ChartPanel chartPanel = this.dicChartPanel[panelID];
 				chartPanel.CrossHair_Pen.Dispose();
-				chartPanel.CrossHair_Pen = new Pen(crossHairColor, (float)weight);
+				chartPanel.CrossHair_Pen = new Pen(crossHairColor, weight);
 			}
 		}
 		public void SetXTipStyle(int panelID, Color backColor, Color fontColor, Font xTipFont)
@@ -247,7 +247,7 @@ namespace CydaBex.Kline
 			if (this.dicChartPanel.ContainsKey(panelID))
 			{
 				this.dicChartPanel[panelID].PanelBorder_Pen.Dispose();
-				this.dicChartPanel[panelID].PanelBorder_Pen = new Pen(borderColor, (float)width);
+				this.dicChartPanel[panelID].PanelBorder_Pen = new Pen(borderColor, width);
 				if (dashStyle != DashStyle.Custom)
 				{
 					this.dicChartPanel[panelID].PanelBorder_Pen.DashStyle = dashStyle;
