@@ -17,116 +17,115 @@ namespace CydaBex.Kline
 			{
 				return;
 			}
-			int num = this.firstVisibleRecord - 1;
-			int num2 = this.LastVisibleRecord;
-			foreach (ChartPanel current in this.dicChartPanel.Values)
+			int startRecord = this.firstVisibleRecord - 1;
+			int endRecord = this.LastVisibleRecord;
+			foreach (ChartPanel panel in this.dicChartPanel.Values)
 			{
-				Dictionary<CandleSeries, List<object[]>> dictionary = new Dictionary<CandleSeries, List<object[]>>();
-				List<double> list = new List<double>();
+				Dictionary<CandleSeries, List<object[]>> candleValues = new Dictionary<CandleSeries, List<object[]>>();
+				List<double> values = new List<double>();
 				if (this.dtAllMsg.Rows.Count > 0)
 				{
-					for (int i = num; i < num2; i++)
+					for (int i = startRecord; i < endRecord; i++)
 					{
-						string text = this.dtAllMsg.Rows[i][this.timekeyField].ToString();
 						DataRow dataRow = this.dtAllMsg.Rows[i];
-						foreach (string current2 in current.YScaleField)
+						foreach (string field in panel.YScaleField)
 						{
-							double num3 = 0.0;
-							double.TryParse(dataRow[current2].ToString(), out num3);
-							list.Add(num3);
+							double value = 0.0;
+							double.TryParse(dataRow[field].ToString(), out value);
+							values.Add(value);
 						}
-						foreach (CandleSeries current3 in current.CandleSeriesList)
+						foreach (CandleSeries candle in panel.CandleSeriesList)
 						{
-							if (!dictionary.ContainsKey(current3))
+							if (!candleValues.ContainsKey(candle))
 							{
-								dictionary.Add(current3, new List<object[]>());
+								candleValues.Add(candle, new List<object[]>());
 							}
-							double num3 = 0.0;
-							double.TryParse(dataRow[current3.OpenField].ToString(), out num3);
-							double num4 = 0.0;
-							double.TryParse(dataRow[current3.HighField].ToString(), out num4);
-							double num5 = 0.0;
-							double.TryParse(dataRow[current3.LowField].ToString(), out num5);
-							double num6 = 0.0;
-							double.TryParse(dataRow[current3.CloseField].ToString(), out num6);
-							dictionary[current3].Add(new object[]
+							double open = 0.0;
+							double.TryParse(dataRow[candle.OpenField].ToString(), out open);
+							double high = 0.0;
+							double.TryParse(dataRow[candle.HighField].ToString(), out high);
+							double low = 0.0;
+							double.TryParse(dataRow[candle.LowField].ToString(), out low);
+							double close = 0.0;
+							double.TryParse(dataRow[candle.CloseField].ToString(), out close);
+							candleValues[candle].Add(new object[]
 							{
 								i,
-								num3
+								open
 							});
-							dictionary[current3].Add(new object[]
+							candleValues[candle].Add(new object[]
 							{
 								i,
-								num4
+								high
 							});
-							dictionary[current3].Add(new object[]
+							candleValues[candle].Add(new object[]
 							{
 								i,
-								num5
+								low
 							});
-							dictionary[current3].Add(new object[]
+							candleValues[candle].Add(new object[]
 							{
 								i,
-								num6
+								close
 							});
-							if (current.YScaleField.Count == 0)
+							if (panel.YScaleField.Count == 0)
 							{
-								list.Add(num3);
-								list.Add(num4);
-								list.Add(num5);
-								list.Add(num6);
+								values.Add(open);
+								values.Add(high);
+								values.Add(low);
+								values.Add(close);
 							}
 							else
 							{
-								if (current.YScaleField.Contains(current3.OpenField))
+								if (panel.YScaleField.Contains(candle.OpenField))
 								{
-									list.Add(num3);
+									values.Add(open);
 								}
-								if (current.YScaleField.Contains(current3.HighField))
+								if (panel.YScaleField.Contains(candle.HighField))
 								{
-									list.Add(num4);
+									values.Add(high);
 								}
-								if (current.YScaleField.Contains(current3.LowField))
+								if (panel.YScaleField.Contains(candle.LowField))
 								{
-									list.Add(num5);
+									values.Add(low);
 								}
-								if (current.YScaleField.Contains(current3.CloseField))
+								if (panel.YScaleField.Contains(candle.CloseField))
 								{
-									list.Add(num6);
-								}
-							}
-						}
-						foreach (HistogramSeries current4 in current.HistoramSeriesList)
-						{
-							double num7 = 0.0;
-							double.TryParse(dataRow[current4.Field].ToString(), out num7);
-							if (current.YScaleField.Count == 0)
-							{
-								list.Add(0.0);
-								list.Add(num7);
-							}
-							else
-							{
-								if (current.YScaleField.Contains(current4.Field))
-								{
-									list.Add(0.0);
-									list.Add(num7);
+									values.Add(close);
 								}
 							}
 						}
-						foreach (TrendLineSeries current5 in current.TrendLineSeriesList)
+						foreach (HistogramSeries histogram in panel.HistoramSeriesList)
 						{
-							double num8 = 0.0;
-							double.TryParse(dataRow[current5.Field].ToString(), out num8);
-							if (current.YScaleField.Count == 0)
+							double value = 0.0;
+							double.TryParse(dataRow[histogram.Field].ToString(), out value);
+							if (panel.YScaleField.Count == 0)
 							{
-								list.Add(num8);
+								values.Add(0.0);
+								values.Add(value);
 							}
 							else
 							{
-								if (current.YScaleField.Contains(current5.Field))
+								if (panel.YScaleField.Contains(histogram.Field))
 								{
-									list.Add(num8);
+									values.Add(0.0);
+									values.Add(value);
+								}
+							}
+						}
+						foreach (TrendLineSeries trendLine in panel.TrendLineSeriesList)
+						{
+							double value = 0.0;
+							double.TryParse(dataRow[trendLine.Field].ToString(), out value);
+							if (panel.YScaleField.Count == 0)
+							{
+								values.Add(value);
+							}
+							else
+							{
+								if (panel.YScaleField.Contains(trendLine.Field))
+								{
+									values.Add(value);
 								}
 							}
 						}
@@ -134,48 +133,48 @@ namespace CydaBex.Kline
 				}
 				if (this.IsKlineOrDepth == "depth")
 				{
-					list.Clear();
-					foreach (AskBidEntity current6 in this.Asksum)
+					values.Clear();
+					foreach (AskBidEntity ask in this.Asksum)
 					{
-						list.Add(current6.vol);
+						values.Add(ask.vol);
 					}
-					foreach (AskBidEntity current7 in this.Bidsum)
+					foreach (AskBidEntity bid in this.Bidsum)
 					{
-						list.Add(current7.vol);
+						values.Add(bid.vol);
 					}
 				}
-				current.MaxValue = CommonClass.GetHighValue(list);
-				current.MinValue = CommonClass.GetLowValue(list);
-				if (current.MaxValue == 0.0 && current.MinValue == 0.0)
+				panel.MaxValue = CommonClass.GetHighValue(values);
+				panel.MinValue = CommonClass.GetLowValue(values);
+				if (panel.MaxValue == 0.0 && panel.MinValue == 0.0)
 				{
-					current.MaxValue = 100.0;
-					current.MinValue = 0.0;
+					panel.MaxValue = 100.0;
+					panel.MinValue = 0.0;
 				}
-				foreach (CandleSeries current8 in dictionary.Keys)
+				foreach (CandleSeries candle in candleValues.Keys)
 				{
-					current8.MaxRecord = CommonClass.GetHighRecord(dictionary[current8]);
-					current8.MinRecord = CommonClass.GetLoweRecord(dictionary[current8]);
+					candle.MaxRecord = CommonClass.GetHighRecord(candleValues[candle]);
+					candle.MinRecord = CommonClass.GetLoweRecord(candleValues[candle]);
 				}
-				if (this.chartType == "line" && current.PanelID == this.LinePanelID)
+				if (this.chartType == "line" && panel.PanelID == this.LinePanelID)
 				{
-					double num9 = current.MaxValue - this.preClose;
-					double num10 = this.preClose - current.MinValue;
-					double num11 = this.preClose * 0.004;
-					if (Math.Max(num9, num10) < num11 || Math.Max(num9, num10) < 0.07)
+					double above = panel.MaxValue - this.preClose;
+					double below = this.preClose - panel.MinValue;
+					double minRange = this.preClose * 0.004;
+					if (Math.Max(above, below) < minRange || Math.Max(above, below) < 0.07)
 					{
-						current.MaxValue = Math.Max(num11, 0.07) + this.preClose;
-						current.MinValue = this.preClose - Math.Max(num11, 0.07);
+						panel.MaxValue = Math.Max(minRange, 0.07) + this.preClose;
+						panel.MinValue = this.preClose - Math.Max(minRange, 0.07);
 					}
 					else
 					{
-						current.MaxValue = Math.Max(num9, num10) + this.preClose;
-						current.MinValue = this.preClose - Math.Max(num9, num10);
+						panel.MaxValue = Math.Max(above, below) + this.preClose;
+						panel.MinValue = this.preClose - Math.Max(above, below);
 					}
 				}
 				else
 				{
-					current.MaxValue = current.MaxValue > 0.0 ? current.MaxValue * 1.02 : current.MaxValue / 1.02;
-					current.MinValue = current.MinValue > 0.0 ? current.MinValue / 1.02 : current.MinValue * 1.02;
+					panel.MaxValue = panel.MaxValue > 0.0 ? panel.MaxValue * 1.02 : panel.MaxValue / 1.02;
+					panel.MinValue = panel.MinValue > 0.0 ? panel.MinValue / 1.02 : panel.MinValue * 1.02;
 				}
 			}
 		}
@@ -196,7 +195,7 @@ namespace CydaBex.Kline
 			{
 				ChartPanel chartPanel = this.dicChartPanel[panelID];
 				chartPanel.CrossHair_Pen.Dispose();
-				chartPanel.CrossHair_Pen = new Pen(crossHairColor, (float)weight);
+				chartPanel.CrossHair_Pen = new Pen(crossHairColor, weight);
 			}
 		}
 		public void SetXTipStyle(int panelID, Color backColor, Color fontColor, Font xTipFont)
@@ -248,7 +247,7 @@ namespace CydaBex.Kline
 			if (this.dicChartPanel.ContainsKey(panelID))
 			{
 				this.dicChartPanel[panelID].PanelBorder_Pen.Dispose();
-				this.dicChartPanel[panelID].PanelBorder_Pen = new Pen(borderColor, (float)width);
+				this.dicChartPanel[panelID].PanelBorder_Pen = new Pen(borderColor, width);
 				if (dashStyle != DashStyle.Custom)
 				{
 					this.dicChartPanel[panelID].PanelBorder_Pen.DashStyle = dashStyle;
@@ -310,32 +309,31 @@ namespace CydaBex.Kline
 		}
 		public void SetCandleStyle(string candleName, Color upColor, Color downColor, Color middleColor)
 		{
-			foreach (ChartPanel current in this.dicChartPanel.Values)
+			foreach (ChartPanel panel in this.dicChartPanel.Values)
 			{
-				foreach (CandleSeries current2 in current.CandleSeriesList)
+				foreach (CandleSeries candle in panel.CandleSeriesList)
 				{
-					if (current2.CandleName == candleName)
+					if (candle.CandleName == candleName)
 					{
-						current2.Up_Color = upColor;
-						current2.Down_Color = downColor;
-						current2.Middle_Color = middleColor;
+						candle.Up_Color = upColor;
+						candle.Down_Color = downColor;
+						candle.Middle_Color = middleColor;
 					}
 				}
 			}
 		}
 		public void SetHistogramStyle(string field, Color upColor, Color downColor, int width, bool lineStyle)
 		{
-			foreach (ChartPanel current in this.dicChartPanel.Values)
+			foreach (ChartPanel panel in this.dicChartPanel.Values)
 			{
-				foreach (HistogramSeries current2 in current.HistoramSeriesList)
+				foreach (HistogramSeries histogram in panel.HistoramSeriesList)
 				{
-					if (current2.Field == field)
+					if (histogram.Field == field)
 					{
-						current2.LineStyle = lineStyle;
-						current2.LineWidth = width;
-						current2.Up_LineColor = upColor;
-						current2.Down_lineColor = downColor;
-						current2.LineStyle = lineStyle;
+						histogram.LineStyle = lineStyle;
+						histogram.LineWidth = width;
+						histogram.Up_LineColor = upColor;
+						histogram.Down_lineColor = downColor;
 						return;
 					}
 				}
@@ -346,18 +344,18 @@ namespace CydaBex.Kline
 			if (this.dicChartPanel.ContainsKey(panelID))
 			{
 				ChartPanel chartPanel = this.dicChartPanel[panelID];
-				foreach (TrendLineSeries current in chartPanel.TrendLineSeriesList)
+				foreach (TrendLineSeries trendLine in chartPanel.TrendLineSeriesList)
 				{
-					if (current.Field == field)
+					if (trendLine.Field == field)
 					{
-						current.Up_LineColor = upLineColor;
-						current.Up_LinePen.Width = (float)width;
-						current.Down_LineColor = downLineColor;
-						current.Down_linePen.Width = (float)width;
+						trendLine.Up_LineColor = upLineColor;
+						trendLine.Up_LinePen.Width = width;
+						trendLine.Down_LineColor = downLineColor;
+						trendLine.Down_linePen.Width = width;
 						if (dashStyle != DashStyle.Custom)
 						{
-							current.Up_LinePen.DashStyle = dashStyle;
-							current.Down_linePen.DashStyle = dashStyle;
+							trendLine.Up_LinePen.DashStyle = dashStyle;
+							trendLine.Down_linePen.DashStyle = dashStyle;
 						}
 						return;
 					}
@@ -366,16 +364,16 @@ namespace CydaBex.Kline
 		}
 		public int AddChartPanel(int verticalPercent)
 		{
-			int num = 0;
-			foreach (ChartPanel current in this.dicChartPanel.Values)
+			int top = 0;
+			foreach (ChartPanel panel in this.dicChartPanel.Values)
 			{
-				num += Convert.ToInt32((double)current.VerticalPercent / 100.0 * (double)base.Height);
+				top += Convert.ToInt32(panel.VerticalPercent / 100.0 * base.Height);
 			}
-			int num2 = Convert.ToInt32((double)verticalPercent / 100.0 * (double)base.Height);
+			int height = Convert.ToInt32(verticalPercent / 100.0 * base.Height);
 			ChartPanel chartPanel = new ChartPanel();
 			chartPanel.VerticalPercent = verticalPercent;
 			chartPanel.PanelID = CommonClass.GetPanelID();
-			chartPanel.RectPanel = new Rectangle(0, num, Width, num2);
+			chartPanel.RectPanel = new Rectangle(0, top, Width, height);
 			this.dicChartPanel[chartPanel.PanelID] = chartPanel;
 			return chartPanel.PanelID;
 		}
@@ -440,14 +438,14 @@ namespace CydaBex.Kline
 						candleSeries.Down_Color = Color.Green;
 						candleSeries.Up_Color = Color.Red;
 						candleSeries.DisplayTitleField = displayTitleField;
-						DataColumn column = new DataColumn(openfield);
-						DataColumn column2 = new DataColumn(highfield);
-						DataColumn column3 = new DataColumn(lowfield);
-						DataColumn column4 = new DataColumn(closefield);
-						this.dtAllMsg.Columns.Add(column);
-						this.dtAllMsg.Columns.Add(column2);
-						this.dtAllMsg.Columns.Add(column3);
-						this.dtAllMsg.Columns.Add(column4);
+						DataColumn openColumn = new DataColumn(openfield);
+						DataColumn highColumn = new DataColumn(highfield);
+						DataColumn lowColumn = new DataColumn(lowfield);
+						DataColumn closeColumn = new DataColumn(closefield);
+						this.dtAllMsg.Columns.Add(openColumn);
+						this.dtAllMsg.Columns.Add(highColumn);
+						this.dtAllMsg.Columns.Add(lowColumn);
+						this.dtAllMsg.Columns.Add(closeColumn);
 						chartPanel.CandleSeriesList.Add(candleSeries);
 						result = candleSeries;
 					}
@@ -459,7 +457,6 @@ namespace CydaBex.Kline
 		{
 			ChartPanel chartPanel = this.dicChartPanel[panelID];
 			CandleSeries candleSeries = new CandleSeries();
-			candleSeries = new CandleSeries();
 			candleSeries.CandleName = candleName;
 			candleSeries.OpenField = openfield;
 			candleSeries.HighField = highfield;
@@ -624,7 +621,6 @@ namespace CydaBex.Kline
 				indicatorMACD.LongCycle = longCycle;
 				indicatorMACD.ShortCycle = shortCycle;
 				indicatorMACD.SignalPeriods = signalPeriods;
-				CommonClass.GetGuid();
 				indicatorMACD.HsMACD = this.AddHistogram(macd, macd, null, panelID);
 				this.SetHistogramStyle(macd, Color.Red, Color.SkyBlue, 1, true);
 				indicatorMACD.TlsDiff = this.AddTrendLine(diff, diff, panelID);
@@ -787,9 +783,9 @@ namespace CydaBex.Kline
 			this.indicators = (from a in this.indicators
 			where a.type != type
 			select a).ToList<IndEntity>();
-			foreach (ChartPanel current in this.dicChartPanel.Values)
+			foreach (ChartPanel panel in this.dicChartPanel.Values)
 			{
-				current.TitleFieldList = (from x in current.TitleFieldList
+				panel.TitleFieldList = (from x in panel.TitleFieldList
 				where x.Field != type.ToString()
 				select x).ToList<TitleField>();
 			}
@@ -823,19 +819,19 @@ namespace CydaBex.Kline
 		}
 		public void ClearSelectObj()
 		{
-			foreach (ChartPanel current in this.dicChartPanel.Values)
+			foreach (ChartPanel panel in this.dicChartPanel.Values)
 			{
-				foreach (CandleSeries current2 in current.CandleSeriesList)
+				foreach (CandleSeries candle in panel.CandleSeriesList)
 				{
-					current2.HasSelect = false;
+					candle.HasSelect = false;
 				}
-				foreach (HistogramSeries current3 in current.HistoramSeriesList)
+				foreach (HistogramSeries histogram in panel.HistoramSeriesList)
 				{
-					current3.HasSelect = false;
+					histogram.HasSelect = false;
 				}
-				foreach (TrendLineSeries current4 in current.TrendLineSeriesList)
+				foreach (TrendLineSeries trendLine in panel.TrendLineSeriesList)
 				{
-					current4.HasSelect = false;
+					trendLine.HasSelect = false;
 				}
 			}
 			this.selectedObject = null;
