@@ -36,34 +36,34 @@ namespace CydaBex.baseForm
 
             if (Json == "400")
                 return null;
-            dynamic d1 = ConvertJson(Json);
-            if (d1 != null)
+            dynamic json = ConvertJson(Json);
+            if (json != null)
             {
                 lstOrder = new List<EntityDelegateOrder>();
-                EntityColAll.HDelegateOrderCount = Convert.ToInt32(d1.total);
+                EntityColAll.HDelegateOrderCount = Convert.ToInt32(json.total);
                 if (EntityColAll.HDelegateOrderCount != 0)
                 {
-                    for (int i = 0; i < d1.data.Count; i++)
+                    for (int i = 0; i < json.data.Count; i++)
                     {
                         EntityDelegateOrder order = new EntityDelegateOrder();
-                        order.accountId = Convert.ToInt32(d1.data[i]["accountId"]);
-                        order.clientOrderId = Convert.ToString(d1.data[i]["clientOrderId"]);
-                        order.executedQty = Convert.ToInt32(d1.data[i]["executedQty"]);
-                        order.orderId = Convert.ToInt64(d1.data[i]["orderId"]);
-                        order.origQty = Convert.ToInt32(d1.data[i]["origQty"]);
-                        order.price = Convert.ToDecimal(d1.data[i]["price"]);
-                        order.symbol = Convert.ToString(d1.data[i]["symbol"]);
+                        order.accountId = Convert.ToInt32(json.data[i]["accountId"]);
+                        order.clientOrderId = Convert.ToString(json.data[i]["clientOrderId"]);
+                        order.executedQty = Convert.ToInt32(json.data[i]["executedQty"]);
+                        order.orderId = Convert.ToInt64(json.data[i]["orderId"]);
+                        order.origQty = Convert.ToInt32(json.data[i]["origQty"]);
+                        order.price = Convert.ToDecimal(json.data[i]["price"]);
+                        order.symbol = Convert.ToString(json.data[i]["symbol"]);
                         if (EntityColAll.DicAllSymbolName.ContainsKey(order.symbol))
                         {
                             order.productName = EntityColAll.DicAllSymbolName[order.symbol];
                         }
-                        order.side = Convert.ToString(d1.data[i]["side"]);
-                        order.status = Convert.ToString(d1.data[i]["status"]);
-                        order.stopPrice = Convert.ToDecimal(d1.data[i]["stopPrice"]);
-                        order.avgPrice = Convert.ToDecimal(d1.data[i]["avgPrice"]);
-                        order.time = Convert.ToInt64(d1.data[i]["time"]);
-                        order.timeInForce = Convert.ToString(d1.data[i]["timeInForce"]);
-                        order.type = Convert.ToString(d1.data[i]["type"]);
+                        order.side = Convert.ToString(json.data[i]["side"]);
+                        order.status = Convert.ToString(json.data[i]["status"]);
+                        order.stopPrice = Convert.ToDecimal(json.data[i]["stopPrice"]);
+                        order.avgPrice = Convert.ToDecimal(json.data[i]["avgPrice"]);
+                        order.time = Convert.ToInt64(json.data[i]["time"]);
+                        order.timeInForce = Convert.ToString(json.data[i]["timeInForce"]);
+                        order.type = Convert.ToString(json.data[i]["type"]);
                         lstOrder.Add(order);
                     }
                 }

@@ -16,19 +16,18 @@ namespace CydaBex.baseForm
              */
             string strCommand = "/api/v1/depth?symbol=" + WebSocketHelper.Symbol;
             string strValue = CallingRest.CallGet(EntityColAll.URIBLL + strCommand);
-            dynamic dynTemp = ConvertJson(strValue);
-            if (dynTemp != null)
+            dynamic json = ConvertJson(strValue);
+            if (json != null)
             {
                 EntityColAll.DicAsk.Clear();
                 EntityColAll.DicBid.Clear();
-                EntityColAll.DepthLastUpdateId = dynTemp.lastUpdateId;
-                int tempLength = 0;
-                tempLength = dynTemp.asks.Count;
+                EntityColAll.DepthLastUpdateId = json.lastUpdateId;
+                int tempLength = json.asks.Count;
                 log.DebugFormat("InitDicDepth ask count={0}", tempLength);
                 for (int i = 0; i < tempLength; i++)
                 {
-                    decimal Price = Convert.ToDecimal(dynTemp.asks[i][0]);
-                    int tempQty = (int)Convert.ToDouble(dynTemp.asks[i][1]);
+                    decimal Price = Convert.ToDecimal(json.asks[i][0]);
+                    int tempQty = (int)Convert.ToDouble(json.asks[i][1]);
                     log.DebugFormat(" asks price={0},qty={1}",Price,tempQty);
                     if (tempQty == 0) { continue; }
                     if (EntityColAll.DicAsk.ContainsKey(Price))
@@ -40,12 +39,12 @@ namespace CydaBex.baseForm
                         EntityColAll.DicAsk.Add(Price, tempQty);
                     }
                 }
-                tempLength = dynTemp.bids.Count;
+                tempLength = json.bids.Count;
                 log.DebugFormat("InitDicDepth bids count={0}", tempLength);
                 for (int i = 0; i < tempLength; i++)
                 {
-                    decimal Price = Convert.ToDecimal(dynTemp.bids[i][0]);
-                    int tempQty = (int)Convert.ToDouble(dynTemp.bids[i][1]);
+                    decimal Price = Convert.ToDecimal(json.bids[i][0]);
+                    int tempQty = (int)Convert.ToDouble(json.bids[i][1]);
                     log.DebugFormat(" bids price={0},qty={1}", Price, tempQty);
                     if (tempQty == 0) { continue; }
                     if (EntityColAll.DicBid.ContainsKey(Price))

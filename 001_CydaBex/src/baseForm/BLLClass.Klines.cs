@@ -28,11 +28,11 @@ namespace CydaBex.baseForm
             {
                 startTimeStr = TimeHelper.DateTime2Long(new DateTime(dt.Year, dt.Month, dt.Day, 8, 0, 0)).ToString();
             }
-            string startTimeStr2 = "&startTime=" + startTimeStr;
+            string startTimeParam = "&startTime=" + startTimeStr;
             string url = "/api/v1/klines?symbol="+ symbol +"&interval=" + interval;
             if (chartType == "line")
             {
-                url += startTimeStr2;
+                url += startTimeParam;
             }
             if (endTime.HasValue)
             {

@@ -22,7 +22,7 @@ namespace CydaBex.baseForm
         /// <returns></returns>
         public static List<EntityLottery> GetLotteryList(long start, long end, int page, int rows, string version = "pc_v1.0")
         {
-            List<EntityLottery> _lotterys = new System.Collections.Generic.List<EntityLottery>();
+            List<EntityLottery> _lotterys = new List<EntityLottery>();
             string url = "/project/getLotterylist.html";
             StringBuilder strBulider = new StringBuilder();
             strBulider.Append("userId=" + ConstUser.UserID);
@@ -44,20 +44,20 @@ namespace CydaBex.baseForm
                 EntityColAll.LotteryCount = _json.data.Count;//总记录数
                 for (int i = 0; i < _json.data.Count; i++)
                 {
-                    EntityLottery _jackObject = new EntityLottery();
-                    _jackObject.FtDistributePrice = Convert.ToDecimal(_json.data[i]["ftDistributePrice"]);//玩法基础返点
-                    _jackObject.ProductCode = _json.data[i]["productCode"];//玩法标识 
-                    _jackObject.PurchaseDate = Convert.ToInt64(_json.data[i]["purchaseDate"]);//投注时间               
+                    EntityLottery lottery = new EntityLottery();
+                    lottery.FtDistributePrice = Convert.ToDecimal(_json.data[i]["ftDistributePrice"]);//玩法基础返点
+                    lottery.ProductCode = _json.data[i]["productCode"];//玩法标识 
+                    lottery.PurchaseDate = Convert.ToInt64(_json.data[i]["purchaseDate"]);//投注时间               
                     if (_json.data[i]["purchaseNum"] != null)//投注注数               
-                        _jackObject.PurchaseNum = Convert.ToInt32(_json.data[i]["purchaseNum"]);
+                        lottery.PurchaseNum = Convert.ToInt32(_json.data[i]["purchaseNum"]);
                     if (_json.data[i]["startNum"] != null)//起始号               
-                        _jackObject.StartNum = Convert.ToInt64(_json.data[i]["startNum"]);
-                    _jackObject.ProjectId = Convert.ToInt32(_json.data[i]["projectId"]);//方案唯一Id标识
-                    _jackObject.PurcahseType = Convert.ToInt32(_json.data[i]["purcahseType"]);//是否是追号               
+                        lottery.StartNum = Convert.ToInt64(_json.data[i]["startNum"]);
+                    lottery.ProjectId = Convert.ToInt32(_json.data[i]["projectId"]);//方案唯一Id标识
+                    lottery.PurcahseType = Convert.ToInt32(_json.data[i]["purcahseType"]);//是否是追号               
                     if (_json.data[i]["winNum"] != null)//方案中奖号码               
-                        _jackObject.WinNum = Convert.ToInt32(_json.data[i]["winNum"]);
-                    _jackObject.ProjectName = _json.data[i]["projectName"];//彩种名称
-                    _lotterys.Add(_jackObject);
+                        lottery.WinNum = Convert.ToInt32(_json.data[i]["winNum"]);
+                    lottery.ProjectName = _json.data[i]["projectName"];//彩种名称
+                    _lotterys.Add(lottery);
                 }
             }
             return _lotterys;

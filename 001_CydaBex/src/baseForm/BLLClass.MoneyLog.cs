@@ -17,7 +17,7 @@ namespace CydaBex.baseForm
         /// <returns></returns>
         public static List<EntityWithdraw> GetMoneyLog(long start, long end, int direction)
         {
-            string extsion = "/user/getMoneyLog.html";
+            string method = "/user/getMoneyLog.html";
             StringBuilder sbjson = new StringBuilder();
             sbjson.Append("userId=" + ConstUser.UserID);
             sbjson.Append("&token=" + ConstUser.Token);
@@ -27,7 +27,7 @@ namespace CydaBex.baseForm
             sbjson.Append("&direction=" + direction);
             sbjson.Append("&end=" + end);
             byte[] data = Encoding.UTF8.GetBytes(sbjson.ToString());
-            string json = CallingRest.CallPost(EntityColAll.URIBLL + extsion, data);
+            string json = CallingRest.CallPost(EntityColAll.URIBLL + method, data);
             if (json == "400")
             {
                 return null;
@@ -40,12 +40,12 @@ namespace CydaBex.baseForm
                 {
                     try
                     {
-                        EntityWithdraw ety = new EntityWithdraw();
-                        ety.TransferAmount = Convert.ToDecimal(dynamicdata.data[i]["transferAmount"]);
-                        ety.StatusName = Convert.ToString(dynamicdata.data[i]["statusName"]);
-                        ety.TypeName = Convert.ToString(dynamicdata.data[i]["typeName"]);
-                        ety.ApplyTimeDt = Convert.ToDateTime(dynamicdata.data[i]["applyTime"]);
-                        list.Add(ety);
+                        EntityWithdraw entry = new EntityWithdraw();
+                        entry.TransferAmount = Convert.ToDecimal(dynamicdata.data[i]["transferAmount"]);
+                        entry.StatusName = Convert.ToString(dynamicdata.data[i]["statusName"]);
+                        entry.TypeName = Convert.ToString(dynamicdata.data[i]["typeName"]);
+                        entry.ApplyTimeDt = Convert.ToDateTime(dynamicdata.data[i]["applyTime"]);
+                        list.Add(entry);
                     }
                     catch (Exception ex)
                     {

@@ -196,14 +196,14 @@ namespace CydaBex.baseForm
             }
             else
             {
-                int iTempResult;
+                int userId;
             
 
-                if (int.TryParse(user, out iTempResult))
+                if (int.TryParse(user, out userId))
                 {
                     for (int i = 0; i < EntityColAll.ListUsers.Count; i++)
                     {
-                        if (EntityColAll.ListUsers[i].UserID == iTempResult)
+                        if (EntityColAll.ListUsers[i].UserID == userId)
                         {
                             isHaveUser = true;
                             break;
@@ -297,8 +297,7 @@ namespace CydaBex.baseForm
             string strApi = "/exchange/public/product?symbol=" + symbol;
             string strResult = CallingRest.CallGet(EntityColAll.URIBLL + strApi);
 
-            object objTempResult = ConvertJson(strResult);
-            return objTempResult;
+            return ConvertJson(strResult);
         }
 
     }

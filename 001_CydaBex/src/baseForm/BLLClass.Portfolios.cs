@@ -21,17 +21,17 @@ namespace CydaBex.baseForm
             string method = "/exchange/private/deletePortfolio";
             System.Text.StringBuilder tb = new System.Text.StringBuilder();
             tb.Append("userId=" + ConstUser.UserID);
-            tb.Append("&token=" + ConstUser.Token); ;
+            tb.Append("&token=" + ConstUser.Token);
             tb.Append("&symbol=" + symbol);
             byte[] data = System.Text.Encoding.UTF8.GetBytes(tb.ToString());
-            string returnVaule = CallingRest.CallPost(CydaBex.Entity.EntityColAll.URIBLL + method, data);
-            if (returnVaule == "400")
+            string returnValue = CallingRest.CallPost(CydaBex.Entity.EntityColAll.URIBLL + method, data);
+            if (returnValue == "400")
             {
                 entity.Success = false;
                 entity.Msg = "网络异常";
                 return entity;
             }
-           jo = ConvertJson(returnVaule);
+           jo = ConvertJson(returnValue);
            entity.Success = Convert.ToBoolean(jo.success);
            entity.Msg = jo.msg;
             return entity;
@@ -47,17 +47,17 @@ namespace CydaBex.baseForm
             string method = "/exchange/private/addPortfolio";
             System.Text.StringBuilder tb = new System.Text.StringBuilder();
             tb.Append("userId=" + ConstUser.UserID);
-            tb.Append("&token=" + ConstUser.Token); ;
+            tb.Append("&token=" + ConstUser.Token);
             tb.Append("&symbol=" + symbol);
             byte[] data = System.Text.Encoding.UTF8.GetBytes(tb.ToString());
-            string returnVaule = CallingRest.CallPost(CydaBex.Entity.EntityColAll.URIBLL + method, data);
-            if (returnVaule == "400")
+            string returnValue = CallingRest.CallPost(CydaBex.Entity.EntityColAll.URIBLL + method, data);
+            if (returnValue == "400")
             {
                 entity.Success = false;
                 entity.Msg = "网络异常";
                 return entity;
             }
-          jo = ConvertJson(returnVaule);
+          jo = ConvertJson(returnValue);
           entity.Success = Convert.ToBoolean(jo.success);
           entity.Msg = jo.msg;
             return entity;
@@ -74,17 +74,17 @@ namespace CydaBex.baseForm
                 string method = "/exchange/private/portfolios";
                 System.Text.StringBuilder tb = new System.Text.StringBuilder();
                 tb.Append("userId=" + ConstUser.UserID);
-                tb.Append("&token=" + ConstUser.Token); ;
+                tb.Append("&token=" + ConstUser.Token);
                 byte[] data = System.Text.Encoding.UTF8.GetBytes(tb.ToString());
-                string returnVaule = CallingRest.CallPost(CydaBex.Entity.EntityColAll.URIBLL + method, data);
-                if (returnVaule == "400")
+                string returnValue = CallingRest.CallPost(CydaBex.Entity.EntityColAll.URIBLL + method, data);
+                if (returnValue == "400")
                 {
                     return;
                 }
-                jo = ConvertJson(returnVaule);
+                jo = ConvertJson(returnValue);
                 //清空自选
                 EntityColAll.ListPortfoliosCollection.Clear();
-                if (!string.IsNullOrEmpty(returnVaule))
+                if (!string.IsNullOrEmpty(returnValue))
                 {
                     int count = (int)jo.data.Count;
                     for (int i = 0; i < count; i++)

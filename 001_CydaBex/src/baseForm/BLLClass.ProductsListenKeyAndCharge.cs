@@ -47,7 +47,7 @@ namespace CydaBex.baseForm
                         collection.MinPrice = Convert.ToDecimal(dic["minPrice"]);
                         collection.LastTradeId = Convert.ToInt64(dic["lastTradeId"]);
                         collection.TradedMoney = Convert.ToDecimal(dic["tradedMoney"]) / EntityColAll.TenThousands;//一万元成交量；
-                        collection.ProductType = Convert.ToInt32((dic["productType"]));
+                        collection.ProductType = Convert.ToInt32(dic["productType"]);
                         collection.ActiveBuy = Convert.ToInt32(dic["activeBuy"]);
                         collection.ActiveSell = Convert.ToInt32(dic["activeSell"]);
                         //买入总量
@@ -78,8 +78,8 @@ namespace CydaBex.baseForm
                             collection.Close = 0;
                             collection.CirculationValue = collection.PreClose * collection.Circulation / EntityColAll.TenThousands;
                             collection.MarketValue = collection.PreClose * collection.Total / EntityColAll.TenThousands;
-                            collection.Mixed = (decimal)-1000000.0;
-                            collection.HighLow = (decimal)-1;
+                            collection.Mixed = -1000000;
+                            collection.HighLow = -1;
                             collection.TurnoverRate = -1;
                         }
                         if(dic.ContainsKey("open"))

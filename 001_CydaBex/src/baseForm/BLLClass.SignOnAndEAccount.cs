@@ -18,7 +18,7 @@ namespace CydaBex.baseForm
         /// <returns></returns>
         public static bool IsSignOn()
         {
-            bool bl = false;
+            bool isSignedOn = false;
             string call = "/sign/isSignOn.html";
             StringBuilder sb = new StringBuilder();
             sb.Append("userId=" + ConstUser.UserID);
@@ -28,18 +28,18 @@ namespace CydaBex.baseForm
             string result = CallingRest.CallPost(EntityColAll.URIBLL + call, data);
             if (result == "400")//未取到结果
             {
-                return bl;
+                return isSignedOn;
             }
-            dynamic aa = ConvertJson(result);
-            if (aa != null)
+            dynamic json = ConvertJson(result);
+            if (json != null)
             {
                 try
                 {
 
-                    string loginStatus = Convert.ToString(aa.msg);
+                    string loginStatus = Convert.ToString(json.msg);
                     if (loginStatus == "1")
                     {
-                        bl = true;
+                        isSignedOn = true;
                     }
                 }
                 catch (Exception e)
@@ -47,7 +47,7 @@ namespace CydaBex.baseForm
                     log.Error(" IsSignOn Got exception on http request", e);
                 }
             }
-            return bl;
+            return isSignedOn;
         }
 
 
@@ -67,12 +67,12 @@ namespace CydaBex.baseForm
             {
                 return;
             }
-            dynamic aa = ConvertJson(result);
-            if (aa != null)
+            dynamic json = ConvertJson(result);
+            if (json != null)
             { 
                 try
                 {
-                    ConstUser.EBankBalance = Convert.ToDecimal(aa.EBankBalance);
+                    ConstUser.EBankBalance = Convert.ToDecimal(json.EBankBalance);
                 }
                 catch (Exception e)
                 {

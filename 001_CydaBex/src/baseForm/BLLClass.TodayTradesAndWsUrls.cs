@@ -15,7 +15,7 @@ namespace CydaBex.baseForm
                 int tradeId = 0;
                 string url = EntityColAll.URIBLL + "/exchange/public/todayTrades?limit=600&symbol=" + symbol + "&tradeId=" + tradeId;
                 string res = CallingRest.CallGet(url);
-                dynamic todays = baseForm.BLLClass.ConvertJson(res);
+                dynamic todays = ConvertJson(res);
                 lock (EntityColAll.ListTodayTrade) {
                     EntityColAll.ListTodayTrade.Clear();
 
@@ -46,11 +46,9 @@ namespace CydaBex.baseForm
         /// </summary>
         public static string GetKlineWsUrl()
         {
-            string funcRes = String.Empty;
             //http地址
             string url = EntityColAll.URIBLL + "/exchange/public/klineUrl";
-            funcRes = CallingRest.CallGet(url);
-            return funcRes;
+            return CallingRest.CallGet(url);
         }
 
         /// <summary>
@@ -58,22 +56,18 @@ namespace CydaBex.baseForm
         /// </summary>
         public static string GetUserWsUrl()
         {
-            string funcRes = String.Empty;
             //http地址
             string url = EntityColAll.URIBLL + "/exchange/public/userUrl ";
-            funcRes = CallingRest.CallGet(url);
-            return funcRes;
+            return CallingRest.CallGet(url);
         }
         /// <summary>
         /// 获取list连接
         /// </summary>
         public static string GetListWsUrl()
         {
-            string funcRes = String.Empty;
             //http地址
             string url = EntityColAll.URIBLL + "/exchange/public/wssUrl";
-            funcRes = CallingRest.CallGet(url);
-            return funcRes;
+            return CallingRest.CallGet(url);
         }
 
         /// <summary>
@@ -81,11 +75,9 @@ namespace CydaBex.baseForm
         /// </summary>
         public static string GetDepthWsUrl()
         {
-            string funcRes = String.Empty;
             //http地址
             string url = EntityColAll.URIBLL + "/exchange/public/depthUrl";
-            funcRes = CallingRest.CallGet(url);
-            return funcRes;
+            return CallingRest.CallGet(url);
         }
         /// <summary>
         /// 获取服务器时间
@@ -93,8 +85,7 @@ namespace CydaBex.baseForm
         public static string serverTime()
         {
             string url = EntityColAll.URIBLL +"/exchange/public/serverTime";
-            string res = CallingRest.CallGet(url);
-            return res;
+            return CallingRest.CallGet(url);
         }
 
 

@@ -20,15 +20,15 @@ namespace CydaBex.baseForm
         /// <param name="rows">每页数量</param>
         public static void GetTodayUserTrades(int page, int rows)
         {
-            long edTime = TimeHelper.DateTime2Long(DateTime.Now.Date);
-            long stTime = TimeHelper.DateTime2Long(DateTime.Now);
+            long startTime = TimeHelper.DateTime2Long(DateTime.Now.Date);
+            long endTime = TimeHelper.DateTime2Long(DateTime.Now);
             dynamic result = null;
             string svUri = "/exchange/private/userTrades";
             StringBuilder para = new StringBuilder();
             para.Append("userId=" + ConstUser.UserID);
             para.Append("&token=" + ConstUser.Token);
-            para.Append("&start=" + edTime);
-            para.Append("&end=" + stTime);
+            para.Append("&start=" + startTime);
+            para.Append("&end=" + endTime);
             para.Append("&page=" + page);
             para.Append("&rows=" + rows);
             byte[] reqData = Encoding.UTF8.GetBytes(para.ToString());

@@ -20,7 +20,7 @@ namespace CydaBex.baseForm
                 dynamic objUserAsset = null;
                 string strUrl = "/exchange/private/userAsset";
                 //参数
-                System.Text.StringBuilder strbPost = new StringBuilder();
+                StringBuilder strbPost = new StringBuilder();
                 strbPost.Append("userId=" + ConstUser.UserID);
                 strbPost.Append("&token=" + ConstUser.Token);
                 //封装
@@ -41,8 +41,8 @@ namespace CydaBex.baseForm
                     {
                         EntityPosition entPosition = new EntityPosition();
                         entPosition.active = objUserAsset[i].active;//币种
-                        entPosition.cost = (decimal)Convert.ToDecimal(objUserAsset[i].cost);//币总成本
-                        entPosition.eodPnl = (decimal)Convert.ToDecimal(objUserAsset[i].eodPnl);//昨日账面浮盈
+                        entPosition.cost = Convert.ToDecimal(objUserAsset[i].cost);//币总成本
+                        entPosition.eodPnl = Convert.ToDecimal(objUserAsset[i].eodPnl);//昨日账面浮盈
                         entPosition.free = Convert.ToInt32(objUserAsset[i].free);//可用
                         entPosition.freeze = Convert.ToInt32(objUserAsset[i].freeze);//冻结
                         entPosition.withDrawing = Convert.ToInt32(objUserAsset[i].withdrawing);//提现冻结
@@ -50,7 +50,7 @@ namespace CydaBex.baseForm
                         entPosition.ipoing = Convert.ToInt32(objUserAsset[i].ipoing);//新股认购金额
                         entPosition.locked = Convert.ToInt32(objUserAsset[i].locked);//锁仓金额
                         entPosition.offMarket = objUserAsset[i].offMarket;//是否下架
-                        entPosition.price = (decimal)Convert.ToDecimal(objUserAsset[i].price);//币种价格
+                        entPosition.price = Convert.ToDecimal(objUserAsset[i].price);//币种价格
                         entPosition.productName = objUserAsset[i].productName;//币种
                         entPosition.productPic = objUserAsset[i].productPic;//币种图标
                         entPosition.productSymbol = objUserAsset[i].productSymbol;//币种类型

@@ -19,14 +19,14 @@ namespace CydaBex.baseForm
             List<EntityDealOrder> listOrder = null;
 
             string sUrl = "/exchange/private/userTrades";
-            StringBuilder strConition = new StringBuilder();
-            strConition.Append("userId=" + ConstUser.UserID);
-            strConition.Append("&token=" + ConstUser.Token);
-            strConition.Append("&start=" + start);
-            strConition.Append("&end=" + end);
-            strConition.Append("&page=" + page);
-            strConition.Append("&rows=" + rows);
-            Byte[] sPostData = System.Text.Encoding.UTF8.GetBytes(strConition.ToString());
+            StringBuilder conditions = new StringBuilder();
+            conditions.Append("userId=" + ConstUser.UserID);
+            conditions.Append("&token=" + ConstUser.Token);
+            conditions.Append("&start=" + start);
+            conditions.Append("&end=" + end);
+            conditions.Append("&page=" + page);
+            conditions.Append("&rows=" + rows);
+            Byte[] sPostData = System.Text.Encoding.UTF8.GetBytes(conditions.ToString());
             String strJson = CallingRest.CallPost(EntityColAll.URIBLL + sUrl, sPostData);
             if (strJson == "400")
                 return null;

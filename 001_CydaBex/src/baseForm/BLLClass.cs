@@ -21,8 +21,7 @@ namespace CydaBex.baseForm
             dynamic dlist = null;
             string msg = string.Empty;
             string method = "/exchange/private/order";
-            string request = string.Empty;
-            string text = string.Empty;
+            string responseBody = string.Empty;
             StringBuilder data = new StringBuilder();
             data.Append("symbol=" + symbol);
             data.Append("&side=" + side);
@@ -78,14 +77,13 @@ namespace CydaBex.baseForm
                         {
                             using (StreamReader reader = new StreamReader(stream))
                             {
-                                request = reader.ReadToEnd();
+                                responseBody = reader.ReadToEnd();
                             }
                         }
 
                         if (response.StatusCode == System.Net.HttpStatusCode.BadRequest)
                         {
-                            text = request;
-                            dlist = ConvertJson(text);
+                            dlist = ConvertJson(responseBody);
                             if (dlist != null)
                             {
                                 msg = dlist.msg;
@@ -108,7 +106,7 @@ namespace CydaBex.baseForm
                         msg = "下单失败:网络连接异常";
                     }
                 }
-                log.Error("Got exception on http request-post:" + request, ex);
+                log.Error("Got exception on http request-post:" + responseBody, ex);
             }
             return msg;
         }
@@ -203,8 +201,7 @@ namespace CydaBex.baseForm
             data.Append("&versionCode=" + EntityColAll.VersionCode);
             data.Append("&clientType=" + EntityColAll.ClientType);
             byte[] bytes = Encoding.UTF8.GetBytes(data.ToString());
-            string returnValue = string.Empty;
-            returnValue = CallingRest.CallPost(EntityColAll.URIBLL + method, bytes);
+            string returnValue = CallingRest.CallPost(EntityColAll.URIBLL + method, bytes);
             if (returnValue == "400")
             {
                 ConstUser.Success = false;
