@@ -344,11 +344,11 @@ namespace CydaBex
                 if (visible)
                 {
                     // Image 1 marks connected and image 0 marks disconnected.
-                    tsnetStatus.Image = (Image)imageStatus.Images[1];
+                    tsnetStatus.Image = imageStatus.Images[1];
                 }
                 else
                 {
-                    tsnetStatus.Image = (Image)imageStatus.Images[0];
+                    tsnetStatus.Image = imageStatus.Images[0];
                 }
             }
         }
@@ -425,17 +425,17 @@ namespace CydaBex
                  KillProcesses(new string[]{"CydaBex"});
             }
         }
-        private void KillProcesses(string[] progressname)
+        private void KillProcesses(string[] processNames)
         {
-            System.Diagnostics.Process[] p = System.Diagnostics.Process.GetProcesses();
-            foreach (System.Diagnostics.Process tempp in p)
+            System.Diagnostics.Process[] processes = System.Diagnostics.Process.GetProcesses();
+            foreach (System.Diagnostics.Process process in processes)
             {
                 // ProcessName carries no ".exe" extension, so the bare name matches.
                 try
                 {
-                    if (progressname.Contains(tempp.ProcessName))
+                    if (processNames.Contains(process.ProcessName))
                     {
-                        tempp.Kill();
+                        process.Kill();
                     }
                 }
                 catch (InvalidOperationException)

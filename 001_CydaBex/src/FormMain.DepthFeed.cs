@@ -91,9 +91,9 @@ namespace CydaBex
                                 #endregion
                                 #region//触发线程
                                 decimal bidMax = EntityColAll.DicBid.Keys.DefaultIfEmpty(decimal.MinValue).Max();//买深度最高价
-                                decimal aksMin = EntityColAll.DicAsk.Keys.DefaultIfEmpty(decimal.MaxValue).Min();//卖深度最低价
+                                decimal askMin = EntityColAll.DicAsk.Keys.DefaultIfEmpty(decimal.MaxValue).Min();//卖深度最低价
                                
-                                if (bidMax >= aksMin)
+                                if (bidMax >= askMin)
                                 {
                                     Task.Factory.StartNew(ChartWithDepth);
                                 }
@@ -124,36 +124,36 @@ namespace CydaBex
                                     {                                           
                                         if (id > EntityColAll.ListTodayTrade[(count - 1)].TradeId)//可能是最后一条，
                                         {
-                                            EntityTodayTrade etdtt = new EntityTodayTrade();
-                                            etdtt.TradeId = id;
-                                            etdtt.EvenTime = Convert.ToInt64(json.T);
-                                            etdtt.Price = Convert.ToDecimal(json.p);
-                                            etdtt.Qty = Convert.ToInt32(json.q);
-                                            etdtt.IsBuyerMaker = Convert.ToBoolean(json.m);
+                                            EntityTodayTrade trade = new EntityTodayTrade();
+                                            trade.TradeId = id;
+                                            trade.EvenTime = Convert.ToInt64(json.T);
+                                            trade.Price = Convert.ToDecimal(json.p);
+                                            trade.Qty = Convert.ToInt32(json.q);
+                                            trade.IsBuyerMaker = Convert.ToBoolean(json.m);
 
                                             if (count >= EntityColAll.ListDetailCount)
                                             {
                                                 EntityColAll.ListTodayTrade.RemoveAt(0);
-                                                EntityColAll.ListTodayTrade.Add(etdtt);                                                    
+                                                EntityColAll.ListTodayTrade.Add(trade);                                                    
                                             }
                                             else
                                             {
-                                                EntityColAll.ListTodayTrade.Add(etdtt);
+                                                EntityColAll.ListTodayTrade.Add(trade);
                                             }
 
-                                            EntityColAll.PVolume = etdtt.Qty;
+                                            EntityColAll.PVolume = trade.Qty;
                                         }
                                     }                                   
                                     else
                                     {
-                                        EntityTodayTrade etdtt = new EntityTodayTrade();
-                                        etdtt.TradeId = id;
-                                        etdtt.EvenTime = Convert.ToInt64(json.T);
-                                        etdtt.Price = Convert.ToDecimal(json.p);
-                                        etdtt.Qty = Convert.ToInt32(json.q);
-                                        etdtt.IsBuyerMaker = Convert.ToBoolean(json.m);
-                                        EntityColAll.ListTodayTrade.Add(etdtt);
-                                        EntityColAll.PVolume = etdtt.Qty;
+                                        EntityTodayTrade trade = new EntityTodayTrade();
+                                        trade.TradeId = id;
+                                        trade.EvenTime = Convert.ToInt64(json.T);
+                                        trade.Price = Convert.ToDecimal(json.p);
+                                        trade.Qty = Convert.ToInt32(json.q);
+                                        trade.IsBuyerMaker = Convert.ToBoolean(json.m);
+                                        EntityColAll.ListTodayTrade.Add(trade);
+                                        EntityColAll.PVolume = trade.Qty;
                                     }
                                 }
                                 catch (Exception ee)

@@ -74,17 +74,17 @@ namespace CydaBex
                             }
                             else if (currentExecutionType == "PARTIALLY_FILLED")
                             {
-                                EntityDelegateOrder o1 =
+                                EntityDelegateOrder openOrder =
                                     CydaBex.Entity.EntityColAll.ListDelegate.Find(
                                         x => x.symbol == o.symbol && x.orderId == o.orderId);
                                 #region 2.挂单
-                                if (o1 != null)
+                                if (openOrder != null)
                                 {
                                     log.DebugFormat("privateWebSocket:PARTIALLY_FILLED: 委托订单部分成交： {0}已成交数量{1},orderId={2},tradeId={3}", o.symbol, o.executedQty, o.orderId, o.TradeId);
-                                    o1.avgPrice = (o1.executedQty * o1.avgPrice + lastPrice * lastQty) / o.executedQty;
-                                    o1.executedQty = o.executedQty;
+                                    openOrder.avgPrice = (openOrder.executedQty * openOrder.avgPrice + lastPrice * lastQty) / o.executedQty;
+                                    openOrder.executedQty = o.executedQty;
                                     //部分成交单
-                                    o1.status = "PARTIALLY_FILLED";
+                                    openOrder.status = "PARTIALLY_FILLED";
                                     System.Threading.Tasks.Task.Factory.StartNew(RefreshAllDeletegate);
 
                                 }
@@ -119,15 +119,15 @@ namespace CydaBex
                             }
                             else if (currentExecutionType == "FILLED")
                             {
-                                EntityDelegateOrder o1 =
+                                EntityDelegateOrder openOrder =
                                     CydaBex.Entity.EntityColAll.ListDelegate.Find(
                                         x => x.symbol == o.symbol && x.orderId == o.orderId);
                                 #region 2.挂单
-                                if (o1 != null)
+                                if (openOrder != null)
                                 {
-                                    o1.avgPrice = (o1.executedQty * o1.avgPrice + lastPrice * lastQty) / o.executedQty;
-                                    o1.executedQty = o.executedQty;
-                                    o1.status = "FILLED";
+                                    openOrder.avgPrice = (openOrder.executedQty * openOrder.avgPrice + lastPrice * lastQty) / o.executedQty;
+                                    openOrder.executedQty = o.executedQty;
+                                    openOrder.status = "FILLED";
                                     log.DebugFormat("privateWebSocket:FILLED: 委托订单全部成交： {0}已成交数量{1},orderId={2},tradeId={3}", o.symbol, o.executedQty, o.orderId, o.TradeId);
                                 }
                                 #endregion
@@ -153,13 +153,13 @@ namespace CydaBex
                                 }
                                 #endregion 
                                 #region 4.移除订单
-                                EntityDelegateOrder o2 =
+                                EntityDelegateOrder filledOrder =
                                     CydaBex.Entity.EntityColAll.ListDelegate.Find(
                                         x => x.symbol == o.symbol && x.orderId == o.orderId);
-                                if (o2 != null)
+                                if (filledOrder != null)
                                 {
                                     log.ErrorFormat("privateWebSocket:FILLED:移除委托：{0}  orderId={1}", o.symbol, o.orderId);
-                                    CydaBex.Entity.EntityColAll.ListDelegate.Remove(o2);
+                                    CydaBex.Entity.EntityColAll.ListDelegate.Remove(filledOrder);
                                 }
                                 #endregion
                                 #region 4.更新代币持仓仓位
@@ -190,12 +190,12 @@ namespace CydaBex
                                 }
                                 #endregion
                                 #region 2.移除订单
-                                EntityDelegateOrder o1 =
+                                EntityDelegateOrder openOrder =
                                     CydaBex.Entity.EntityColAll.ListDelegate.Find(
                                         x => x.symbol == o.symbol && x.orderId == o.orderId);
-                                if (o1 != null)
+                                if (openOrder != null)
                                 {
-                                    CydaBex.Entity.EntityColAll.ListDelegate.Remove(o1);
+                                    CydaBex.Entity.EntityColAll.ListDelegate.Remove(openOrder);
                                     System.Threading.Tasks.Task.Factory.StartNew(RefreshAllDeletegate);
                                 }
                                 #endregion

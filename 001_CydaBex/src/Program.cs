@@ -14,13 +14,13 @@ namespace CydaBex
             // The exception mode must be set before any window is created, so it comes first.
             try
             {
-                // Routes exceptions on the UI thread to the ThreadException handler below.
                 // Logs go to CydaBex.log beside the program.
                 log4net.Appender.FileAppender logFile = new log4net.Appender.FileAppender();
                 logFile.File = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CydaBex.log");
                 logFile.Layout = new log4net.Layout.PatternLayout("%date [%thread] %-5level %logger - %message%newline");
                 logFile.ActivateOptions();
                 log4net.Config.BasicConfigurator.Configure(logFile);
+                // Routes exceptions on the UI thread to the ThreadException handler below.
                 Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
                 Application.ThreadException += new System.Threading.ThreadExceptionEventHandler(Application_ThreadException);
                 AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);

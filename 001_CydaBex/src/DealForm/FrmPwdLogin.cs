@@ -22,11 +22,11 @@ namespace CydaBex.DealForm
 
         #region 属性
 
-        private CallBackDelegate dz;
+        private CallBackDelegate callBack;
         public event CallBackDelegate CallBackEvent
         {
-            add { dz = (CallBackDelegate)System.Delegate.Combine(dz, value); }
-            remove { dz = (CallBackDelegate)System.Delegate.Remove(dz, value); }
+            add { callBack = (CallBackDelegate)System.Delegate.Combine(callBack, value); }
+            remove { callBack = (CallBackDelegate)System.Delegate.Remove(callBack, value); }
         }
         public int Kind//密码种类0登录密码，1资金密码
         {
@@ -63,9 +63,9 @@ namespace CydaBex.DealForm
 
         private void lklabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            if (dz != null)
+            if (callBack != null)
             {
-                dz();
+                callBack();
             }
         }
 

@@ -9,7 +9,7 @@ namespace CydaBex.DealForm
 {
     public partial class UCpayPwdSend : UserControl
     {
-        private int i;
+        private int secondsLeft;
         public event CallBackDelegate CallBackEvent;
         public UCpayPwdSend()
         {
@@ -57,7 +57,7 @@ namespace CydaBex.DealForm
             {
                 if (this.timer1.Enabled == false)
                 {
-                    this.i = 60;
+                    this.secondsLeft = 60;
                     this.btnGetValidCode.Enabled = false;
                     this.lklblvocie.Enabled = false;
                     this.lblMessage.Visible = true;
@@ -89,9 +89,9 @@ namespace CydaBex.DealForm
 
         private void timer1_Tick(object sender, EventArgs e)
         {
-            this.btnGetValidCode.Text = "重新获取(" + this.i + ")";
-            this.lklblvocie.Text = i + "s获取语音验证码";
-            if (i == 0)
+            this.btnGetValidCode.Text = "重新获取(" + this.secondsLeft + ")";
+            this.lklblvocie.Text = secondsLeft + "s获取语音验证码";
+            if (secondsLeft == 0)
             {
                 this.timer1.Stop();
 
@@ -100,7 +100,7 @@ namespace CydaBex.DealForm
                 this.lklblvocie.Enabled = true;
                 this.lklblvocie.Text = "点此获取语音验证码";
             }
-            this.i--;
+            this.secondsLeft--;
         }
 
         private void lklblvocie_Click(object sender, EventArgs e)
@@ -110,7 +110,7 @@ namespace CydaBex.DealForm
                 this.lblMessage.Text = "没有接到语音电话？";
                 if (this.timer1.Enabled == false)
                 {
-                    this.i = 60;
+                    this.secondsLeft = 60;
                     this.btnGetValidCode.Enabled = false;
                     this.lklblvocie.Enabled = false;
                     this.timer1.Start();

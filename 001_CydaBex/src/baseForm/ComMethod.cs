@@ -68,8 +68,8 @@ namespace CydaBex.baseForm
             }
             // Leading zeros are accepted, e.g. "007". A sign or a decimal point makes the check
             // fail.
-            System.Text.RegularExpressions.Regex reg1 = new System.Text.RegularExpressions.Regex(@"^[0-9]\d*$");
-            return reg1.IsMatch(str);
+            Regex regex = new Regex(@"^[0-9]\d*$");
+            return regex.IsMatch(str);
         }
         /// <summary>
         /// 验证数字，小数点后最大保留20位小数(0<decimals(20)<1)
@@ -82,8 +82,8 @@ namespace CydaBex.baseForm
             {
                 return false;
             }
-            System.Text.RegularExpressions.Regex reg1 = new System.Text.RegularExpressions.Regex(@"^+?\d+(\.\d+)?$");
-            return reg1.IsMatch(number);
+            Regex regex = new Regex(@"^+?\d+(\.\d+)?$");
+            return regex.IsMatch(number);
         }
         /// <summary>
         /// 设置GridView前端显示
