@@ -121,15 +121,15 @@ namespace CydaBex.baseForm
 
                                 if (po.ContainsKey("close"))
                                 {
-                                    var Close = Convert.ToDecimal(po["close"]);
-                                    var CirculationValue = entitycol.Circulation * Close / CydaBex.Entity.EntityColAll.TenThousands;
-                                    var MarketValue = entitycol.Total * Close / CydaBex.Entity.EntityColAll.TenThousands;
+                                    var closePrice = Convert.ToDecimal(po["close"]);
+                                    var circulationValue = entitycol.Circulation * closePrice / CydaBex.Entity.EntityColAll.TenThousands;
+                                    var marketValue = entitycol.Total * closePrice / CydaBex.Entity.EntityColAll.TenThousands;
 
-                                    entitycol.Close = Close;
-                                    entitycol.CirculationValue = CirculationValue;
-                                    entitycol.MarketValue = MarketValue;
-                                    entitycol.Mixed = Close - entitycol.PreClose;
-                                    if (entitycol.PreClose != 0) { entitycol.HighLow = (Close - entitycol.PreClose) / entitycol.PreClose; }
+                                    entitycol.Close = closePrice;
+                                    entitycol.CirculationValue = circulationValue;
+                                    entitycol.MarketValue = marketValue;
+                                    entitycol.Mixed = closePrice - entitycol.PreClose;
+                                    if (entitycol.PreClose != 0) { entitycol.HighLow = (closePrice - entitycol.PreClose) / entitycol.PreClose; }
                                     if (entitycol.Circulation != 0) { entitycol.TurnoverRate = (long)(entitycol.Volume / entitycol.Circulation); }
                                 }
                                 else
