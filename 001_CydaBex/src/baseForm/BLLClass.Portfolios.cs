@@ -21,17 +21,17 @@ namespace CydaBex.baseForm
             string method = "/exchange/private/deletePortfolio";
             System.Text.StringBuilder tb = new System.Text.StringBuilder();
             tb.Append("userId=" + ConstUser.UserID);
-            tb.Append("&token=" + ConstUser.Token); ;
+            tb.Append("&token=" + ConstUser.Token);
             tb.Append("&symbol=" + symbol);
             byte[] data = System.Text.Encoding.UTF8.GetBytes(tb.ToString());
-            string returnVaule = CallingRest.CallPost(CydaBex.Entity.EntityColAll.URIBLL + method, data);
-            if (returnVaule == "400")
+            string returnValue = CallingRest.CallPost(CydaBex.Entity.EntityColAll.URIBLL + method, data);
+            if (returnValue == "400")
             {
                 entity.Success = false;
                 entity.Msg = "网络异常";
                 return entity;
             }
-           jo = ConvertJson(returnVaule);
+           jo = ConvertJson(returnValue);
            entity.Success = Convert.ToBoolean(jo.success);
            entity.Msg = jo.msg;
             return entity;
@@ -47,17 +47,17 @@ namespace CydaBex.baseForm
             string method = "/exchange/private/addPortfolio";
             System.Text.StringBuilder tb = new System.Text.StringBuilder();
             tb.Append("userId=" + ConstUser.UserID);
-            tb.Append("&token=" + ConstUser.Token); ;
+            tb.Append("&token=" + ConstUser.Token);
             tb.Append("&symbol=" + symbol);
             byte[] data = System.Text.Encoding.UTF8.GetBytes(tb.ToString());
-            string returnVaule = CallingRest.CallPost(CydaBex.Entity.EntityColAll.URIBLL + method, data);
-            if (returnVaule == "400")
+            string returnValue = CallingRest.CallPost(CydaBex.Entity.EntityColAll.URIBLL + method, data);
+            if (returnValue == "400")
             {
                 entity.Success = false;
                 entity.Msg = "网络异常";
                 return entity;
             }
-          jo = ConvertJson(returnVaule);
+          jo = ConvertJson(returnValue);
           entity.Success = Convert.ToBoolean(jo.success);
           entity.Msg = jo.msg;
             return entity;
@@ -74,17 +74,17 @@ namespace CydaBex.baseForm
                 string method = "/exchange/private/portfolios";
                 System.Text.StringBuilder tb = new System.Text.StringBuilder();
                 tb.Append("userId=" + ConstUser.UserID);
-                tb.Append("&token=" + ConstUser.Token); ;
+                tb.Append("&token=" + ConstUser.Token);
                 byte[] data = System.Text.Encoding.UTF8.GetBytes(tb.ToString());
-                string returnVaule = CallingRest.CallPost(CydaBex.Entity.EntityColAll.URIBLL + method, data);
-                if (returnVaule == "400")
+                string returnValue = CallingRest.CallPost(CydaBex.Entity.EntityColAll.URIBLL + method, data);
+                if (returnValue == "400")
                 {
                     return;
                 }
-                jo = ConvertJson(returnVaule);
+                jo = ConvertJson(returnValue);
                 //清空自选
                 EntityColAll.ListPortfoliosCollection.Clear();
-                if (!string.IsNullOrEmpty(returnVaule))
+                if (!string.IsNullOrEmpty(returnValue))
                 {
                     int count = (int)jo.data.Count;
                     for (int i = 0; i < count; i++)
@@ -121,15 +121,15 @@ namespace CydaBex.baseForm
 
                                 if (po.ContainsKey("close"))
                                 {
-                                    var Close = Convert.ToDecimal(po["close"]);
-                                    var CirculationValue = entitycol.Circulation * Close / CydaBex.Entity.EntityColAll.TenThousands;
-                                    var MarketValue = entitycol.Total * Close / CydaBex.Entity.EntityColAll.TenThousands;
+                                    var closePrice = Convert.ToDecimal(po["close"]);
+                                    var circulationValue = entitycol.Circulation * closePrice / CydaBex.Entity.EntityColAll.TenThousands;
+                                    var marketValue = entitycol.Total * closePrice / CydaBex.Entity.EntityColAll.TenThousands;
 
-                                    entitycol.Close = Close;
-                                    entitycol.CirculationValue = CirculationValue;
-                                    entitycol.MarketValue = MarketValue;
-                                    entitycol.Mixed = Close - entitycol.PreClose;
-                                    if (entitycol.PreClose != 0) { entitycol.HighLow = (Close - entitycol.PreClose) / entitycol.PreClose; }
+                                    entitycol.Close = closePrice;
+                                    entitycol.CirculationValue = circulationValue;
+                                    entitycol.MarketValue = marketValue;
+                                    entitycol.Mixed = closePrice - entitycol.PreClose;
+                                    if (entitycol.PreClose != 0) { entitycol.HighLow = (closePrice - entitycol.PreClose) / entitycol.PreClose; }
                                     if (entitycol.Circulation != 0) { entitycol.TurnoverRate = (long)(entitycol.Volume / entitycol.Circulation); }
                                 }
                                 else
