@@ -5,7 +5,7 @@ using System.Drawing.Drawing2D;
 
 namespace ImagingWorkstation
 {
-	/// <summary>Draws the selection border; the members are in MyPictureBox.2.cs.</summary>
+	/// <summary>Draws the selection border; the members are in MyPictureBox.State.cs.</summary>
 	public partial class MyPictureBox : PictureBox
 	{
 		protected override void OnPaint(PaintEventArgs pe)
