@@ -31,8 +31,8 @@ namespace ImagingWorkstation
             }
             else if (filenameIn.Contains<char>('.'))
             {
-                int idllFlagEndIdx = filenameIn.LastIndexOf('.');
-                filenameIn = filenameIn.Substring(0, idllFlagEndIdx);
+                int dotIdx = filenameIn.LastIndexOf('.');
+                filenameIn = filenameIn.Substring(0, dotIdx);
             }
             Regex regFileName = new Regex("^(\\d{14})+$");
             if (!regFileName.IsMatch(filenameIn))
@@ -262,8 +262,8 @@ namespace ImagingWorkstation
             {
                 if (MousePosition.X > flowLayoutPanel1.Location.X && 
                     MousePosition.X < flowLayoutPanel1.Location.X + flowLayoutPanel1.Width &&
-                    MousePosition.Y - nMaxLoadedImg > flowLayoutPanel1.Location.Y && 
-                    MousePosition.Y - nMaxLoadedImg < flowLayoutPanel1.Location.Y + flowLayoutPanel1.Height)
+                    MousePosition.Y - 20 > flowLayoutPanel1.Location.Y && 
+                    MousePosition.Y - 20 < flowLayoutPanel1.Location.Y + flowLayoutPanel1.Height)
                 {
                     ResizeToRectangle(MousePosition);
                     HighlightSelectedPictureBox(e);

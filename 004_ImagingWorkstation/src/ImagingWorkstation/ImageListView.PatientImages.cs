@@ -94,7 +94,7 @@ namespace ImagingWorkstation
         private void mpb_DoubleClick(object sender, EventArgs e)
         {
             MyPictureBox thisMpb = sender as MyPictureBox;
-            if(thisMpb.Width == 178)
+            if(thisMpb.Width == PIC_WIDTH)
             {
                 ImageView imgview = new ImageView(thisMpb.Image);
                 imgview.Show();
@@ -190,7 +190,7 @@ namespace ImagingWorkstation
             }
 
             pictureBoxGraph.DrawString(thisMpb.Name, new Font("Arial ", 10, FontStyle.Bold), SystemBrushes.ActiveCaptionText, new PointF(10, OS_PADDING_HEIGHT));
-            pictureBoxGraph.DrawString(thisMpb.MArchiveDate.ToString(), new Font("Arial ", 10, FontStyle.Bold), SystemBrushes.ActiveCaptionText, new PointF(6, thisMpb.Height - nMaxLoadedImg));
+            pictureBoxGraph.DrawString(thisMpb.MArchiveDate.ToString(), new Font("Arial ", 10, FontStyle.Bold), SystemBrushes.ActiveCaptionText, new PointF(6, thisMpb.Height - 20));
         }
         /// <summary>
         /// events of the ImageListView_FromClosing event.
