@@ -598,9 +598,9 @@ namespace ImagingWorkstation
             #region archive date limit check
             DateTime dtStartDate = new DateTime(1753, 1, 1);
             DateTime dtEndDate = DateTime.MaxValue;
-            DateTime RegenerateDt = dtEdit.DateTime;
-            DateTime TestryDateTime = new DateTime(RegenerateDt.Year, RegenerateDt.Month, RegenerateDt.Day);
-            dtEdit.DateTime = TestryDateTime;
+            DateTime birthDateTime = dtEdit.DateTime;
+            DateTime birthDate = new DateTime(birthDateTime.Year, birthDateTime.Month, birthDateTime.Day);
+            dtEdit.DateTime = birthDate;
             #endregion
             if (bInfoChanged == false && bImageChanged == false)
             {
