@@ -365,9 +365,9 @@ namespace ImagingWorkstation
             byte[] result = new byte[1024];
             uint HeadMsgLen = 0;
             uint CardMsgLen = 0;
-            int name = 0;
-            name = SDT_StartFindIDCard(1001, Authenticate, 1);
-            if (name != 0x9F)
+            int ret = 0;
+            ret = SDT_StartFindIDCard(1001, Authenticate, 1);
+            if (ret != 0x9F)
             {
                 if (Language.getInstance().getLanguageState())
                 {
@@ -379,18 +379,18 @@ namespace ImagingWorkstation
                     }
                 return;
             }
-            name = SDT_SelectIDCard(1001, CardManaMsg, 1);
-            if (name != 0x90) return;
-            name = SDT_ReadBaseMsg(1001, CardBaseMsg, ref HeadMsgLen, result, ref CardMsgLen, 1);
-            if (name != 0x90) return;
+            ret = SDT_SelectIDCard(1001, CardManaMsg, 1);
+            if (ret != 0x90) return;
+            ret = SDT_ReadBaseMsg(1001, CardBaseMsg, ref HeadMsgLen, result, ref CardMsgLen, 1);
+            if (ret != 0x90) return;
             //姓名
-            byte[] name_test = new byte[30];
-            System.Buffer.BlockCopy(CardBaseMsg, 0, name_test, 0, 30);
-            txtName.Text = System.Text.Encoding.Unicode.GetString(name_test).Trim();
+            byte[] nameBytes = new byte[30];
+            System.Buffer.BlockCopy(CardBaseMsg, 0, nameBytes, 0, 30);
+            txtName.Text = System.Text.Encoding.Unicode.GetString(nameBytes).Trim();
             //性别
-            byte[] sex_test = new byte[2];
-            System.Buffer.BlockCopy(CardBaseMsg, 30, sex_test, 0, 2);
-            String sex = System.Text.Encoding.Unicode.GetString(sex_test);
+            byte[] sexBytes = new byte[2];
+            System.Buffer.BlockCopy(CardBaseMsg, 30, sexBytes, 0, 2);
+            String sex = System.Text.Encoding.Unicode.GetString(sexBytes);
             if (int.Parse(sex) == 1)
             {
                 radioMan.Checked = true;
@@ -402,18 +402,18 @@ namespace ImagingWorkstation
                 radioWoman.Checked = true;
             }
             //生日
-            byte[] birthday_test = new byte[16];
-            System.Buffer.BlockCopy(CardBaseMsg, 36, birthday_test, 0, 16);
-            String birthday_temp = System.Text.Encoding.Unicode.GetString(birthday_test);
+            byte[] birthdayBytes = new byte[16];
+            System.Buffer.BlockCopy(CardBaseMsg, 36, birthdayBytes, 0, 16);
+            String birthday_temp = System.Text.Encoding.Unicode.GetString(birthdayBytes);
             DateTime birthday = DateTime.ParseExact(birthday_temp, "yyyyMMdd", null, System.Globalization.DateTimeStyles.AllowWhiteSpaces);
             dtEdit.DateTime = birthday;
             //地址
-            byte[] address_test = new byte[70];
-            System.Buffer.BlockCopy(CardBaseMsg, 52, address_test, 0, 70);
-            txtAddress.Text = System.Text.Encoding.Unicode.GetString(address_test);
+            byte[] addressBytes = new byte[70];
+            System.Buffer.BlockCopy(CardBaseMsg, 52, addressBytes, 0, 70);
+            txtAddress.Text = System.Text.Encoding.Unicode.GetString(addressBytes);
             //公民证号
-            byte[] possessor_test = new byte[36];
-            System.Buffer.BlockCopy(CardBaseMsg, 122, possessor_test, 0, 36);
+            byte[] idNumberBytes = new byte[36];
+            System.Buffer.BlockCopy(CardBaseMsg, 122, idNumberBytes, 0, 36);
             //再获得公民证后，生成一个唯一的当前时间号作为ID
             string strYear = System.DateTime.Now.Year.ToString();
             string strMonth = System.DateTime.Now.Month.ToString();
