@@ -970,9 +970,9 @@ namespace ImagingWorkstation
             Microsoft.Reporting.WinForms.Warning[] warnings;
             string[] strids;
             string mimeType;
-            string enging;
+            string encoding;
             string extension;
-            byte[] bytesPDF = reportViewer1.LocalReport.Render("pdf", null, out mimeType, out enging, out extension, out strids, out warnings);
+            byte[] bytesPDF = reportViewer1.LocalReport.Render("pdf", null, out mimeType, out encoding, out extension, out strids, out warnings);
             try
             {
                 string startupPath = "C:\\" + mPatientName + ".pdf";
