@@ -21,7 +21,7 @@ namespace ImagingWorkstation
         private DateTime GetArchiveDate(string filenameIn)
         {
             filenameIn = Path.GetFileName(filenameIn);
-            if (filenameIn.Contains<char>('-'))
+            if (filenameIn.Contains('-'))
             {
                 if (filenameIn.Length < 14)
                 {
@@ -29,7 +29,7 @@ namespace ImagingWorkstation
                 }
                 filenameIn = filenameIn.Substring(0, 14);
             }
-            else if (filenameIn.Contains<char>('.'))
+            else if (filenameIn.Contains('.'))
             {
                 int dotIdx = filenameIn.LastIndexOf('.');
                 filenameIn = filenameIn.Substring(0, dotIdx);
@@ -54,7 +54,7 @@ namespace ImagingWorkstation
         {
             filenameIn = Path.GetFileName(filenameIn);
             string eyeFlag = "";
-            if (filenameIn.Contains<char>('.'))
+            if (filenameIn.Contains('.'))
             {
                 int flagEndIdx = filenameIn.LastIndexOf('.');
                 if (flagEndIdx >= 2)
@@ -276,7 +276,7 @@ namespace ImagingWorkstation
             int i = flowLayoutPanel1.Controls.Count;
             for (int j = 0; j < i; j++)
             {
-                string tag = ((string) flowLayoutPanel1.Controls[j].Tag);
+                string tag = (string)flowLayoutPanel1.Controls[j].Tag;
                 if (tag == "pbx")
                 {
                     MyPictureBox curPicBx = (MyPictureBox)flowLayoutPanel1.Controls[j];

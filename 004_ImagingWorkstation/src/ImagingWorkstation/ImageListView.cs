@@ -433,8 +433,8 @@ namespace ImagingWorkstation
                             //连接时ipArray必然为空
                             if (ipArray.Count == 0)
                             {
-                                byte[] strNameByteArray = new Byte[Enumerable.Count(data)];
-                                Array.Copy(data, 0, strNameByteArray, 0, Enumerable.Count(data));
+                                byte[] strNameByteArray = new Byte[data.Length];
+                                Array.Copy(data, 0, strNameByteArray, 0, data.Length);
                                 String strName = System.Text.Encoding.UTF8.GetString(strNameByteArray);
                                 lock (ipArray)
                                 {
@@ -446,8 +446,8 @@ namespace ImagingWorkstation
                             {
                                 if (!ipArray.Contains(strIp)) 
                                 {
-                                    byte[] strNameByteArray = new Byte[Enumerable.Count(data)];
-                                    Array.Copy(data, 0, strNameByteArray, 0, Enumerable.Count(data));
+                                    byte[] strNameByteArray = new Byte[data.Length];
+                                    Array.Copy(data, 0, strNameByteArray, 0, data.Length);
                                     String strName = System.Text.Encoding.UTF8.GetString(strNameByteArray);
                                     lock (ipArray)
                                     {

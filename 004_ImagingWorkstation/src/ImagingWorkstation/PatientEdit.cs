@@ -345,7 +345,7 @@ namespace ImagingWorkstation
             {
                 PatientView pv = this.Owner as PatientView;
                 List<PATIENT> lsPatient = SearchAllPatientRecords();
-                int intPKPatient = (int)(lsPatient[lsPatient.Count - 1].pk_pt);
+                int intPKPatient = lsPatient[lsPatient.Count - 1].pk_pt;
                 pv.PrintBarCode(intPKPatient.ToString());
             }
             PatientView pvt = (PatientView)this.Owner;
