@@ -800,8 +800,8 @@ namespace ImagingWorkstation
         {
             try
             {
-                NativeWifi.WlanClient hotws = NativeWifi.WlanClient.Instance;
-                foreach (NativeWifi.WlanClient.WlanInterface wlanIface in hotws.Interfaces)
+                NativeWifi.WlanClient wlanClient = NativeWifi.WlanClient.Instance;
+                foreach (NativeWifi.WlanClient.WlanInterface wlanIface in wlanClient.Interfaces)
                 {
                     NativeWifi.Wlan.WlanAvailableNetwork[] networks = wlanIface.GetAvailableNetworkList(NativeWifi.Wlan.WlanGetAvailableNetworkFlags.IncludeAllManualHiddenProfiles);
                     foreach (NativeWifi.Wlan.WlanAvailableNetwork network in networks)
@@ -836,31 +836,31 @@ namespace ImagingWorkstation
 
             IntPtr ptr = bmpData.Scan0;
             int len = bmpData.Stride * bitmap.Height;
-            byte[] array = new byte[len];
-            Marshal.Copy(ptr, array, 0, len);
+            byte[] rgbValues = new byte[len];
+            Marshal.Copy(ptr, rgbValues, 0, len);
 
-            float b = 0;
+            float graySum = 0;
             int count = 0;
 
             for (int y = 0; y < bitmap.Height; y++)
             {
                 for (int x = 0; x < bitmap.Width * 3; x += 3)
                 {
-                    int R = array[y * bmpData.Stride + x + 2];
-                    int G = array[y * bmpData.Stride + x + 1];
-                    int B = array[y * bmpData.Stride + x];
+                    int R = rgbValues[y * bmpData.Stride + x + 2];
+                    int G = rgbValues[y * bmpData.Stride + x + 1];
+                    int B = rgbValues[y * bmpData.Stride + x];
                     float gray = (R * 30 + G * 59 + B * 11 + 50) / 100;
                     count++;
-                    b += gray;
+                    graySum += gray;
                 }
             }
             bitmap.UnlockBits(bmpData);
-            return (int)b / count;
+            return (int)graySum / count;
         }
 
         private int CalcImageHuiduEn(Image image)
         {
-            double b = 0;
+            double graySum = 0;
             int count = 0;
 
             Bitmap bitmap = new Bitmap(image);
@@ -870,11 +870,11 @@ namespace ImagingWorkstation
                 {
                     Color color = bitmap.GetPixel(i, j);
                     double gray = color.R * 0.299 + color.G * 0.587 + color.B * 0.114;
-                    b += gray;
+                    graySum += gray;
                     count++;
                 }
             }
-            return (int)(b / count);
+            return (int)(graySum / count);
         }
         #endregion
 
