@@ -635,12 +635,12 @@ namespace ImagingWorkstation
                             this.textBoxName.Focus();
                             return;
                         }
-                        int patientCount = this.textBoxName.Text.Trim().Length;
+                        int nameLength = this.textBoxName.Text.Trim().Length;
                         if (Regex.IsMatch(this.textBoxName.Text.Trim(), @"[\u4e00-\u9fbb]+$"))//增加中文判断
                         {
-                            patientCount = patientCount * 2;
+                            nameLength = nameLength * 2;
                         }
-                        if (patientCount > 20)
+                        if (nameLength > 20)
                         {
                             MessageBox.Show("patient name is overlength!");
                             this.textBoxName.Focus();
@@ -692,12 +692,12 @@ namespace ImagingWorkstation
                             this.textBoxName.Focus();
                             return;
                         }
-                        int patientCount = this.textBoxName.Text.Trim().Length;
+                        int nameLength = this.textBoxName.Text.Trim().Length;
                         if (Regex.IsMatch(this.textBoxName.Text.Trim(), @"[\u4e00-\u9fbb]+$"))//增加中文判断
                         {
-                            patientCount = patientCount * 2;
+                            nameLength = nameLength * 2;
                         }
-                        if (patientCount > 20)
+                        if (nameLength > 20)
                         {
                             MessageBox.Show("病人姓名过长！");
                             this.textBoxName.Focus();
@@ -808,7 +808,6 @@ namespace ImagingWorkstation
                         UpdatePatientAllInfo(patient);
                     }
 
-                    DateTime dtUpdateTime = patient.pt_ArchiveDate;
                     bOperatorSuccess = true;
                     mPatient = patient;
                     mPk_PtID = patient.pk_pt;
