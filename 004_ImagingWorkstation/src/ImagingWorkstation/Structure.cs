@@ -81,7 +81,7 @@ namespace ImagingWorkstation
 
         public void InitHFCInfo(String IP)
         {
-            InitHFCInfo("Harborview", IP, "255.255.255.0", "1.0", 0, 4101);
+            InitHFCInfo("Harborview", IP, "255.255.255.0", "1.0", 0, 0x1005);
         }
     }
 

@@ -61,7 +61,7 @@ namespace ImagingWorkstation
                 }
                 catch (Exception)
                 {}
-                if (hfcInfo.cmd == 8193)
+                if (hfcInfo.cmd == 0x2001)
                 {
                     nStatus = hfcInfo.status;
                 }
@@ -104,7 +104,7 @@ namespace ImagingWorkstation
                 }
                 catch
                 { }
-                if (hfcInfo.cmd == 8194)
+                if (hfcInfo.cmd == 0x2002)
                 {
                     nStatus = hfcInfo.status;
                 }
@@ -185,7 +185,7 @@ namespace ImagingWorkstation
         {
             Boolean bRet = false;
 
-            if (picContent.cmd != 12289)
+            if (picContent.cmd != 0x3001)
             {
                 st = 1;
                 return bRet;
