@@ -544,8 +544,8 @@ namespace ImagingWorkstation
 
             for (int i = 0; i < drgPatientGridView.SelectedRows.Count; i++)
             {
-                int iPatientID = drgPatientGridView.SelectedRows[i].Index;
-                string strPkPt = drgPatientGridView.Rows[iPatientID].Cells["pk_pt"].Value.ToString();
+                int rowIndex = drgPatientGridView.SelectedRows[i].Index;
+                string strPkPt = drgPatientGridView.Rows[rowIndex].Cells["pk_pt"].Value.ToString();
                 DBMgr.Instance().DeleteByPK(int.Parse(strPkPt));
                 DBMgr.Instance().DeleteImagebyPtPk(int.Parse(strPkPt));
             }
@@ -620,8 +620,8 @@ namespace ImagingWorkstation
                 return; 
             }
 
-            int iPatientID = drgPatientGridView.SelectedRows[0].Index;
-            imv.Pk_ptId = int.Parse(drgPatientGridView.Rows[iPatientID].Cells["pk_pt"].Value.ToString());
+            int rowIndex = drgPatientGridView.SelectedRows[0].Index;
+            imv.Pk_ptId = int.Parse(drgPatientGridView.Rows[rowIndex].Cells["pk_pt"].Value.ToString());
             imv.AddedImagesList = null;
             //清空工作区，准备加载新的请求
             //Close图片后保存上一个请求的窗口状态，否则在SaveState加载图片时出错
@@ -676,15 +676,15 @@ namespace ImagingWorkstation
 
                 for (int i = 0; i < drgPatientGridView.SelectedRows.Count; i++)
                 {
-                    int iPatientID = drgPatientGridView.SelectedRows[i].Index;
-                    string strID = drgPatientGridView.Rows[iPatientID].Cells["ID"].Value.ToString();
-                    string strName = drgPatientGridView.Rows[iPatientID].Cells["姓名"].Value.ToString();
-                    string strSex = drgPatientGridView.Rows[iPatientID].Cells["性别"].Value.ToString();
-                    string strAge = drgPatientGridView.Rows[iPatientID].Cells["年龄"].Value.ToString();
-                    string strPhone = drgPatientGridView.Rows[iPatientID].Cells["电话"].Value.ToString();
-                    string strDiagnose = drgPatientGridView.Rows[iPatientID].Cells["诊断信息"].Value.ToString();
-                    string strVisitDate = drgPatientGridView.Rows[iPatientID].Cells["建档日期"].Value.ToString();
-                    string strAddress = drgPatientGridView.Rows[iPatientID].Cells["地址"].Value.ToString();
+                    int rowIndex = drgPatientGridView.SelectedRows[i].Index;
+                    string strID = drgPatientGridView.Rows[rowIndex].Cells["ID"].Value.ToString();
+                    string strName = drgPatientGridView.Rows[rowIndex].Cells["姓名"].Value.ToString();
+                    string strSex = drgPatientGridView.Rows[rowIndex].Cells["性别"].Value.ToString();
+                    string strAge = drgPatientGridView.Rows[rowIndex].Cells["年龄"].Value.ToString();
+                    string strPhone = drgPatientGridView.Rows[rowIndex].Cells["电话"].Value.ToString();
+                    string strDiagnose = drgPatientGridView.Rows[rowIndex].Cells["诊断信息"].Value.ToString();
+                    string strVisitDate = drgPatientGridView.Rows[rowIndex].Cells["建档日期"].Value.ToString();
+                    string strAddress = drgPatientGridView.Rows[rowIndex].Cells["地址"].Value.ToString();
 
                     createTable = "insert into Info values(?,?,?,?,?,?,?,?)";
                     OleDbCommand cmd = new OleDbCommand(createTable, conn);
