@@ -178,7 +178,7 @@ namespace Client_UI
             return tempPic;
         }
 
-        public void ReceiveImage(ref int nPackRecv, ref int num)
+        public void ReceiveImage(ref int nPackRecv, ref int fileIndex)
         {
             String abnormalSize = "abnormal package size: ";
 
@@ -190,7 +190,7 @@ namespace Client_UI
 				AllocBuffer();
                 int totalPicSize = 0;
                 int nData = 0;
-                num++;
+                fileIndex++;
                 client.ReceiveTimeout = 1000;
                 while (true)
                 {
@@ -233,7 +233,7 @@ namespace Client_UI
 						{
 							if(totalPicSize == pc.picSize)
 							{
-								SaveRecvFile(recvData, nPackRecv, num, "test_" + num.ToString() + ".jpg");
+								SaveRecvFile(recvData, nPackRecv, fileIndex, "test_" + fileIndex.ToString() + ".jpg");
 								if (tempSize != -1)
 								{
 									MessageBox.Show(tempSize.ToString());

@@ -123,9 +123,9 @@ namespace Client_UI
         private void btnRecvImg_Click(object sender, EventArgs e)
         {
             int nPackRecv = 0;
-            int num = 0;
+            int fileIndex = 0;
 
-            localClient.ReceiveImage(ref nPackRecv, ref num);
+            localClient.ReceiveImage(ref nPackRecv, ref fileIndex);
             txtRecv.Text = nPackRecv.ToString();
         }
 
@@ -173,19 +173,19 @@ namespace Client_UI
             }
 
 			int nPackRecv = 0;
-			int num = 0;
+			int passes = 0;
 
 			while (true)
 			{
 				nPackRecv = 0;
-				int tPackRecv = 0;
-				localClient.ReceiveImage(ref nPackRecv, ref tPackRecv);
-				string imagePath = "test_" + tPackRecv.ToString() + ".jpg";
+				int fileIndex = 0;
+				localClient.ReceiveImage(ref nPackRecv, ref fileIndex);
+				string imagePath = "test_" + fileIndex.ToString() + ".jpg";
 				pbxRecv.ImageLocation = imagePath;
 				pbxRecv.SizeMode = PictureBoxSizeMode.Zoom;
 				txtRecv.Text = nPackRecv.ToString();
-				num++;
-				if (num > 0)
+				passes++;
+				if (passes > 0)
 				{
 					break;
 				}
