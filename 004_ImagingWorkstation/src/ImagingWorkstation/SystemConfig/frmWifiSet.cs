@@ -15,8 +15,8 @@ namespace ImagingWorkstation.SystemConfig
         /// Command codes passed to APConfigREQ: btnOK uses nWifiSetCmd and btnST uses
         /// nWifiSTSetCmd.
         /// </summary>
-        private const int nWifiSetCmd = 4104;
-        private const int nWifiSTSetCmd = 4107;
+        private const int nWifiSetCmd = 0x1008;
+        private const int nWifiSTSetCmd = 0x100B;
 
         private System.ComponentModel.IContainer components = null;
         private Button btnOK;
@@ -185,9 +185,7 @@ namespace ImagingWorkstation.SystemConfig
             string Gateway = ImagingWorkstation.ImageListView.useIp;
             Client clnt = Client.GetInstance(ImagingWorkstation.ImageListView.useIp);
 
-            int nret = 2;
-            bool isAsync = false;
-            nret = clnt.APConfigREQ(nWifiSetCmd, SSID, Pwd, Server_IP, Mask, Gateway);
+            int nret = clnt.APConfigREQ(nWifiSetCmd, SSID, Pwd, Server_IP, Mask, Gateway);
             ShowResult(nret);
             this.Close();
 
@@ -237,9 +235,7 @@ namespace ImagingWorkstation.SystemConfig
             string Gateway = ImagingWorkstation.ImageListView.useIp;
             
             Client clnt = Client.GetInstance(ImagingWorkstation.ImageListView.useIp);
-            int nret = 2;
-            bool isAsync = false;
-            nret = clnt.APConfigREQ(nWifiSTSetCmd, SSID, Pwd, Server_IP, Mask, Gateway);
+            int nret = clnt.APConfigREQ(nWifiSTSetCmd, SSID, Pwd, Server_IP, Mask, Gateway);
             ShowResult(nret);
             this.Close();
         }
