@@ -743,7 +743,6 @@ namespace ImagingWorkstation
                 DisableWidgets();
                 #region save images
                 PATIENT patient = null;
-                bool bOperatorSuccess = false;
                 try
                 {
                     patient = null;
@@ -808,7 +807,6 @@ namespace ImagingWorkstation
                         UpdatePatientAllInfo(patient);
                     }
 
-                    bOperatorSuccess = true;
                     mPatient = patient;
                     mPk_PtID = patient.pk_pt;
                 }
