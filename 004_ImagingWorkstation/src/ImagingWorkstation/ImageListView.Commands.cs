@@ -49,9 +49,8 @@ namespace ImagingWorkstation
                 {
                     if (mPicBox.mImageId == 0)
                     {
-                        foreach (IMAGE img in mAddedImagesList)
+                        foreach (IMAGE image in mAddedImagesList)
                         {
-                            IMAGE image = img;
                             string fileName = mPicBox.fileRealPath.Split('\\', '/')[mPicBox.fileRealPath.Split('\\', '/').Length - 1].ToString();
                             if (fileName == image.ig_FileName && mPicBox.mEyeType != 0)//lefteye
                             {
@@ -81,9 +80,8 @@ namespace ImagingWorkstation
             {
                 if (mPictureBox_load.mImageId == 0)
                 {
-                    foreach (IMAGE image in mAddedImagesList)
+                    foreach (IMAGE img in mAddedImagesList)
                     {
-                        IMAGE img = image;
                         string fileName = mPictureBox_load.fileRealPath.Split('\\', '/')[mPictureBox_load.fileRealPath.Split('\\', '/').Length - 1].ToString();
                         if (fileName == img.ig_FileName && mPictureBox_load.mEyeType != 0)//lefteye
                         {
@@ -142,9 +140,8 @@ namespace ImagingWorkstation
                 {
                     if (mPicBox.mImageId == 0)
                     {
-                        foreach (IMAGE img in mAddedImagesList)
+                        foreach (IMAGE image in mAddedImagesList)
                         {
-                            IMAGE image = img;
                             string fileName = mPicBox.fileRealPath.Split('\\', '/')[mPicBox.fileRealPath.Split('\\', '/').Length - 1].ToString();
                             if (fileName == image.ig_FileName)
                             {
@@ -170,9 +167,8 @@ namespace ImagingWorkstation
             {
                 if (mPictureBox_load.mImageId == 0)
                 {
-                    foreach (IMAGE image in mAddedImagesList)
+                    foreach (IMAGE img in mAddedImagesList)
                     {
-                        IMAGE img = image;
                         string fileName = mPictureBox_load.fileRealPath.Split('\\', '/')[mPictureBox_load.fileRealPath.Split('\\', '/').Length - 1].ToString();
                         if (fileName != img.ig_FileName)
                         {
