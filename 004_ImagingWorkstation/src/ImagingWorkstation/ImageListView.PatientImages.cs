@@ -687,7 +687,7 @@ namespace ImagingWorkstation
                 //获取医疗全局ID
                 PK_PatientID = (int)ImagingApp.Manager.Instance.GetPK("patient");
 
-                object[] obj = new object[]
+                object[] patientInfo = new object[]
                     {
                     PK_PatientID.ToString(),
                     pt.pt_PatientID,
@@ -701,7 +701,7 @@ namespace ImagingWorkstation
                     };
 
                 //调用添加病人基本信息的方法
-                DBMgr.Instance().AddPatientEntry(obj);
+                DBMgr.Instance().AddPatientEntry(patientInfo);
                 pt.pk_pt = PK_PatientID;
             }
             catch (Exception err)
@@ -943,14 +943,14 @@ namespace ImagingWorkstation
         {
             try
             {
-                object[] obj = new object[]{
+                object[] imgInfo = new object[]{
                     img.ig_FileName,
                     img.ig_RelativePath,
                     img.ig_Eyetype,
                     img.ig_ImageNote,
                     img.pk_ig
                 };
-                DBMgr.Instance().EditImageEntry(obj);
+                DBMgr.Instance().EditImageEntry(imgInfo);
             }
             catch (Exception err)
             {
