@@ -49,9 +49,8 @@ namespace ImagingWorkstation
                 {
                     if (mPicBox.mImageId == 0)
                     {
-                        foreach (IMAGE img in mAddedImagesList)
+                        foreach (IMAGE image in mAddedImagesList)
                         {
-                            IMAGE image = img;
                             string fileName = mPicBox.fileRealPath.Split('\\', '/')[mPicBox.fileRealPath.Split('\\', '/').Length - 1].ToString();
                             if (fileName == image.ig_FileName && mPicBox.mEyeType != 0)//lefteye
                             {
@@ -81,9 +80,8 @@ namespace ImagingWorkstation
             {
                 if (mPictureBox_load.mImageId == 0)
                 {
-                    foreach (IMAGE image in mAddedImagesList)
+                    foreach (IMAGE img in mAddedImagesList)
                     {
-                        IMAGE img = image;
                         string fileName = mPictureBox_load.fileRealPath.Split('\\', '/')[mPictureBox_load.fileRealPath.Split('\\', '/').Length - 1].ToString();
                         if (fileName == img.ig_FileName && mPictureBox_load.mEyeType != 0)//lefteye
                         {
@@ -142,9 +140,8 @@ namespace ImagingWorkstation
                 {
                     if (mPicBox.mImageId == 0)
                     {
-                        foreach (IMAGE img in mAddedImagesList)
+                        foreach (IMAGE image in mAddedImagesList)
                         {
-                            IMAGE image = img;
                             string fileName = mPicBox.fileRealPath.Split('\\', '/')[mPicBox.fileRealPath.Split('\\', '/').Length - 1].ToString();
                             if (fileName == image.ig_FileName)
                             {
@@ -170,9 +167,8 @@ namespace ImagingWorkstation
             {
                 if (mPictureBox_load.mImageId == 0)
                 {
-                    foreach (IMAGE image in mAddedImagesList)
+                    foreach (IMAGE img in mAddedImagesList)
                     {
-                        IMAGE img = image;
                         string fileName = mPictureBox_load.fileRealPath.Split('\\', '/')[mPictureBox_load.fileRealPath.Split('\\', '/').Length - 1].ToString();
                         if (fileName != img.ig_FileName)
                         {
@@ -598,9 +594,9 @@ namespace ImagingWorkstation
             #region archive date limit check
             DateTime dtStartDate = new DateTime(1753, 1, 1);
             DateTime dtEndDate = DateTime.MaxValue;
-            DateTime RegenerateDt = dtEdit.DateTime;
-            DateTime TestryDateTime = new DateTime(RegenerateDt.Year, RegenerateDt.Month, RegenerateDt.Day);
-            dtEdit.DateTime = TestryDateTime;
+            DateTime birthDateTime = dtEdit.DateTime;
+            DateTime birthDate = new DateTime(birthDateTime.Year, birthDateTime.Month, birthDateTime.Day);
+            dtEdit.DateTime = birthDate;
             #endregion
             if (bInfoChanged == false && bImageChanged == false)
             {
@@ -635,12 +631,12 @@ namespace ImagingWorkstation
                             this.textBoxName.Focus();
                             return;
                         }
-                        int patientCount = this.textBoxName.Text.Trim().Length;
+                        int nameLength = this.textBoxName.Text.Trim().Length;
                         if (Regex.IsMatch(this.textBoxName.Text.Trim(), @"[\u4e00-\u9fbb]+$"))//增加中文判断
                         {
-                            patientCount = patientCount * 2;
+                            nameLength = nameLength * 2;
                         }
-                        if (patientCount > 20)
+                        if (nameLength > 20)
                         {
                             MessageBox.Show("patient name is overlength!");
                             this.textBoxName.Focus();
@@ -692,12 +688,12 @@ namespace ImagingWorkstation
                             this.textBoxName.Focus();
                             return;
                         }
-                        int patientCount = this.textBoxName.Text.Trim().Length;
+                        int nameLength = this.textBoxName.Text.Trim().Length;
                         if (Regex.IsMatch(this.textBoxName.Text.Trim(), @"[\u4e00-\u9fbb]+$"))//增加中文判断
                         {
-                            patientCount = patientCount * 2;
+                            nameLength = nameLength * 2;
                         }
-                        if (patientCount > 20)
+                        if (nameLength > 20)
                         {
                             MessageBox.Show("病人姓名过长！");
                             this.textBoxName.Focus();
@@ -743,7 +739,6 @@ namespace ImagingWorkstation
                 DisableWidgets();
                 #region save images
                 PATIENT patient = null;
-                bool bOperatorSuccess = false;
                 try
                 {
                     patient = null;
@@ -808,8 +803,6 @@ namespace ImagingWorkstation
                         UpdatePatientAllInfo(patient);
                     }
 
-                    DateTime dtUpdateTime = patient.pt_ArchiveDate;
-                    bOperatorSuccess = true;
                     mPatient = patient;
                     mPk_PtID = patient.pk_pt;
                 }

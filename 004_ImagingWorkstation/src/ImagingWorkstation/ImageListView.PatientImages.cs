@@ -94,7 +94,7 @@ namespace ImagingWorkstation
         private void mpb_DoubleClick(object sender, EventArgs e)
         {
             MyPictureBox thisMpb = sender as MyPictureBox;
-            if(thisMpb.Width == 178)
+            if(thisMpb.Width == PIC_WIDTH)
             {
                 ImageView imgview = new ImageView(thisMpb.Image);
                 imgview.Show();
@@ -190,7 +190,7 @@ namespace ImagingWorkstation
             }
 
             pictureBoxGraph.DrawString(thisMpb.Name, new Font("Arial ", 10, FontStyle.Bold), SystemBrushes.ActiveCaptionText, new PointF(10, OS_PADDING_HEIGHT));
-            pictureBoxGraph.DrawString(thisMpb.MArchiveDate.ToString(), new Font("Arial ", 10, FontStyle.Bold), SystemBrushes.ActiveCaptionText, new PointF(6, thisMpb.Height - nMaxLoadedImg));
+            pictureBoxGraph.DrawString(thisMpb.MArchiveDate.ToString(), new Font("Arial ", 10, FontStyle.Bold), SystemBrushes.ActiveCaptionText, new PointF(6, thisMpb.Height - 20));
         }
         /// <summary>
         /// events of the ImageListView_FromClosing event.
@@ -687,7 +687,7 @@ namespace ImagingWorkstation
                 //获取医疗全局ID
                 PK_PatientID = (int)ImagingApp.Manager.Instance.GetPK("patient");
 
-                object[] obj = new object[]
+                object[] patientInfo = new object[]
                     {
                     PK_PatientID.ToString(),
                     pt.pt_PatientID,
@@ -701,7 +701,7 @@ namespace ImagingWorkstation
                     };
 
                 //调用添加病人基本信息的方法
-                DBMgr.Instance().AddPatientEntry(obj);
+                DBMgr.Instance().AddPatientEntry(patientInfo);
                 pt.pk_pt = PK_PatientID;
             }
             catch (Exception err)
@@ -943,14 +943,14 @@ namespace ImagingWorkstation
         {
             try
             {
-                object[] obj = new object[]{
+                object[] imgInfo = new object[]{
                     img.ig_FileName,
                     img.ig_RelativePath,
                     img.ig_Eyetype,
                     img.ig_ImageNote,
                     img.pk_ig
                 };
-                DBMgr.Instance().EditImageEntry(obj);
+                DBMgr.Instance().EditImageEntry(imgInfo);
             }
             catch (Exception err)
             {
